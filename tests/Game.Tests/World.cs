@@ -1,0 +1,51 @@
+// The one world the tests share, as the program joins it: the stand-in server started in this process on a free port,
+// http_proxy pointing the game's hosts at it, the player's data in a folder of its own, the host's scenes, and frames.
+using System;
+using System.IO;
+using System.Threading;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class World
+{
+    static Running s_server;
+
+    public static Running Server
+    {
+        get
+        {
+            if (s_server == null)
+            {
+                string data = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
+                Environment.SetEnvironmentVariable("GAME_DATA_DIR", data);
+                s_server = StandInServer.Start(StandInServer.DefaultDataDir(), 0);
+                Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + s_server.Port);
+                Scenes.Install();
+            }
+            return s_server;
+        }
+    }
+
+    public static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            EngineLoop.RunFrame();
+        }
+    }
+
+    // Runs frames until the condition holds (replies arrive on other threads, so this also waits in real time).
+    public static void Until(Func<bool> condition, double seconds = 15)
+    {
+        DateTime end = DateTime.UtcNow.AddSeconds(seconds);
+        while (!condition())
+        {
+            Assert.True(DateTime.UtcNow < end, "timed out waiting");
+            EngineLoop.RunFrame();
+            Thread.Sleep(1);
+        }
+    }
+}
