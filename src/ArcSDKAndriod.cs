@@ -1,6 +1,4 @@
-using Kit;
 using LitJson;
-using ProtoMessage;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Text;

@@ -318,7 +318,7 @@ public class Common
     }
 
     // $0表示替换字符列表包含的字符，$number表示对应表lsit的number号
-    public static string FillString(string fill, string[] paramList)
+    public static string FillString(string fill, params string[] paramList)
     {
         int index = 0;
         int newIndex = 0;

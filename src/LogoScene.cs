@@ -25,7 +25,7 @@ public class LogoScene : MonoBehaviour
 	void Start()
 	{
         Debug.Log("GameClient.Instance.m_strGameVersion===" + GameClient.Instance.m_strGameVersion);
-        GameClient.IniMuheAD();
+        GameClient.IniBriteniaAD();
         Common.EE = JsonData.GetMd5(((int)m_pobjBackground.transform.localScale.y).ToString()).Substring(20);
         GameSdkSet.SetGameSdkInit();
         MixpanelControlInterface.Instance.SendEvent("101_Frame_GameLogo");

@@ -42,7 +42,7 @@ public class MixpanelControlInterface : MonoBehaviour
     {
         if (UserData.Instance.Info!=null)
         {
-            JsonData data1 = new JsonData(JsonType.Object);
+            JsonData data1 = new JsonData();
             
             data1["UserId"] = UserData.Instance.Info.UID;
             data1["$name"] = UserData.Instance.Info.NickName;
@@ -55,9 +55,9 @@ public class MixpanelControlInterface : MonoBehaviour
     {
         if (UserData.Instance.Info!=null)
         {
-            JsonData data1 = new JsonData(JsonType.Object);
+            JsonData data1 = new JsonData();
             data1["Coins Gathered"]=num;
-            JsonData data2 = new JsonData(JsonType.Object);
+            JsonData data2 = new JsonData();
             data2["$add"] = data1;
         }
     }
@@ -66,9 +66,9 @@ public class MixpanelControlInterface : MonoBehaviour
         if (UserData.Instance.Info!=null)
         {
             
-            JsonData data1 = new JsonData(JsonType.Object);
+            JsonData data1 = new JsonData();
             data1["Cash Gathered"]=num;
-            JsonData data2 = new JsonData(JsonType.Object);
+            JsonData data2 = new JsonData();
             data2["$add"] = data1;
         }
     }
@@ -77,9 +77,9 @@ public class MixpanelControlInterface : MonoBehaviour
         if (UserData.Instance.Info!=null)
         {
             
-            JsonData data1 = new JsonData(JsonType.Object);
+            JsonData data1 = new JsonData();
             data1["Ticket Gathered"]=num;
-            JsonData data2 = new JsonData(JsonType.Object);
+            JsonData data2 = new JsonData();
             data2["$add"] = data1;
         }
     }
@@ -91,7 +91,7 @@ public class MixpanelControlInterface : MonoBehaviour
 							return;
 
 						}
-            JsonData data1 = new JsonData(JsonType.Object);
+            JsonData data1 = new JsonData();
             data1["UserId"]=UserData.Instance.Info.UID;
             
             data1["Level"]=UserData.Instance.Info.Level;

@@ -5,23 +5,16 @@ using System.Collections.Generic;
 
 using CardInfos;
 
-using Common;
 
-using Define;
 
-using GameDefine;
 
-using Http;
 
 using LitJson;
 
-using NetComponent;
 
-using Protocol;
 
 using RuneInfos;
 
-using ScriptsWD;
 
 using System;
 
@@ -1864,7 +1857,7 @@ public class SelectInterface : MonoBehaviour
 						}
 						else
 						{
-							item = new JsonData(LitJson.JsonType.Object);
+							item = new JsonData();
 							item["BaseExp"] = num;
 							item["UserCardId"] = userCardIDs[i];
 							list.Add(item);
@@ -2024,7 +2017,7 @@ public class SelectInterface : MonoBehaviour
 						}
 						else
 						{
-							item2 = new JsonData(LitJson.JsonType.Object);
+							item2 = new JsonData();
 							item2["BaseExp"] = runeForID.BaseExp;
 							item2["UserRuneId"] = userRuneIDs[num5];
 							list2.Add(item2);

@@ -99,7 +99,7 @@ public static class UserPassportData
     /// </summary>
     public static void Init()
     {
-        if (GameClient.Instance.m_LoginType == GameClient.LoginType.Login_Normal)
+        if (GameClient.Instance.m_LoginType == GameClient.LoginType.Login_PassPort)
         {
             if (PlayerPrefs.HasKey(m_strPassPort))
             {
@@ -431,7 +431,7 @@ public static class UserPassportData
     /// </summary>
     public static bool hasLoginGameKey()
     {
-        if (GameClient.Instance.m_LoginType == GameClient.LoginType.Login_Normal)
+        if (GameClient.Instance.m_LoginType == GameClient.LoginType.Login_PassPort)
         {
             return hasPassPort();
         }
