@@ -200,24 +200,24 @@ public class ChatMessage : MonoBehaviour
                 string[] tempStr = tempDestLinkText.Replace("card_", string.Empty).Split('_');
                 if (tempStr.Length == 1)
                 {
-                    TiptopCardDetails.CreateBaseCardID(tempStr[0]);
+                    TiptopCardDetails.CreateBaseCardID(tempStr[0], null, null, null, false);
                 }
                 else if (tempStr.Length == 2)
                 {
-                    TiptopCardDetails.CreateBaseCardID(tempStr[0],int.Parse(tempStr[1]));
+                    TiptopCardDetails.CreateBaseCardID(tempStr[0],int.Parse(tempStr[1]), 0, null, null, null, false);
                 }
                 else
                 {
                     if (tempStr[3].StartsWith("/"))
                     {
-                        TiptopCardDetails.CreateBaseCardID(tempStr[0], int.Parse(tempStr[1]));
+                        TiptopCardDetails.CreateBaseCardID(tempStr[0], int.Parse(tempStr[1]), 0, null, null, null, false);
                     }
                     else
                     {
                         int exp = int.Parse(tempStr[3]);
                         int level = int.Parse(tempStr[2]);
                         int starLevel = int.Parse(tempStr[4]);
-                        TiptopCardDetails.CreateBaseCardID(tempStr[0], int.Parse(tempStr[1]), 0, exp, level, starLevel);
+                        TiptopCardDetails.CreateBaseCardID(tempStr[0], int.Parse(tempStr[1]), 0, exp, level, starLevel, null, null, null, false);
                     }                    
                 }
             }
@@ -226,11 +226,11 @@ public class ChatMessage : MonoBehaviour
                 string[] tempStr = tempDestLinkText.Replace("rune_", string.Empty).Split('_');
                 if (tempStr.Length == 1)
                 {
-                    TiptopCardDetails.CreateBaseRuneID(tempStr[0]);
+                    TiptopCardDetails.CreateBaseRuneID(tempStr[0], null, null, null, false);
                 }
                 else
                 {
-                    TiptopCardDetails.CreateBaseRuneID(tempStr[0],int.Parse(tempStr[1]));
+                    TiptopCardDetails.CreateBaseRuneID(tempStr[0],int.Parse(tempStr[1]), 0, null, null, null, false);
                 }
             }
             else if (tempDestLinkText.StartsWith("user_"))
@@ -289,7 +289,7 @@ public class ChatMessage : MonoBehaviour
                             UISystem.Instance.CreateLayer("Battle/BattleGround", delegate(GameObject bg)
                             {
                                 BattleGround tempBattleBG = bg.GetComponent<BattleGround>();
-                                tempBattleBG.StartFreeBattle(null,userID);
+                                tempBattleBG.StartFreeBattle(null,userID,false);
                             });
                         }
                     });

@@ -37,12 +37,16 @@ namespace UnityEngine
             }
             if (typeof(Component).IsAssignableFrom(type))
             {
+                if (type == typeof(Transform))
+                {
+                    return MakeChild(owner, name).transform;
+                }
                 if (type.IsAbstract || Repeats(owner, type))
                 {
                     return null;
                 }
                 GameObject child = MakeChild(owner, name);
-                return type == typeof(Transform) ? child.transform : child.GetComponent(type) ?? child.AddComponent(type);
+                return child.GetComponent(type) ?? child.AddComponent(type);
             }
             try
             {

@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using LitJson;
+
+/// <summary>
+/// One of the player's decks: {GroupId, Cards: [user card], Runes: [user rune]}, in deck order.
+/// </summary>
+public class UserCardGroup
+{
+    public string GroupId { get; private set; }
+
+    List<UserCardInfo> m_listCards = new List<UserCardInfo>();
+    List<UserRuneInfo> m_listRunes = new List<UserRuneInfo>();
+
+    public UserCardGroup(JsonData group)
+    {
+        GroupId = group["GroupId"].ToString();
+        JsonData cards = group["Cards"];
+        for (int i = 0; i < cards.Count; i++)
+        {
+            m_listCards.Add(new UserCardInfo(cards[i]));
+        }
+        JsonData runes = group["Runes"];
+        for (int i = 0; i < runes.Count; i++)
+        {
+            m_listRunes.Add(new UserRuneInfo(runes[i]));
+        }
+    }
+
+    public string[] GetUserCardIDs()
+    {
+        return m_listCards.ConvertAll(card => card.UserCardId).ToArray();
+    }
+
+    public string[] GetUserRuneIDs()
+    {
+        return m_listRunes.ConvertAll(rune => rune.UserRuneId).ToArray();
+    }
+
+    public UserCardInfo GetUserCardInfo(string userCardId)
+    {
+        return m_listCards.Find(card => card.UserCardId == userCardId);
+    }
+
+    public UserRuneInfo GetUserRuneInfo(string userRuneId)
+    {
+        return m_listRunes.Find(rune => rune.UserRuneId == userRuneId);
+    }
+}
