@@ -42,6 +42,8 @@ public class UISystem : MonoBehaviour
     private readonly List<GameObject> m_listLoading = new List<GameObject>();
     // Closed this frame but not destroyed yet (Destroy waits for the end of the frame).
     private readonly List<GameObject> m_listClosed = new List<GameObject>();
+    // Shown under the camera while any owner holds the overlay.
+    private GameObject m_objLoading;
     private bool m_bInChanging;
 
     private static UISystem _instance = null;
@@ -199,6 +201,7 @@ public class UISystem : MonoBehaviour
             return;
         }
         m_listLoading.Add(owner);
+        UpdateOverlay();
     }
 
     // Releases the owner's hold; an owner that holds nothing is ignored.
@@ -208,6 +211,21 @@ public class UISystem : MonoBehaviour
         if (index >= 0)
         {
             m_listLoading.RemoveAt(index);
+        }
+        UpdateOverlay();
+    }
+
+    private void UpdateOverlay()
+    {
+        bool show = m_listLoading.Count > 0;
+        if (m_objLoading == null && show)
+        {
+            m_objLoading = new GameObject("Loading");
+            m_objLoading.transform.parent = UIParent().transform;
+        }
+        if (m_objLoading != null)
+        {
+            m_objLoading.SetActive(show);
         }
     }
 
@@ -261,6 +279,7 @@ public class UISystem : MonoBehaviour
         m_listBoxes.RemoveAll(box => box.obj == null);
         m_listLoading.RemoveAll(go => go == null);
         m_listClosed.RemoveAll(go => go == null);
+        UpdateOverlay();
     }
 
     // The scene's objects go with it, so the layers, boxes and the overlay are dropped.
@@ -385,6 +404,7 @@ public class UISystem : MonoBehaviour
         m_listBoxes.Clear();
         m_listLoading.Clear();
         m_listClosed.Clear();
+        UpdateOverlay();
     }
 
     private GameObject TopLayer()

@@ -24,6 +24,8 @@ public static class World
                 s_server = StandInServer.Start(StandInServer.DefaultDataDir(), 0);
                 Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + s_server.Port);
                 Scenes.Install();
+                Assert.NotNull(GameClient.Instance);
+                Frames(2);
             }
             return s_server;
         }
@@ -35,6 +37,23 @@ public static class World
         {
             EngineLoop.RunFrame();
         }
+    }
+
+    // The object a layer or box of that name under the UI camera, or null.
+    public static GameObject Ui(string name)
+    {
+        return GameObject.Find("UI Root (2D)/Camera/" + name);
+    }
+
+    // The text shown by the label on the object or any object under it.
+    public static string Text(GameObject go)
+    {
+        string text = "";
+        foreach (UILabel label in go.GetComponentsInChildren<UILabel>())
+        {
+            text += label.text + "\n";
+        }
+        return text;
     }
 
     // Runs frames until the condition holds (replies arrive on other threads, so this also waits in real time).
