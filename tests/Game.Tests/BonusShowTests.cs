@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class BonusShowTests
+public class BonusShowTests : GameTest
 {
     static string Id(string id)
     {
@@ -12,7 +12,6 @@ public class BonusShowTests
     [Fact]
     public void EachRewardShowsInItsOwnBoxThenTheCallbackRuns()
     {
-        Assert.NotNull(World.Server);
         BonusShow.AddBonus("Coins_120");
         BonusShow.AddBonus("CoinsExp_5_7");
         BonusShow.AddBonus("CreateCardExchange_2_3");

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 // The small scripts that come into the build with the engine alone: the audio singleton and the hub's notice buttons.
-public class ClientPiecesTests
+public class ClientPiecesTests : GameTest
 {
     class Hub : MonoBehaviour
     {
@@ -17,7 +17,6 @@ public class ClientPiecesTests
     [Fact]
     public void AudioSystemStaysOneAcrossScenesAndKeepsItsVolumes()
     {
-        Assert.NotNull(World.Server);
         AudioSystem audio = AudioSystem.Instance;
         audio.Init();
         GameObject second = new GameObject("second");

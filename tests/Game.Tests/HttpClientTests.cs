@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class HttpClientTests
+public class HttpClientTests : GameTest
 {
     [Fact]
     public void RequestGoesToTheGameHostAndAnswersOnALaterFrame()

@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-public class ProtocolTests
+public class ProtocolTests : GameTest
 {
     [Fact]
     public void PacketsFramedBackToBackReadApartAndParseBack()

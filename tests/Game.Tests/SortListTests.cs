@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Xunit;
 
-public class SortListTests
+public class SortListTests : GameTest
 {
     class ByKey : IComparer<KeyValuePair<int, string>>
     {

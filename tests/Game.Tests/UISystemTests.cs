@@ -1,12 +1,11 @@
 using UnityEngine;
 using Xunit;
 
-public class UISystemTests
+public class UISystemTests : GameTest
 {
     [Fact]
     public void LayersStackAndTheOneUncoveredIsRefreshed()
     {
-        Assert.NotNull(World.Server);
         TestScreen below = TestScreen.Open();
         TestScreen above = TestScreen.Open();
         Assert.Equal("TestScreen", above.name);
@@ -24,7 +23,6 @@ public class UISystemTests
     [Fact]
     public void LoadingOverlayStaysUntilEveryOwnerIsLoaded()
     {
-        Assert.NotNull(World.Server);
         TestScreen.holdLoading = true;
         TestScreen screen = TestScreen.Open();
         TestScreen.holdLoading = false;

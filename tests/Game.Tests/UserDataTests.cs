@@ -3,12 +3,11 @@ using System.IO;
 using GameServer;
 using Xunit;
 
-public class UserDataTests
+public class UserDataTests : GameTest
 {
     [Fact]
     public void RepliesReachTheOpenLayersOnFailureToo()
     {
-        Assert.NotNull(World.Server);
         TestScreen screen = TestScreen.Open();
         UserData.Instance.RequestUserInfo();
         World.Until(() => screen.got.Contains("OnGetUserInfo True"));

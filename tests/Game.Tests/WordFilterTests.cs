@@ -1,6 +1,6 @@
 using Xunit;
 
-public class WordFilterTests
+public class WordFilterTests : GameTest
 {
     [Fact]
     public void BannedWordsAndSignsAreCaught()

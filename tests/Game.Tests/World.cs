@@ -9,6 +9,15 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
+// Each test class starts from the shared world.
+public abstract class GameTest
+{
+    protected GameTest()
+    {
+        World.Start();
+    }
+}
+
 public static class World
 {
     static Running s_server;
@@ -17,17 +26,22 @@ public static class World
     {
         get
         {
-            if (s_server == null)
-            {
-                string data = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
-                Environment.SetEnvironmentVariable("GAME_DATA_DIR", data);
-                s_server = StandInServer.Start(StandInServer.DefaultDataDir(), 0);
-                Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + s_server.Port);
-                Scenes.Install();
-                Assert.NotNull(GameClient.Instance);
-                Frames(2);
-            }
+            Start();
             return s_server;
+        }
+    }
+
+    public static void Start()
+    {
+        if (s_server == null)
+        {
+            string data = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
+            Environment.SetEnvironmentVariable("GAME_DATA_DIR", data);
+            s_server = StandInServer.Start(StandInServer.DefaultDataDir(), 0);
+            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + s_server.Port);
+            Scenes.Install();
+            Assert.NotNull(GameClient.Instance);
+            Frames(2);
         }
     }
 
