@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The game server panel of the platform login: shows the name of the server the passport points
-/// at.
+/// at; a new player enters it from here (the passport login keeps the game login form for this).
 /// </summary>
 public class PwseverSelect : MonoBehaviour
 {
@@ -29,6 +29,15 @@ public class PwseverSelect : MonoBehaviour
         if (passport.IsObject && passport.ContainsKey("GS_NAME") && passport["GS_NAME"] != null)
         {
             SeverName.text = passport["GS_NAME"].ToString();
+        }
+    }
+
+    // The panel's start button: the game login that the passport login holds back for a new player.
+    void OnClickStart()
+    {
+        if (ArcSDKAndriod.loginform != null)
+        {
+            HttpClient.Instance.Request("login.php?do=mpLogin", ArcSDKAndriod.loginform, Singleton<ArcSDKAndriod>.Instance.OnLogin);
         }
     }
 }

@@ -42,7 +42,7 @@ public class UISystem : MonoBehaviour
     private readonly List<GameObject> m_listLoading = new List<GameObject>();
     // Closed this frame but not destroyed yet (Destroy waits for the end of the frame).
     private readonly List<GameObject> m_listClosed = new List<GameObject>();
-    // Shown under the camera while any owner holds the overlay.
+    // The loading overlay under the camera (see UpdateOverlay).
     private GameObject m_objLoading;
     private bool m_bInChanging;
 
@@ -97,6 +97,7 @@ public class UISystem : MonoBehaviour
         }
         m_listLayers.Add(layer);
         Restack();
+        UpdateOverlay();
         SendLoad(layer, "OnLoad");
         if (cb != null)
         {
@@ -215,9 +216,15 @@ public class UISystem : MonoBehaviour
         UpdateOverlay();
     }
 
+    // The overlay shows while an owner that is not a covered layer holds it.
     private void UpdateOverlay()
     {
-        bool show = m_listLoading.Count > 0;
+        bool show = false;
+        GameObject top = TopLayer();
+        foreach (GameObject owner in m_listLoading)
+        {
+            show |= ReferenceEquals(owner, top) || IndexOf(m_listLayers, owner) < 0;
+        }
         if (m_objLoading == null && show)
         {
             m_objLoading = new GameObject("Loading");

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Flags of the hub's seven-day login badge.
+/// The player's panel on the main hub: name, level and purse from UserData.Info, and the flags of
+/// the hub's seven-day login badge.
 /// </summary>
 public class UserInfoNotice : MonoBehaviour
 {
@@ -9,4 +10,27 @@ public class UserInfoNotice : MonoBehaviour
     public static bool m_bIsEffect;
     // The badge shows its texture once the effect is off.
     public static bool m_bIsTexture;
+
+    public UILabel m_labelName;
+    public UILabel m_labelLevel;
+    public UILabel m_labelEnergy;
+    public UILabel m_labelCoins;
+    public UILabel m_labelCash;
+    public UILabel m_labelTicket;
+
+    // The info changes with every user-info reply and with what the screens spend, so it is shown anew each frame.
+    void Update()
+    {
+        UserInfo info = UserData.Instance.Info;
+        if (info == null)
+        {
+            return;
+        }
+        m_labelName.text = info.NickName;
+        m_labelLevel.text = "Lv." + info.Level;
+        m_labelEnergy.text = info.Energy.ToString();
+        m_labelCoins.text = info.Coins.ToString();
+        m_labelCash.text = info.Cash.ToString();
+        m_labelTicket.text = info.Ticket.ToString();
+    }
 }

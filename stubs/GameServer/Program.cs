@@ -8,7 +8,7 @@ namespace GameServer
 {
     internal static class Program
     {
-        const string Usage = "usage: GameServer [--data <dir>] [--port <n>]  (defaults: stubs/GameServer/data, 8090)";
+        const string Usage = "usage: GameServer [--data <dir>[:<dir>...]] [--port <n>]  (defaults: stubs/GameServer/data, 8090; an earlier folder's file wins)";
 
         static int Main(string[] args)
         {
@@ -42,9 +42,7 @@ namespace GameServer
                     return 2;
                 }
             }
-            dataDir = Path.GetFullPath(dataDir ?? StandInServer.DefaultDataDir());
-            if (!Directory.Exists(dataDir))
-                Console.WriteLine("GameServer: warning: data folder " + dataDir + " does not exist");
+            dataDir = dataDir ?? StandInServer.DefaultDataDir();
 
             Running running = StandInServer.Start(dataDir, port);
             Console.WriteLine("GameServer listening on http://127.0.0.1:" + running.Port + " (data " + running.DataDir + ")");

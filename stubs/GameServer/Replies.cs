@@ -44,13 +44,29 @@ namespace GameServer
 
         static readonly FileExtensionContentTypeProvider ContentTypes = new FileExtensionContentTypeProvider();
 
-        readonly string _dataDir;
-        readonly string _dataDirPrefix;
+        readonly string[] _dataDirs;
 
+        // One data folder, or several joined by the path separator: a file in an earlier one wins (a run's own data
+        // over the shared data).
         public Replies(string dataDir)
         {
-            _dataDir = Path.GetFullPath(dataDir);
-            _dataDirPrefix = _dataDir.EndsWith(Path.DirectorySeparatorChar) ? _dataDir : _dataDir + Path.DirectorySeparatorChar;
+            _dataDirs = dataDir.Split(Path.PathSeparator);
+            for (int i = 0; i < _dataDirs.Length; i++)
+            {
+                string full = Path.GetFullPath(_dataDirs[i]);
+                _dataDirs[i] = full.EndsWith(Path.DirectorySeparatorChar) ? full : full + Path.DirectorySeparatorChar;
+            }
+        }
+
+        // The first existing file of that relative path in the data folders, or null (also for a path leaving them).
+        string Find(string relative)
+        {
+            foreach (string dir in _dataDirs)
+            {
+                string full = Path.GetFullPath(Path.Combine(dir, relative));
+                if (full.StartsWith(dir, StringComparison.Ordinal) && File.Exists(full)) return full;
+            }
+            return null;
         }
 
         public Reply For(string path, IDictionary<string, string> queryArgs)
@@ -69,8 +85,8 @@ namespace GameServer
             string what = file + ".php" + (doName != null ? "?do=" + doName : "");
 
             string relative = doName != null ? Path.Combine(file, doName + ".json") : file + ".json";
-            string full = SafeDataPath(relative, file, doName);
-            if (full == null || !File.Exists(full))
+            string full = IsPlainName(file) && (doName == null || IsPlainName(doName)) ? Find(relative) : null;
+            if (full == null)
                 return Envelope(Failure("no data for " + what), null,
                     "no data file " + Path.Combine("data", relative) + " for " + what, true);
 
@@ -94,14 +110,6 @@ namespace GameServer
                 return Envelope(Failure("bad JSON in " + Path.Combine("data", relative) + ": " + e.Message), full,
                     "bad JSON in " + full + ": " + e.Message, true);
             }
-        }
-
-        /// <summary>The full path of a data file, or null when a name would leave the data folder.</summary>
-        string SafeDataPath(string relative, string file, string doName)
-        {
-            if (!IsPlainName(file) || (doName != null && !IsPlainName(doName))) return null;
-            string full = Path.GetFullPath(Path.Combine(_dataDir, relative));
-            return full.StartsWith(_dataDirPrefix, StringComparison.Ordinal) ? full : null;
         }
 
         static bool IsPlainName(string name)
@@ -179,8 +187,8 @@ namespace GameServer
         Reply ForRawFile(string path)
         {
             string relative = path.TrimStart('/');
-            string full = relative.Length == 0 ? null : Path.GetFullPath(Path.Combine(_dataDir, relative));
-            if (full != null && full.StartsWith(_dataDirPrefix, StringComparison.Ordinal) && File.Exists(full))
+            string full = relative.Length == 0 ? null : Find(relative);
+            if (full != null)
             {
                 try
                 {

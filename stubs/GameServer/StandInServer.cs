@@ -29,7 +29,7 @@ namespace GameServer
         {
             if (string.IsNullOrEmpty(dataDir)) throw new ArgumentException("dataDir is required", nameof(dataDir));
             if (port < 0 || port > 65535) throw new ArgumentOutOfRangeException(nameof(port));
-            var running = new Running(Path.GetFullPath(dataDir));
+            var running = new Running(dataDir);
             try
             {
                 running.StartParts(port);
@@ -88,7 +88,7 @@ namespace GameServer
         /// <summary>The port of the HTTP part.</summary>
         public int Port { get; private set; }
 
-        /// <summary>The full path of the data folder.</summary>
+        /// <summary>The data folder, or several joined by the path separator.</summary>
         public string DataDir { get; }
 
         /// <summary>A snapshot of the requests received so far, oldest first.</summary>
