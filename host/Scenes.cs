@@ -39,5 +39,12 @@ public static class Scenes
             return;
         }
         root.AddComponent(script);
+        if (scene == "login")
+        {
+            // The login scene's server panel, found by both sign-in paths as "PW/OpenAcrSeverPanel".
+            GameObject panel = UnityEngine.Object.Instantiate(Resources.Load("GUI/PWlogin/PwLoginPanel")) as GameObject;
+            panel.name = "PW";
+            panel.transform.parent = root.transform;
+        }
     }
 }

@@ -16,7 +16,7 @@ public class HttpClientTests : GameTest
         Assert.False(reply.NetError);
         Assert.Equal("Tester", (string)reply.Data["NickName"]);
         GameServer.ReceivedRequest sent = World.Server.Requests[0];
-        Assert.Equal("master.studio.example", sent.Host);
+        Assert.Equal(new System.Uri(GameClient.Instance.m_strHost).Host, sent.Host);
         Assert.Equal("/user.php", sent.Path);
         Assert.Equal("GetUserinfo", sent.QueryArgs["do"]);
         Assert.Equal("ANDROID_ARC", sent.QueryArgs["phpp"]);

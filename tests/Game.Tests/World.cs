@@ -70,6 +70,68 @@ public static class World
         return text;
     }
 
+    // The last request sent for <file>.php?do=<name>.
+    public static ReceivedRequest Sent(Running server, string file, string name)
+    {
+        ReceivedRequest found = null;
+        foreach (ReceivedRequest request in server.Requests)
+        {
+            string doName;
+            if (request.Path.EndsWith("/" + file + ".php") && request.QueryArgs.TryGetValue("do", out doName) && doName == name)
+            {
+                found = request;
+            }
+        }
+        Assert.True(found != null, "no request " + file + ".php?do=" + name);
+        return found;
+    }
+
+    public static ReceivedRequest Sent(string file, string name)
+    {
+        return Sent(Server, file, name);
+    }
+
+    // Runs the body against a server whose replies come from that folder first, then from the shared data.
+    public static void WithData(string folder, Action<Running> body)
+    {
+        Running server = StandInServer.Start(folder + Path.PathSeparator + StandInServer.DefaultDataDir(), 0);
+        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.Port);
+        try
+        {
+            body(server);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Server.Port);
+            server.Stop();
+        }
+    }
+
+    // The tests' own data folder of that name.
+    public static string TestData(string name)
+    {
+        return Path.Combine(AppContext.BaseDirectory, "data", name);
+    }
+
+    // From the logo scene, a tap, to the login scene.
+    public static void ToLogin()
+    {
+        Application.LoadLevel("logo");
+        Until(() => Ui("logo") != null);
+        Frames(60);
+        Ui("logo").SendMessage("OnClick");
+        Until(() => Ui("login") != null);
+    }
+
+    // On through sign-in and game login to the main hub, loaded.
+    public static GameObject ToHub()
+    {
+        ToLogin();
+        Until(() => Ui("MainInterface") != null && Ui("Loading") == null, 30);
+        Frames(2);
+        return Ui("MainInterface");
+    }
+
     // Runs frames until the condition holds (replies arrive on other threads, so this also waits in real time).
     public static void Until(Func<bool> condition, double seconds = 15)
     {

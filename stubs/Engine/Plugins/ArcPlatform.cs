@@ -46,10 +46,17 @@ public static class ArcPlatform
         return sLoggedIn;
     }
 
+    // A signed-in account signs out and onLogoutSuccess reaches the receiver on the next frame; with none, nothing happens.
     public static void logout()
     {
+        if (!sLoggedIn)
+        {
+            return;
+        }
         sLoggedIn = false;
         Debug.Log("ArcPlatform: logged out");
+        string receiver = sReceiver;
+        EngineLoop.Post(() => UnitySendMessage(receiver, "onLogoutSuccess"));
     }
 
     // The test account's values while it is signed in, empty otherwise.
