@@ -365,7 +365,6 @@ public class MainInterface : MonoBehaviour
     /// <param name="res"></param>
     private void GetSevenPlane(Response res)
     {
-        UISystem.Instance.OnLoadOK(gameObject);
         if (res.NetError || !res.Success)
             return;
         int i = 0;

@@ -127,6 +127,8 @@ public class StartTests : GameTest
         World.WithData(World.TestData("fullbag"), server =>
         {
             World.ToHub();
+            // The hub counts the cards once the player's info is in: ask again in case the cards came first.
+            UserData.Instance.RequestUserCards();
             World.Until(() => World.Ui("Sell_Strength_Cancel_MsgBox") != null);
             World.Ui("Sell_Strength_Cancel_MsgBox").SendMessage("OnSellButton");
             Assert.NotNull(World.Ui("SellInterface"));

@@ -15,6 +15,8 @@ public abstract class GameTest
     protected GameTest()
     {
         World.Start();
+        Application.LoadLevel("test");
+        World.Frames(1);
     }
 }
 
@@ -53,10 +55,17 @@ public static class World
         }
     }
 
-    // The object a layer or box of that name under the UI camera, or null.
+    // The newest layer or box of that name under the UI camera, or null.
     public static GameObject Ui(string name)
     {
-        return GameObject.Find("UI Root (2D)/Camera/" + name);
+        GameObject camera = GameObject.Find("UI Root (2D)/Camera");
+        GameObject found = null;
+        for (int i = 0; camera != null && i < camera.transform.childCount; i++)
+        {
+            GameObject child = camera.transform.GetChild(i).gameObject;
+            found = child.name == name && child.activeSelf ? child : found;
+        }
+        return found;
     }
 
     // The text shown by the label on the object or any object under it.
@@ -91,7 +100,8 @@ public static class World
         return Sent(Server, file, name);
     }
 
-    // Runs the body against a server whose replies come from that folder first, then from the shared data.
+    // Runs the body against a server whose replies come from that folder first, then from the shared data. The server
+    // stays up: requests still on their way to it must not fail into the next test.
     public static void WithData(string folder, Action<Running> body)
     {
         Running server = StandInServer.Start(folder + Path.PathSeparator + StandInServer.DefaultDataDir(), 0);
@@ -103,7 +113,6 @@ public static class World
         finally
         {
             Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Server.Port);
-            server.Stop();
         }
     }
 
