@@ -389,6 +389,7 @@ public class ExUIMenuGroups : MonoBehaviour
     {
         m_GridGoods.gameObject.BroadcastMessage("OnSelectRechargeGoods", index, SendMessageOptions.DontRequireReceiver);
         m_n32SelectGoods = index;
+        Recharge.IOSPw_payitemIndex = index;
 
         Debug.Log("goods Index____---------" + index);
     }

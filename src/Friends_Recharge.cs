@@ -85,7 +85,7 @@ public class NewRecharge : MonoBehaviour
         if (res.Status == 1)
         {
             Debug.LogError("aaaa===============" + res.ToJson());
-            GoodsData tempGoodsData = ExUIMenuGroups.IOSPw_DicGoods[IOSPw_payitemIndex];
+            GoodsData tempGoodsData = NewExUIMenuGroups.IOSPw_DicGoods[IOSPw_payitemIndex];
         }
         else
         {
@@ -97,7 +97,7 @@ public class NewRecharge : MonoBehaviour
     {
         try
         {
-            GoodsData tempGoodsData = ExUIMenuGroups.IOSPw_DicGoods[IOSPw_payitemIndex];
+            GoodsData tempGoodsData = NewExUIMenuGroups.IOSPw_DicGoods[IOSPw_payitemIndex];
             // The activity object is kept in jo because PurchaseFinished later calls
             // V3Billing_Consume on it.
             jc= new AndroidJavaClass("com.unity3d.player.UnityPlayer");
@@ -118,9 +118,9 @@ public class NewRecharge : MonoBehaviour
             return;
         }
         string payID = string.Empty;
-        if (ExUIMenuGroups.IOSPw_DicGoods.ContainsKey(IOSPw_payitemIndex))
+        if (NewExUIMenuGroups.IOSPw_DicGoods.ContainsKey(IOSPw_payitemIndex))
         {
-            string productID = ExUIMenuGroups.IOSPw_DicGoods[IOSPw_payitemIndex].productId;
+            string productID = NewExUIMenuGroups.IOSPw_DicGoods[IOSPw_payitemIndex].productId;
 			AdXTracking.SendAdXEvent("startPurchse",null,productID);
             if (UserInfoNotice.Apple_DicGoods.ContainsKey(productID))
             {
@@ -186,7 +186,7 @@ public class NewRecharge : MonoBehaviour
             return;
         }
 
-        var tempGoodsData = m_ExUIMenuGroups.GetSelectGoods();
+        var tempGoodsData = NewExUIMenuGroups.IOSPw_DicGoods[IOSPw_payitemIndex];
         Debug.Log("pay inf0:::" + tempGoodsData.productId);
         // The loading overlay is cleared first thing in the callback, so it is removed on success
         // and on failure alike.
@@ -260,8 +260,8 @@ public class NewRecharge : MonoBehaviour
         string signedData = str;
         // IOSPw_payitemIndex must still hold the pack chosen in OnBuy, since the product id sent
         // to the server is read from it here rather than from the purchase data.
-        GoodsData tempGoodsData = ExUIMenuGroups.IOSPw_DicGoods[IOSPw_payitemIndex];
-        LitJson.JsonData paraJson = new LitJson.JsonData(LitJson.JsonType.Object);
+        GoodsData tempGoodsData = NewExUIMenuGroups.IOSPw_DicGoods[IOSPw_payitemIndex];
+        LitJson.JsonData paraJson = new LitJson.JsonData();
         paraJson["udid"] = GameClient.Instance.UDID;
         paraJson["gameRoleId"] =UserData.Instance.Info.UID;
         paraJson["userName"] = UserData.Instance.Info.UserName;
@@ -483,7 +483,7 @@ public class Recharge : MonoBehaviour
             return;
         }
 
-        var tempGoodsData = m_ExUIMenuGroups.GetSelectGoods();
+        var tempGoodsData = ExUIMenuGroups.IOSPw_DicGoods[IOSPw_payitemIndex];
         Debug.Log("pay inf0:::" + tempGoodsData.productId);
         // The loading overlay is cleared first thing in the callback, so it is removed on success
         // and on failure alike.
@@ -551,7 +551,7 @@ public class Recharge : MonoBehaviour
         // IOSPw_payitemIndex must still hold the pack chosen in OnBuy, since the product id and
         // prices are read from it here rather than from the purchase data.
         GoodsData tempGoodsData = ExUIMenuGroups.IOSPw_DicGoods[IOSPw_payitemIndex];
-        LitJson.JsonData paraJson = new LitJson.JsonData(LitJson.JsonType.Object);
+        LitJson.JsonData paraJson = new LitJson.JsonData();
         paraJson["udid"] = GameClient.Instance.UDID;
         paraJson["gameRoleId"] =UserData.Instance.Info.UID;
         paraJson["userName"] = UserData.Instance.Info.UserName;
@@ -805,7 +805,7 @@ public class RechargeAwardInfo : MonoBehaviour
     void OnCardButtonClick()
     {
          // dataall is saved in Init, so this handler works only after Init has run.
-         TiptopCardDetails.CreateBaseCardID(dataall["WelfareId"].ToString());
+         TiptopCardDetails.CreateBaseCardID(dataall["WelfareId"].ToString(), null, null, null, false);
     }
    
 }

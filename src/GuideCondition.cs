@@ -13,4 +13,11 @@ public enum GuideCondition
     EnterStrengthCard,
     EnterSelectInterface,
     ClickTipTopDetail,
+    EnterShop,
+    ClickSelelctedShopBag,
+    ClickBuyBag,
+    CkickBuyOk,
+    ClickReturnToMainViewFromCardBag,
+    EnterCountineBuyCard,
+    ClickReturnToCardBagViewFromCountineBuyCard,
 }

@@ -73,6 +73,14 @@ public class HttpClient : MonoBehaviour
         StartCoroutine(Fetch(new WWW(url), callback));
     }
 
+    /// <summary>
+    /// A plain GET of a file on the game-server host ("/public/images/activity/<name>").
+    /// </summary>
+    public void Request(string path, System.Action<WWW> callback)
+    {
+        RequestUrl(Combine(GameClient.Instance.m_strHost, path), callback);
+    }
+
     IEnumerator Send(string url, WWWForm form, OnResponse callback)
     {
         WWW www = form == null ? new WWW(url) : new WWW(url, form);

@@ -230,12 +230,10 @@ public class NewExUIMenuGroups : MonoBehaviour
     {
         if (IOSPw_DicGoods.Count > 0)
         {
+            RechargeMonthGoods.gameObject.SetActive(false);
+            m_GridGoods.transform.localPosition = new Vector3(m_GridGoods.transform.localPosition.x, 150, m_GridGoods.transform.localPosition.z);
             foreach (GoodsData goods in IOSPw_DicGoods.Values)
             {
-                // Runs on every product, so the slot is hidden and the grid moved up even when
-                // there is no Img 7 product.
-                RechargeMonthGoods.gameObject.SetActive(false);
-                m_GridGoods.transform.localPosition = new Vector3(m_GridGoods.transform.localPosition.x, 150, m_GridGoods.transform.localPosition.z);
                 if (goods.img != 7)
                 {
                     GameObject obj = (GameObject)Instantiate(IOSPwShopItem);
@@ -377,6 +375,7 @@ public class NewExUIMenuGroups : MonoBehaviour
         // DontRequireReceiver, any object lacking the handler logs an error.
         UISystem.Instance.BroadcastMessage("OnSelectRechargeGoods", index);
         m_n32SelectGoods = index;
+        NewRecharge.IOSPw_payitemIndex = index;
 
         Debug.Log("goods Index____---------" + index);
     }

@@ -59,6 +59,26 @@ public class Response
         get { return Field("data"); }
     }
 
+    // The envelope's status as a number (1 success).
+    public int Status
+    {
+        get
+        {
+            JsonData status = Field("status");
+            return status == null ? 0 : int.Parse(status.ToString());
+        }
+    }
+
+    // The banner image of deposit.php?do=GetPayInfo, at the envelope's top level; null without one.
+    public string Banner
+    {
+        get
+        {
+            JsonData banner = Field("Banner");
+            return banner == null ? null : banner.ToString();
+        }
+    }
+
     // Never null: the transport error, or the server's message ("" when it sends none).
     public string ErrorMessage
     {

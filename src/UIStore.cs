@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using LitJson;
-using libDB;
 
 /// <summary>
 /// Shop screen. It loads goods, builds one element per goods, tracks the selected goods and runs

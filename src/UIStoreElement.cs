@@ -215,11 +215,11 @@ public class UIStoreElement : MonoBehaviour
                     setTime(gData.RemainTime);
                     if (Singleton<LanguageSystem>.Instance.CurrentLanguage.ToLower() == "en")
                     {
-                        m_FreeInfo.m_labelTimeTxt.text = Singleton<LanguageSystem>.Instance.IDTable.GetUIString("BuyCardBagFreeTime") + Common.SecondToStrTime(gData.CoolDown, "HH:mm:ss");
+                        m_FreeInfo.m_labelTimeTxt.text = Singleton<LanguageSystem>.Instance.IDTable.GetUIString("BuyCardBagFreeTime") + Common.SecondToStrTime(gData.RemainTime, "HH:mm:ss");
                     }
                     else
                     {
-                        m_FreeInfo.m_labelTimeTxt.text = Common.SecondToStrTime(gData.CoolDown,"HH:mm:ss") + Singleton<LanguageSystem>.Instance.IDTable.GetUIString("BuyCardBagFreeTime");
+                        m_FreeInfo.m_labelTimeTxt.text = Common.SecondToStrTime(gData.RemainTime,"HH:mm:ss") + Singleton<LanguageSystem>.Instance.IDTable.GetUIString("BuyCardBagFreeTime");
                     }
                 }
             }

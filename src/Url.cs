@@ -25,4 +25,15 @@ public static class Url
     // Sprite war thief (gnome) battle (form gnomeNum, isManual, isNew) and its manual rounds.
     public const string SPRITEWAR_THIEVEBATLEFIGHT = "spritewar.php?do=ThieveBattle";
     public const string SPRITEWAR_THIEVEBATTLE = "spritewar.php?do=ThieveManualBattle";
+
+    // Card-pack shop (form version=new): the goods list, a purchase and a free pull (GoodsId), and
+    // the same in the guide.
+    public const string SHOP_NEW_GETGOODS = "shop.php?do=NewGetGoods";
+    public const string SHOP_NEW_BUYGOODS = "shop.php?do=NewBuyGoods";
+    public const string SHOP_NEW_FREEBUY = "shop.php?do=NewFreeBuy";
+    public const string SHOP_GUIDE_GETGOODS = "shop.php?do=GuideGetGoods";
+    public const string SHOP_GUIDE_BUYGOOD = "shop.php?do=GuideBuyGood";
+
+    // Card-creation currency exchange (form Type, Num).
+    public const string CREATECARD_EXCHANGE = "card.php?do=CreateCardExchange";
 }

@@ -68,6 +68,8 @@ public class UserData
     public bool ShowMuchCardInfo { get; set; }
     public bool ShowReport { get; set; }
     public int ShowVipDetailInRecharge { get; set; }
+    // The currency of the last shop purchase: 1 coins, 2 cash, 3 tickets.
+    public int ShopBuyType { get; set; }
     public bool logOut { get; set; }
 
     /// <summary>
@@ -124,6 +126,14 @@ public class UserData
         {
             m_pobjCardGroup.UpdateRune(userRuneId, level, exp);
         }
+    }
+
+    // Downloaded images by file name (store goods, recharge banner).
+    public Dictionary<string, UnityEngine.Texture2D> m_dicTextures = new Dictionary<string, UnityEngine.Texture2D>();
+
+    public void AddTexture(string name, UnityEngine.Texture2D tex)
+    {
+        m_dicTextures[name] = tex;
     }
 
     public void RequestUserInfo()

@@ -9,6 +9,9 @@ public class UserInfo
 {
     public string UID { get; private set; }
     public string NickName { get; private set; }
+    // The account name (the purchase report sends it) and the code a share invites friends with.
+    public string UserName { get; private set; }
+    public string InviteCode { get; private set; }
     public int Level { get; private set; }
     public int Exp { get; private set; }
     public int Energy { get; private set; }
@@ -42,6 +45,8 @@ public class UserInfo
     {
         UID = data["Uid"].ToString();
         NickName = data["NickName"].ToString();
+        UserName = data.Contains("UserName") ? data["UserName"].ToString() : string.Empty;
+        InviteCode = data.Contains("InviteCode") ? data["InviteCode"].ToString() : string.Empty;
         Level = Int(data, "Level");
         Exp = Int(data, "Exp");
         Energy = Int(data, "Energy");

@@ -10,6 +10,8 @@ public class UserInfoNotice : MonoBehaviour
     public static bool m_bIsEffect;
     // The badge shows its texture once the effect is off.
     public static bool m_bIsTexture;
+    // The App Store products by product id (their pay ids); the store on this platform adds none.
+    public static System.Collections.Generic.Dictionary<string, GoodsData> Apple_DicGoods = new System.Collections.Generic.Dictionary<string, GoodsData>();
 
     public UILabel m_labelName;
     public UILabel m_labelLevel;

@@ -11,6 +11,12 @@ public class TwitterShare : MonoBehaviour
     {
         m_instant = this;
     }
+
+    // Posts nothing: there is no Twitter here.
+    public void Share(string text)
+    {
+        Debug.Log("TwitterShare: would post \"" + text + "\"");
+    }
 }
 
 // Where a share goes (the game passes it to its SoftBlogMsgBox).
