@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Resources: loads from the Resources folder beside the build. A .prefab file is a prefab
-// description (one script a line on the root, "child/path: Type" on a child, "Type.field = value" or "= [n]" for a field);
+// description (one script a line on the root, "child/path: Type" on a child, "Type.field = value", "= [n]" for an array,
+// "= child/path" or "= ." (the root) for an object of the prefab);
 // .txt/.json/.bytes give a TextAsset, .png/.jpg a Texture2D, .ogg/.wav an AudioClip; nothing there gives null.
 using System;
 using System.Collections.Generic;
@@ -99,21 +100,27 @@ namespace UnityEngine
                 Component c = null;
                 foreach (GameObject go in root.Walk(false))
                 {
-                    c = c ?? go.GetComponent(type);
+                    // Not GetComponent: on a placeholder that would add the script.
+                    c = c ?? Array.Find(go.GetComponents<Component>(), type.IsInstanceOfType);
                 }
                 FieldInfo f = type.GetField(fieldName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 if (c == null || f == null)
                 {
                     throw new InvalidDataException(path + ".prefab: no " + type.Name + "." + fieldName);
                 }
-                f.SetValue(c, Parse(line.Substring(eq + 1).Trim(), f, c.gameObject));
+                f.SetValue(c, Parse(line.Substring(eq + 1).Trim(), f, c.gameObject, root));
             }
             return root;
         }
 
-        static object Parse(string text, FieldInfo f, GameObject owner)
+        static object Parse(string text, FieldInfo f, GameObject owner, GameObject root)
         {
             Type t = f.FieldType;
+            if (typeof(Object).IsAssignableFrom(t))
+            {
+                GameObject go = text == "." ? root : root.transform.FindChild(text).gameObject;
+                return t == typeof(GameObject) ? (object)go : go.GetComponent(t);
+            }
             if (t.IsArray && text.StartsWith("[") && text.EndsWith("]"))
             {
                 int n = int.Parse(text.Substring(1, text.Length - 2), CultureInfo.InvariantCulture);
