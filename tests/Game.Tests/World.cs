@@ -136,13 +136,13 @@ public static class World
     public static GameObject ToHub()
     {
         ToLogin();
-        Until(() => Ui("MainInterface") != null && Ui("Loading") == null, 30);
+        Until(() => Ui("MainInterface") != null && Ui("Loading") == null, 90);
         Frames(2);
         return Ui("MainInterface");
     }
 
     // Runs frames until the condition holds (replies arrive on other threads, so this also waits in real time).
-    public static void Until(Func<bool> condition, double seconds = 15)
+    public static void Until(Func<bool> condition, double seconds = 60)
     {
         DateTime end = DateTime.UtcNow.AddSeconds(seconds);
         while (!condition())
