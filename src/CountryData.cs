@@ -22,4 +22,6 @@ public class CountryData
     }
 
     public CountryInfo Info;
+    // Which part of the country-war map the next map reply refreshes (0 all, 1 resources).
+    public int _mapAct { get; set; }
 }

@@ -13,4 +13,12 @@ public enum GuideCondition
     EnterStrengthCard,
     EnterSelectInterface,
     ClickTipTopDetail,
+    EnterMapUI,
+    EnterStageUI,
+    EnterMaze,
+    MazeStageUnlock,
+    FinishStage1_2,
+    ClickButtonReturnToMainFromStageView,
+    ClickButtonTipInfo,
+    EnterArena,
 }

@@ -19,6 +19,12 @@ public class GuideSystem : Singleton<GuideSystem>
         m_bRunning = false;
     }
 
+    // The beginner's battles are over (MapUI, GuideFinish): the guide goes on from its new data.
+    public void guideDataNew()
+    {
+        m_bRunning = false;
+    }
+
     public void OnEvent(GuideCondition condition)
     {
         OnEvent(condition, null);

@@ -8,4 +8,14 @@ public class MazeShow : MonoBehaviour
 {
     public string MapID;
     public int Floor;
+    public StringIDLabel m_pobjLabelFloor;
+
+    // The maze of that stage, entered on that floor.
+    public void Init(string stageID, int layer)
+    {
+        MapID = Singleton<MapDataBase>.Instance.GetStageData(stageID).MapID;
+        Floor = layer;
+        m_pobjLabelFloor.stringID = "curLayer";
+        m_pobjLabelFloor.Format(new string[] { layer.ToString() });
+    }
 }

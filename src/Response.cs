@@ -82,6 +82,16 @@ public class Response
         }
     }
 
+    // The country war's state ("1" on, "2" over, "3" the king's time) on forcefight.php?do=GetForceStatus.
+    public string CurrentStatus
+    {
+        get
+        {
+            JsonData status = Field("CurrentStatus");
+            return status == null ? null : status.ToString();
+        }
+    }
+
     public JsonData Achievements
     {
         get { return Field("achievements"); }

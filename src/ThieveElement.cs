@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataTable;
 
 /// <summary>
 /// One thief row: type, level, HP, attack count, discoverer, last attacker and flee countdown.

@@ -25,4 +25,7 @@ public static class Url
     // Sprite war thief (gnome) battle (form gnomeNum, isManual, isNew) and its manual rounds.
     public const string SPRITEWAR_THIEVEBATLEFIGHT = "spritewar.php?do=ThieveBattle";
     public const string SPRITEWAR_THIEVEBATTLE = "spritewar.php?do=ThieveManualBattle";
+
+    // The VIP one-click clear of a maze tower (form MapStageId).
+    public const string VIP_WHOLETOWER = "maze.php?do=WholeTower";
 }

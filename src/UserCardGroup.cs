@@ -26,6 +26,26 @@ public class UserCardGroup
         }
     }
 
+    // The highest star of the deck's cards.
+    public int MaxStar
+    {
+        get { return MaxStarOf(m_listCards); }
+    }
+
+    public static int MaxStarOf(IEnumerable<UserCardInfo> cards)
+    {
+        int star = 0;
+        foreach (UserCardInfo card in cards)
+        {
+            CardInfo info = Singleton<CardDataBase>.Instance.GetCardForID(card.CardId);
+            if (info != null && info.Star > star)
+            {
+                star = info.Star;
+            }
+        }
+        return star;
+    }
+
     public string[] GetUserCardIDs()
     {
         return m_listCards.ConvertAll(card => card.UserCardId).ToArray();

@@ -22,6 +22,12 @@ public class UserCardGroups
         }
     }
 
+    // Null for an unknown deck id.
+    public UserCardGroup GetUserCardGroup(string groupId)
+    {
+        return m_listGroups.Find(group => group.GroupId == groupId);
+    }
+
     // Null when the card is in no deck.
     public UserCardInfo GetUserCardInfo(string userCardId)
     {

@@ -10,6 +10,9 @@ public class UserCards
     Dictionary<string, UserCardInfo> m_dictCards = new Dictionary<string, UserCardInfo>();
     CardSortType m_eSortType = CardSortType.OrderByGetTime;
 
+    // The highest star of the cards owned; raised as better cards come in.
+    public int MaxStar { get; set; }
+
     public void Load(JsonData cards)
     {
         m_dictCards.Clear();
@@ -18,6 +21,7 @@ public class UserCards
             UserCardInfo card = new UserCardInfo(cards[i]);
             m_dictCards[card.UserCardId] = card;
         }
+        MaxStar = UserCardGroup.MaxStarOf(m_dictCards.Values);
     }
 
     public UserCardInfo GetUserCardInfo(string userCardId)

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using LitJson;
+using UnityEngine;
 
 /// <summary>
 /// What the client knows of the logged-in player. Each Request* method sends its request, fills
@@ -69,6 +70,14 @@ public class UserData
     public bool ShowReport { get; set; }
     public int ShowVipDetailInRecharge { get; set; }
     public bool logOut { get; set; }
+    // The map the map screen opened on (0 when the saved one is unknown); -1 once a stage panel closes.
+    public int currentStageId { get; set; }
+
+    // The cooldowns a player can buy off; the reply goes to the layers as OnBuy<type> (OnBuyThievesTime).
+    public enum ECoolTimeType
+    {
+        ThievesTime = 1,
+    }
 
     /// <summary>
     /// Forgets the player (logout, or before another account logs in) and stops the periodic
@@ -269,8 +278,26 @@ public class UserData
             if (ret.Success && session == m_n32Session)
             {
                 Stages = new UserStages(ret.Data["Stages"]);
+                Stages.ExploreOneKey = int.Parse(ret.Data["ExploreOneKey"].ToString());
             }
             UISystem.Instance.BroadcastMessage("OnGetUserStage", ret);
+        });
+    }
+
+    // Buys off the cooldown of that type with secondsLeft to run; a success costs the reply's Cash.
+    public void RequestBuyTime(ECoolTimeType type, int secondsLeft)
+    {
+        int session = m_n32Session;
+        WWWForm form = new WWWForm();
+        form.AddField("Type", (int)type);
+        form.AddField("Time", secondsLeft);
+        HttpClient.Instance.Request("user.php?do=BuyCoolTime", form, delegate(Response ret)
+        {
+            if (ret.Success && session == m_n32Session && m_pobjUserInfo != null)
+            {
+                m_pobjUserInfo.Cash -= int.Parse(ret.Data["Cash"].ToString());
+            }
+            UISystem.Instance.BroadcastMessage("OnBuy" + type, ret);
         });
     }
 }

@@ -10,8 +10,11 @@ public class UserInfo
     public string UID { get; private set; }
     public string NickName { get; private set; }
     public int Level { get; private set; }
-    public int Exp { get; private set; }
-    public int Energy { get; private set; }
+    public int Exp { get; set; }
+    // The experience of the current level's start and of the next level (-1 at the level cap, "MAX").
+    public int PrevExp { get; set; }
+    public int NextExp { get; set; }
+    public int Energy { get; set; }
     public int Coins { get; set; }
     public int Cash { get; set; }
     public int Ticket { get; set; }
@@ -32,6 +35,12 @@ public class UserInfo
     public JsonData invite { get; private set; }
     public bool Boss { get; set; }
     public int TreeActStatus { get; set; }
+    // 0: one map button per map of the catalogue; otherwise that many buttons.
+    public int MaxMapStageId { get; private set; }
+    public int VipLevel { get; private set; }
+    public string InviteCode { get; private set; }
+    // The deck id the player fights with.
+    public string DefaultGroup { get; set; }
 
     public UserInfo(JsonData data)
     {
@@ -44,6 +53,8 @@ public class UserInfo
         NickName = data["NickName"].ToString();
         Level = Int(data, "Level");
         Exp = Int(data, "Exp");
+        PrevExp = Int(data, "PrevExp");
+        NextExp = data["NextExp"].ToString() == "MAX" ? -1 : Int(data, "NextExp");
         Energy = Int(data, "Energy");
         Coins = Int(data, "Coins");
         Cash = Int(data, "Cash");
@@ -56,6 +67,10 @@ public class UserInfo
         FriendApplyNum = Int(data, "FriendApplyNum");
         MaxCard = Int(data, "MaxCard");
         Paid = Int(data, "Paid");
+        MaxMapStageId = Int(data, "MaxMapStageId");
+        VipLevel = Int(data, "VipLevel");
+        InviteCode = data["InviteCode"].ToString();
+        DefaultGroup = data["DefaultGroup"].ToString();
 
         List<string> steps = new List<string>();
         JsonData freshStep = data["FreshStep"];

@@ -9,6 +9,12 @@ public class UserStage
     public int Star { get; set; }
     public bool hasCounter { get; set; }
 
+    // A stage cleared for the first time: its first star.
+    public UserStage()
+    {
+        Star = 1;
+    }
+
     public UserStage(JsonData data)
     {
         Star = int.Parse(data["Star"].ToString());

@@ -9,6 +9,9 @@ public class UserStages
 {
     Dictionary<string, UserStage> m_dictStages = new Dictionary<string, UserStage>();
 
+    // 1 when the ten-times explore is open to the player (ExploreOneKey of the reply).
+    public int ExploreOneKey { get; set; }
+
     public UserStages(JsonData stages)
     {
         foreach (string stageId in stages.Keys)
@@ -26,5 +29,19 @@ public class UserStages
             return stage;
         }
         return null;
+    }
+
+    // The record of a stage cleared for the first time.
+    public UserStage CreateStage(string stageId)
+    {
+        UserStage stage = new UserStage();
+        m_dictStages[stageId] = stage;
+        return stage;
+    }
+
+    // Never null: a map the catalogue doesn't know is a locked map without stars.
+    public UserMap GetMap(string mapId)
+    {
+        return new UserMap(this, mapId);
     }
 }

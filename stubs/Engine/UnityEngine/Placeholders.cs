@@ -1,4 +1,5 @@
-// Stand-in for the missing prefab and scene content: blank placeholders for a script's empty serialized fields,
+// Stand-in for the missing prefab and scene content: blank placeholders for a script's empty serialized fields (a field of a
+// script type that stands on the object or above it links to that script),
 // and Instantiate's copy of a hierarchy (serialized fields only; references inside the copy point at the copies).
 using System;
 using System.Collections;
@@ -41,6 +42,16 @@ namespace UnityEngine
                 {
                     return MakeChild(owner, name).transform;
                 }
+                for (Transform t = owner.transform; t != null; t = t.parent)
+                {
+                    foreach (Component c in t.gameObject.m_components)
+                    {
+                        if (c.GetType() == type)
+                        {
+                            return c;    // the prefab's link to that script on the object or above it
+                        }
+                    }
+                }
                 if (type.IsAbstract || Repeats(owner, type))
                 {
                     return null;
@@ -60,19 +71,13 @@ namespace UnityEngine
             }
         }
 
-        // A script type already standing on the owner or above it would fill its fields without end.
+        // Too deep a chain of placeholders would fill fields without end.
         static bool Repeats(GameObject owner, Type type)
         {
             int depth = 0;
-            for (Transform t = owner.transform; t != null; t = t.parent, depth++)
+            for (Transform t = owner.transform; t != null; t = t.parent)
             {
-                foreach (Component c in t.gameObject.m_components)
-                {
-                    if (c.GetType() == type)
-                    {
-                        return true;
-                    }
-                }
+                depth++;
             }
             return depth > 12;
         }

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Resources: loads from the Resources folder beside the build. A .prefab file is a prefab
-// description (one script a line on the root, "child/path: Type" on a child, "Type.field = value" or "= [n]" for a field);
+// description (one script a line on the root, "child/path: Type" on a child, "[child/path: ]Type.field = value", "= [n]" or
+// "= (x,y,z,w)" for a field of the first such script under the root or that child);
 // .txt/.json/.bytes give a TextAsset, .png/.jpg a Texture2D, .ogg/.wav an AudioClip; nothing there gives null.
 using System;
 using System.Collections.Generic;
@@ -93,11 +94,13 @@ namespace UnityEngine
             }
             foreach (string line in values)
             {
-                int eq = line.IndexOf('='), dot = line.LastIndexOf('.', eq);
-                Type type = FindType(line.Substring(0, dot).Trim());
+                int eq = line.IndexOf('='), dot = line.LastIndexOf('.', eq), colon = line.IndexOf(':');
+                colon = colon < eq ? colon : -1;
+                GameObject scope = colon < 0 ? root : root.transform.FindChild(line.Substring(0, colon).Trim()).gameObject;
+                Type type = FindType(line.Substring(colon + 1, dot - colon - 1).Trim());
                 string fieldName = line.Substring(dot + 1, eq - dot - 1).Trim();
                 Component c = null;
-                foreach (GameObject go in root.Walk(false))
+                foreach (GameObject go in scope.Walk(false))
                 {
                     c = c ?? go.GetComponent(type);
                 }
@@ -124,6 +127,12 @@ namespace UnityEngine
                     array.SetValue(Placeholders.Make(owner, f.Name + i, element), i);
                 }
                 return array;
+            }
+            if (t.IsValueType && text.StartsWith("(") && text.EndsWith(")"))
+            {
+                string[] parts = text.Substring(1, text.Length - 2).Split(',');
+                object[] floats = Array.ConvertAll(parts, p => (object)float.Parse(p, CultureInfo.InvariantCulture));
+                return Activator.CreateInstance(t, floats);
             }
             if (t == typeof(string))
             {
