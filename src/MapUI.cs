@@ -305,6 +305,7 @@ public class MapUI : MonoBehaviour {
 		UserStage userStage = UserData.Instance.Stages.GetStage(m_strBattleStageID);
 		MapDataBase.MapData mapData = Singleton<MapDataBase>.Instance.GetMapData(SelectMapID);
 		UserMap userMap = UserData.Instance.Stages.GetMap(SelectMapID);
+		int playedLevel = userStage == null ? 0 : userStage.Star;
 		
 		// Counter battles never cost energy.
 		if(userStage != null && userStage.hasCounter) bConsumEnergy=false;
@@ -376,11 +377,9 @@ public class MapUI : MonoBehaviour {
 			});
 		}
 
-		int nEnerge = 0;
-		// Energy comes from the level matching the current star count, so Star 3 reads level index
-		// 2. Stages with no record use level 0.
-		if(userStage == null) nEnerge = stageData.GetLevel(0).Energy;
-		else nEnerge = stageData.GetLevel(userStage.Star-1).Energy;
+		// Energy comes from the level fought, the star count before the battle (level 0 for a stage
+		// with no record), as the stage panel showed it; a counter battle costs none.
+		int nEnerge = bConsumEnergy ? stageData.GetLevel(playedLevel).Energy : 0;
 
 		UserData.Instance.Info.Exp = int.Parse(result["Exp"].ToString());
 		UserData.Instance.Info.PrevExp = int.Parse(result["PrevExp"].ToString());

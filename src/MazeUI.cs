@@ -246,7 +246,7 @@ public class MazeUI : DetailUI
 				UserData.Instance.Info.Cash -= cash;
 			}
 
-			UISystem.Instance.ShowLoading(gameObject);
+			UISystem.Instance.ShowLoading(m_pobjMapUI.gameObject);
 			WWWForm form = new WWWForm();
 			MapDataBase.StageData stageData = MapDataBase.Instance.GetStageData(m_strStageID);
 			form.AddField("MapStageId", stageData.MapID);

@@ -21,6 +21,10 @@ public class UserMap
         get
         {
             MapDataBase.MapData[] maps = Singleton<MapDataBase>.Instance.MapArray;
+            if (Singleton<MapDataBase>.Instance.GetMapData(m_strMapID) == null)
+            {
+                return false;
+            }
             for (int i = 0; i < maps.Length; i++)
             {
                 if (maps[i].ID == m_strMapID && i == 0)

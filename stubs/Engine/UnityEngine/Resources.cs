@@ -102,7 +102,7 @@ namespace UnityEngine
                 Component c = null;
                 foreach (GameObject go in scope.Walk(false))
                 {
-                    c = c ?? go.GetComponent(type);
+                    c = c ?? go.m_components.Find(k => type.IsInstanceOfType(k));
                 }
                 FieldInfo f = type.GetField(fieldName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 if (c == null || f == null)
