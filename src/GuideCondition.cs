@@ -20,4 +20,12 @@ public enum GuideCondition
     ClickReturnToMainViewFromCardBag,
     EnterCountineBuyCard,
     ClickReturnToCardBagViewFromCountineBuyCard,
+    EnterMapUI,
+    EnterStageUI,
+    EnterMaze,
+    MazeStageUnlock,
+    FinishStage1_2,
+    ClickButtonReturnToMainFromStageView,
+    ClickButtonTipInfo,
+    EnterArena,
 }

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The share prompt: a text id filled with the args (a five-star card's stars, name and the
-/// player's invite code). Share posts the text through the TwitterShare the opener added to the
+/// The share prompt (a five-star card drawn, a map cleared): a text id filled with the args. Share posts the text through the TwitterShare the opener added to the
 /// box and reports 4; close reports 0.
 /// </summary>
 public class SoftBlogMsgBox : MessageBox
@@ -16,6 +15,12 @@ public class SoftBlogMsgBox : MessageBox
     {
         m_labelInfo.stringID = textId;
         m_labelInfo.Format(args);
+    }
+
+    // The map-clear prompt: the same, with its award flag and share platform.
+    public void Init(string textId, string[] args, bool award, string mode, DiffusionPlatform platform)
+    {
+        Init(textId, args, mode);
     }
 
     void OnShareButton()

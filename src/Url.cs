@@ -36,4 +36,7 @@ public static class Url
 
     // Card-creation currency exchange (form Type, Num).
     public const string CREATECARD_EXCHANGE = "card.php?do=CreateCardExchange";
+
+    // The VIP one-click clear of a maze tower (form MapStageId).
+    public const string VIP_WHOLETOWER = "maze.php?do=WholeTower";
 }

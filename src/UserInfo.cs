@@ -11,10 +11,12 @@ public class UserInfo
     public string NickName { get; private set; }
     // The account name (the purchase report sends it) and the code a share invites friends with.
     public string UserName { get; private set; }
-    public string InviteCode { get; private set; }
     public int Level { get; private set; }
-    public int Exp { get; private set; }
-    public int Energy { get; private set; }
+    public int Exp { get; set; }
+    // The experience of the current level's start and of the next level (-1 at the level cap, "MAX").
+    public int PrevExp { get; set; }
+    public int NextExp { get; set; }
+    public int Energy { get; set; }
     public int Coins { get; set; }
     public int Cash { get; set; }
     public int Ticket { get; set; }
@@ -35,6 +37,12 @@ public class UserInfo
     public JsonData invite { get; private set; }
     public bool Boss { get; set; }
     public int TreeActStatus { get; set; }
+    // 0: one map button per map of the catalogue; otherwise that many buttons.
+    public int MaxMapStageId { get; private set; }
+    public int VipLevel { get; private set; }
+    public string InviteCode { get; private set; }
+    // The deck id the player fights with.
+    public string DefaultGroup { get; set; }
 
     public UserInfo(JsonData data)
     {
@@ -46,9 +54,10 @@ public class UserInfo
         UID = data["Uid"].ToString();
         NickName = data["NickName"].ToString();
         UserName = data.Contains("UserName") ? data["UserName"].ToString() : string.Empty;
-        InviteCode = data.Contains("InviteCode") ? data["InviteCode"].ToString() : string.Empty;
         Level = Int(data, "Level");
         Exp = Int(data, "Exp");
+        PrevExp = Int(data, "PrevExp");
+        NextExp = data["NextExp"].ToString() == "MAX" ? -1 : Int(data, "NextExp");
         Energy = Int(data, "Energy");
         Coins = Int(data, "Coins");
         Cash = Int(data, "Cash");
@@ -61,6 +70,10 @@ public class UserInfo
         FriendApplyNum = Int(data, "FriendApplyNum");
         MaxCard = Int(data, "MaxCard");
         Paid = Int(data, "Paid");
+        MaxMapStageId = Int(data, "MaxMapStageId");
+        VipLevel = Int(data, "VipLevel");
+        InviteCode = data["InviteCode"].ToString();
+        DefaultGroup = data["DefaultGroup"].ToString();
 
         List<string> steps = new List<string>();
         JsonData freshStep = data["FreshStep"];
