@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using LitJson;
-using DeckData;
 
 public class NameChangePrefab : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using LitJson;
-using DeckData;
 
 /// <summary>
 /// One entry in the update notes list; a click opens its full text in the owning

@@ -25,4 +25,8 @@ public static class Url
     // Sprite war thief (gnome) battle (form gnomeNum, isManual, isNew) and its manual rounds.
     public const string SPRITEWAR_THIEVEBATLEFIGHT = "spritewar.php?do=ThieveBattle";
     public const string SPRITEWAR_THIEVEBATTLE = "spritewar.php?do=ThieveManualBattle";
+
+    // Event rankings: every tab's list (no form), and the top of one tab (form Type = the tab's key in the lists).
+    public const string Get_ActionRankView_Data = "rank.php?do=GetActionRank";
+    public const string ACTION_RANK_TOP = "rank.php?do=GetActionRankTop";
 }

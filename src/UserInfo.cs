@@ -9,6 +9,9 @@ public class UserInfo
 {
     public string UID { get; private set; }
     public string NickName { get; private set; }
+    // Head id: a card id, or "0" for the default head of the player's Sex ("0"/"1"); the settings screen sets it.
+    public string Avatar { get; set; }
+    public string Sex { get; private set; }
     public int Level { get; private set; }
     public int Exp { get; private set; }
     public int Energy { get; private set; }
@@ -42,6 +45,8 @@ public class UserInfo
     {
         UID = data["Uid"].ToString();
         NickName = data["NickName"].ToString();
+        Avatar = data["Avatar"].ToString();
+        Sex = data["Sex"].ToString();
         Level = Int(data, "Level");
         Exp = Int(data, "Exp");
         Energy = Int(data, "Energy");

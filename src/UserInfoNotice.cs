@@ -10,6 +10,8 @@ public class UserInfoNotice : MonoBehaviour
     public static bool m_bIsEffect;
     // The badge shows its texture once the effect is off.
     public static bool m_bIsTexture;
+    // The avatar cache was cleared (settings): the head is loaded anew.
+    public static bool ifHeadClear;
 
     public UILabel m_labelName;
     public UILabel m_labelLevel;
@@ -17,6 +19,8 @@ public class UserInfoNotice : MonoBehaviour
     public UILabel m_labelCoins;
     public UILabel m_labelCash;
     public UILabel m_labelTicket;
+    public UITexture m_texHead;
+    string m_strHead;
 
     // The info changes with every user-info reply and with what the screens spend, so it is shown anew each frame.
     void Update()
@@ -32,5 +36,14 @@ public class UserInfoNotice : MonoBehaviour
         m_labelCoins.text = info.Coins.ToString();
         m_labelCash.text = info.Cash.ToString();
         m_labelTicket.text = info.Ticket.ToString();
+        if (ifHeadClear || m_strHead != info.Avatar + "_" + info.Sex)
+        {
+            ifHeadClear = false;
+            m_strHead = info.Avatar + "_" + info.Sex;
+            ResourceSystem.Load(Common.GetCardHeadPath(info.Avatar, info.Sex), delegate(Object asset)
+            {
+                m_texHead.mainTexture = asset as Texture;
+            });
+        }
     }
 }
