@@ -601,10 +601,7 @@ public class ActionRankView : MonoBehaviour
                 showList(CON_THIEFBOSSPERSON);
             }
         }
-        // This test differs from the others. Length >= 0 is always true once the key is present,
-        // so this tab is shown even when the list is empty, as long as "LegionElementWar" exists
-        // in the response.
-        if (res.Data.Contains("LegionElementWar") && spriteWarLegion.Length >= 0){
+        if (res.Data.Contains("LegionElementWar") && spriteWarLegion.Length > 0){
             showArr.Add(m_ActionRank_Btn_SpriteWarsLegion);
             if (showArr.Count == 1)
             {
@@ -749,7 +746,7 @@ public class ActionRankView : MonoBehaviour
     /// </summary>
     void OnGetActionRankTopData(Response res)
     {
-        DebugLog.Log(res.Data.ToJson());
+        DebugLog.Log(res.ToJson());
         if (res.NetError || !res.Success)
         {
             UISystem.Instance.Backward(gameObject);
