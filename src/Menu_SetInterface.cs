@@ -55,6 +55,11 @@ public class Menu_SetInterface : MonoBehaviour
 		}else{
 			OnAutoBattleOff();
 		}
+		if (UserSettings.IsKamcord) {
+			OnAutoRecordOn();
+		}else{
+			OnAutoRecordOff();
+		}
 
 		if(m_Button_ClearEx == null){
 			m_Button_ClearEx = transform.FindChild("rightBtns/clear").gameObject;

@@ -7,8 +7,10 @@ public class UIInput : MonoBehaviour
     [SerializeField] string mText = "";
     public string defaultText = "";
     public int maxChars;
+    // As NGUI 2: the label showing the typed text, the first one on or under the input when not set.
+    public UILabel label;
 
-    // Text beyond maxChars (when above 0) is cut off, as typing would have stopped there.
+    // Text beyond maxChars (when above 0) is cut off, as typing would have stopped there; the label shows it.
     public string text
     {
         get { return mText; }
@@ -16,6 +18,11 @@ public class UIInput : MonoBehaviour
         {
             string v = value ?? "";
             mText = (maxChars > 0 && v.Length > maxChars) ? v.Substring(0, maxChars) : v;
+            label = label ?? GetComponentInChildren<UILabel>();
+            if (label != null)
+            {
+                label.text = mText;
+            }
         }
     }
 

@@ -41,9 +41,14 @@ namespace UnityEngine
                 {
                     return MakeChild(owner, name).transform;
                 }
-                if (type.IsAbstract || Repeats(owner, type))
+                if (type.IsAbstract)
                 {
                     return null;
+                }
+                Component above;
+                if (Repeats(owner, type, out above))
+                {
+                    return above;
                 }
                 GameObject child = MakeChild(owner, name);
                 return child.GetComponent(type) ?? child.AddComponent(type);
@@ -60,9 +65,11 @@ namespace UnityEngine
             }
         }
 
-        // A script type already standing on the owner or above it would fill its fields without end.
-        static bool Repeats(GameObject owner, Type type)
+        // A script type already standing on the owner or above it would fill its fields without end: the field points at
+        // that component, as a prefab's reference back to its root would.
+        static bool Repeats(GameObject owner, Type type, out Component above)
         {
+            above = null;
             int depth = 0;
             for (Transform t = owner.transform; t != null; t = t.parent, depth++)
             {
@@ -70,6 +77,7 @@ namespace UnityEngine
                 {
                     if (c.GetType() == type)
                     {
+                        above = c;
                         return true;
                     }
                 }
