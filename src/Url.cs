@@ -39,4 +39,8 @@ public static class Url
 
     // The VIP one-click clear of a maze tower (form MapStageId).
     public const string VIP_WHOLETOWER = "maze.php?do=WholeTower";
+
+    // Event rankings: every tab's list (no form), and the top of one tab (form Type = the tab's key in the lists).
+    public const string Get_ActionRankView_Data = "rank.php?do=GetActionRank";
+    public const string ACTION_RANK_TOP = "rank.php?do=GetActionRankTop";
 }

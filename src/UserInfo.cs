@@ -11,6 +11,9 @@ public class UserInfo
     public string NickName { get; private set; }
     // The account name (the purchase report sends it) and the code a share invites friends with.
     public string UserName { get; private set; }
+    // Head id: a card id, or "0" for the default head of the player's Sex ("0"/"1"); the settings screen sets it.
+    public string Avatar { get; set; }
+    public string Sex { get; private set; }
     public int Level { get; private set; }
     public int Exp { get; set; }
     // The experience of the current level's start and of the next level (-1 at the level cap, "MAX").
@@ -54,6 +57,8 @@ public class UserInfo
         UID = data["Uid"].ToString();
         NickName = data["NickName"].ToString();
         UserName = data.Contains("UserName") ? data["UserName"].ToString() : string.Empty;
+        Avatar = data["Avatar"].ToString();
+        Sex = data["Sex"].ToString();
         Level = Int(data, "Level");
         Exp = Int(data, "Exp");
         PrevExp = Int(data, "PrevExp");

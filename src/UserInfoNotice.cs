@@ -12,6 +12,8 @@ public class UserInfoNotice : MonoBehaviour
     public static bool m_bIsTexture;
     // The App Store products by product id (their pay ids); the store on this platform adds none.
     public static System.Collections.Generic.Dictionary<string, GoodsData> Apple_DicGoods = new System.Collections.Generic.Dictionary<string, GoodsData>();
+    // The avatar cache was cleared (settings): the head is loaded anew.
+    public static bool ifHeadClear;
 
     public UILabel m_labelName;
     public UILabel m_labelLevel;
@@ -19,6 +21,8 @@ public class UserInfoNotice : MonoBehaviour
     public UILabel m_labelCoins;
     public UILabel m_labelCash;
     public UILabel m_labelTicket;
+    public UITexture m_texHead;
+    string m_strHead;
 
     // The info changes with every user-info reply and with what the screens spend, so it is shown anew each frame.
     void Update()
@@ -34,5 +38,14 @@ public class UserInfoNotice : MonoBehaviour
         m_labelCoins.text = info.Coins.ToString();
         m_labelCash.text = info.Cash.ToString();
         m_labelTicket.text = info.Ticket.ToString();
+        if (ifHeadClear || m_strHead != info.Avatar + "_" + info.Sex)
+        {
+            ifHeadClear = false;
+            m_strHead = info.Avatar + "_" + info.Sex;
+            ResourceSystem.Load(Common.GetCardHeadPath(info.Avatar, info.Sex), delegate(Object asset)
+            {
+                m_texHead.mainTexture = asset as Texture;
+            });
+        }
     }
 }
