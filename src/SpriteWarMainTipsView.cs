@@ -259,7 +259,7 @@ public class SpriteWarMainTipsView : MonoBehaviour {
 	void OnTipsClickCard1()
 	{
 		if(int.Parse(d[0]["type"].ToString())==4){
-			TiptopCardDetails.CreateBaseCards(card1.CardId);
+			TiptopCardDetails.CreateBaseCards(card1.CardId, null);
 		}else if(int.Parse(d[0]["type"].ToString())==8){
 			TiptopCardDetails.CreateBaseCardID(card1.CardId, null, null, null, false, true);
 		}
@@ -268,7 +268,7 @@ public class SpriteWarMainTipsView : MonoBehaviour {
 	void OnTipsClickCard2()
 	{
 		if(int.Parse(d[1]["type"].ToString())==4){
-			TiptopCardDetails.CreateBaseCards(card2.CardId);
+			TiptopCardDetails.CreateBaseCards(card2.CardId, null);
 		}else if(int.Parse(d[1]["type"].ToString())==8){
 			TiptopCardDetails.CreateBaseCardID(card2.CardId, null, null, null, false, true);
 		}
@@ -277,7 +277,7 @@ public class SpriteWarMainTipsView : MonoBehaviour {
 	void OnTipsClickCard3()
 	{
 		if(int.Parse(d[2]["type"].ToString())==4){
-			TiptopCardDetails.CreateBaseCards(card3.CardId);
+			TiptopCardDetails.CreateBaseCards(card3.CardId, null);
 		}else if(int.Parse(d[2]["type"].ToString())==8){
 			TiptopCardDetails.CreateBaseCardID(card3.CardId, null, null, null, false, true);
 		}
@@ -286,7 +286,7 @@ public class SpriteWarMainTipsView : MonoBehaviour {
 	void OnTipsClickCard4()
 	{
 		if(int.Parse(d[3]["type"].ToString())==4){
-			TiptopCardDetails.CreateBaseCards(card4.CardId);
+			TiptopCardDetails.CreateBaseCards(card4.CardId, null);
 		}else if(int.Parse(d[3]["type"].ToString())==8){
 			TiptopCardDetails.CreateBaseCardID(card4.CardId, null, null, null, false, true);
 		}
@@ -295,7 +295,7 @@ public class SpriteWarMainTipsView : MonoBehaviour {
 	void OnTipsClickCard5()
 	{
 		if(int.Parse(d[4]["type"].ToString())==4){
-			TiptopCardDetails.CreateBaseCards(card5.CardId);
+			TiptopCardDetails.CreateBaseCards(card5.CardId, null);
 		}else if(int.Parse(d[4]["type"].ToString())==8){
 			TiptopCardDetails.CreateBaseCardID(card5.CardId, null, null, null, false, true);
 		}

@@ -101,12 +101,12 @@ public class SpriteWarMainView : MonoBehaviour {
     void OnClickCard1()
     {
         DebugLog.Log("OnClickCard1");
-        TiptopCardDetails.CreateBaseCards(card1.CardId);
+        TiptopCardDetails.CreateBaseCards(card1.CardId, null);
     }
     void OnClickCard2()
     {
         DebugLog.Log("OnCardCard2");
-        TiptopCardDetails.CreateBaseCards(card2.CardId);
+        TiptopCardDetails.CreateBaseCards(card2.CardId, null);
     }
     
 

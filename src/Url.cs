@@ -25,4 +25,12 @@ public static class Url
     // Sprite war thief (gnome) battle (form gnomeNum, isManual, isNew) and its manual rounds.
     public const string SPRITEWAR_THIEVEBATLEFIGHT = "spritewar.php?do=ThieveBattle";
     public const string SPRITEWAR_THIEVEBATTLE = "spritewar.php?do=ThieveManualBattle";
+
+    // Sprite war event (form isNew=1): home, region map, boss (bossNum), extra attempts, hunter ranking, gnome list.
+    public const string SPRITEWAR_GETINFO = "spritewar.php?do=GetInfo";
+    public const string SPRITEWAR_GETMAPINFO = "spritewar.php?do=GetMapInfo";
+    public const string SPRITEWAR_GETBOSSINFO = "spritewar.php?do=GetBossInfo";
+    public const string SPRITEWAR_BUYNUM = "spritewar.php?do=BuyNum";
+    public const string SPRITEWAR_MEMBER = "spritewar.php?do=Member";
+    public const string SPRITEWAR_THIEVELIST = "spritewar.php?do=ThieveList";
 }

@@ -30,6 +30,8 @@ public class UserInfo
     public int Paid { get; private set; }
     // Whatever the server sends as "invite"; null without it.
     public JsonData invite { get; private set; }
+    // The player's own code, put into the share texts; null without it.
+    public string InviteCode { get; private set; }
     public bool Boss { get; set; }
     public int TreeActStatus { get; set; }
 
@@ -66,6 +68,7 @@ public class UserInfo
         FreshStep = steps;
 
         invite = data.Contains("invite") ? data["invite"] : null;
+        InviteCode = data.Contains("InviteCode") ? data["InviteCode"].ToString() : null;
     }
 
     static int Int(JsonData data, string key)
