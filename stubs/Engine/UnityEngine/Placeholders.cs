@@ -41,9 +41,10 @@ namespace UnityEngine
                 {
                     return MakeChild(owner, name).transform;
                 }
-                if (type.IsAbstract || Repeats(owner, type))
+                Component above = null;
+                if (type.IsAbstract || Repeats(owner, type, out above))
                 {
-                    return null;
+                    return above;
                 }
                 GameObject child = MakeChild(owner, name);
                 return child.GetComponent(type) ?? child.AddComponent(type);
@@ -60,16 +61,19 @@ namespace UnityEngine
             }
         }
 
-        // A script type already standing on the owner or above it would fill its fields without end.
-        static bool Repeats(GameObject owner, Type type)
+        // A script type already standing on the owner or above it would fill its fields without end: the field is that
+        // script, as a prefab wires a part to the screen it belongs to (Fighter.m_pobjBattleGround).
+        static bool Repeats(GameObject owner, Type type, out Component above)
         {
             int depth = 0;
+            above = null;
             for (Transform t = owner.transform; t != null; t = t.parent, depth++)
             {
                 foreach (Component c in t.gameObject.m_components)
                 {
                     if (c.GetType() == type)
                     {
+                        above = c;
                         return true;
                     }
                 }

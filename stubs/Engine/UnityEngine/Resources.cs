@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Resources: loads from the Resources folder beside the build. A .prefab file is a prefab
-// description (one script a line on the root, "child/path: Type" on a child, "Type.field = value" or "= [n]" for a field);
+// description (one script a line on the root, "child/path: Type" on a child, "Type.field = value", "= [n]" or "= (x, y, z, w)" for a field);
 // .txt/.json/.bytes give a TextAsset, .png/.jpg a Texture2D, .ogg/.wav an AudioClip; nothing there gives null.
 using System;
 using System.Collections.Generic;
@@ -99,7 +99,7 @@ namespace UnityEngine
                 Component c = null;
                 foreach (GameObject go in root.Walk(false))
                 {
-                    c = c ?? go.GetComponent(type);
+                    c = c ?? Array.Find(go.GetComponents<Component>(), k => type.IsInstanceOfType(k));
                 }
                 FieldInfo f = type.GetField(fieldName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 if (c == null || f == null)
@@ -132,6 +132,11 @@ namespace UnityEngine
             if (t.IsEnum)
             {
                 return Enum.Parse(t, text);
+            }
+            if (t == typeof(Vector4))
+            {
+                float[] v = Array.ConvertAll(text.Trim('(', ')').Split(','), x => float.Parse(x, CultureInfo.InvariantCulture));
+                return new Vector4(v[0], v[1], v[2], v[3]);
             }
             return Convert.ChangeType(text, t, CultureInfo.InvariantCulture);
         }
