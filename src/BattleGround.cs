@@ -433,6 +433,7 @@ public class BattleGround : MonoBehaviour
     {
         m_eType = Type.SpriteWarThieveBattle;
         InitBattle(callback);
+        UserData.Instance.BattleType = 0;
         UISystem.Instance.ShowLoading(gameObject);
 
         WWWForm form = new WWWForm();

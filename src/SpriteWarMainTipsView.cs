@@ -232,10 +232,9 @@ public class SpriteWarMainTipsView : MonoBehaviour {
 			ResourceSystem.Load(Common.GetCardHeadPath(cardId.ToString()), delegate(UnityEngine.Object texture) {
 				m_Texture_Card.mainTexture=texture as Texture;
 			});
-			// The starts node needs at least star children; earlier child states are not reset
-			// here.
-			for(int i=0;i<star;i++){
-				m_GameObject_Star.GetChild(i).gameObject.SetActive(true);
+			// The first star children of the starts node are shown and the rest hidden.
+			for(int i=0;i<m_GameObject_Star.childCount;i++){
+				m_GameObject_Star.GetChild(i).gameObject.SetActive(i<star);
 			}
 			m_Lab_Num.text="X"+d["num"].ToString();
 		}
@@ -246,8 +245,8 @@ public class SpriteWarMainTipsView : MonoBehaviour {
 			ResourceSystem.Load(Common.GetCardHeadPath(cardId.ToString()), delegate(UnityEngine.Object texture) {
 				m_Texture_Card.mainTexture=texture as Texture;
 			});
-			for(int i=0;i<star;i++){
-				m_GameObject_Star.GetChild(i).gameObject.SetActive(true);
+			for(int i=0;i<m_GameObject_Star.childCount;i++){
+				m_GameObject_Star.GetChild(i).gameObject.SetActive(i<star);
 			}
 			m_Lab_Num.text="X"+d["num"].ToString();
 		}

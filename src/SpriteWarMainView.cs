@@ -156,11 +156,10 @@ public class SpriteWarMainView : MonoBehaviour {
                 }
         );
         m_Label_Card1.text = card1.CardName;
-        // Star is used as a child count under "starts"; the stars node needs at least that many
-        // children.
-        for( int i = 0; i< card1.Star; i++)
+        // The first Star children under "starts" are shown and the rest hidden.
+        for( int i = 0; i< m_Transform_starts.childCount; i++)
         {
-            m_Transform_starts.GetChild(i).gameObject.SetActive(true);
+            m_Transform_starts.GetChild(i).gameObject.SetActive(i < card1.Star);
         }
     }
     void showCard2()
@@ -175,9 +174,9 @@ public class SpriteWarMainView : MonoBehaviour {
                 }
         );
         m_Label_Card1.text = card2.CardName;
-        for( int i = 0; i< card2.Star; i++)
+        for( int i = 0; i< m_Transform_starts.childCount; i++)
         {
-            m_Transform_starts.GetChild(i).gameObject.SetActive(true);
+            m_Transform_starts.GetChild(i).gameObject.SetActive(i < card2.Star);
         }
     }
     void OnCloseTips()
@@ -242,9 +241,9 @@ public class SpriteWarMainView : MonoBehaviour {
         n = m / 60 % 60;
         s = m % 60;
         string text = string.Empty;
-        // Over a day shows days and hours, over an hour shows hours and minutes, otherwise
-        // "minutes : seconds" only while at least a minute remains.
-        if (m_n32Time > 86400)
+        // A day or more shows days and hours, an hour or more hours and minutes, otherwise
+        // "minutes : seconds" while any time remains.
+        if (m_n32Time >= 86400)
         {
             if (d > 0)
             {
@@ -255,7 +254,7 @@ public class SpriteWarMainView : MonoBehaviour {
                 text += h.ToString() + Singleton<LanguageSystem>.Instance.IDTable.GetUIString("时") + string.Empty;
             }
         }
-        else if (m_n32Time > 3600)
+        else if (m_n32Time >= 3600)
         {
             if (h > 0)
             {
@@ -268,7 +267,7 @@ public class SpriteWarMainView : MonoBehaviour {
         }
         else
         {
-            if (n > 0)
+            if (m_n32Time > 0)
             {
                 text = n + " : " + s;
             }

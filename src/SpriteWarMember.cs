@@ -203,10 +203,12 @@ public class SpriteWarMember : MonoBehaviour {
     }
     void OnClickMyRank()
     {
+        tunestarttop = false;
         tunestartmine = true;
     }
     void OnClickTop()
     {
+        tunestartmine = false;
         tunestarttop = true;
     }
     class Item

@@ -97,11 +97,11 @@ public class SpriteWarThieve : MonoBehaviour {
                 BonusShow.AddBonus (bonusStr);
             }
 
-            // Second pass re-adds every entry except Coins and Exp, including Cash and Ticket,
-            // which were already added as totals.
+            // Second pass adds every other entry: Coins, Exp, Cash and Ticket were already added
+            // as totals.
             for (int i = 0; i < result ["Bonus"].Count; i++) {
                 string itemStr = result ["Bonus"] [i].ToString ();
-                if (itemStr.StartsWith ("Coins") || itemStr.StartsWith ("Exp"))
+                if (itemStr.StartsWith ("Coins") || itemStr.StartsWith ("Exp") || itemStr.StartsWith ("Cash") || itemStr.StartsWith ("Ticket"))
                     continue;
                 // "CardChip" also starts with "Card", so it must be excluded here. Any card of 5
                 // stars or more becomes eliteCard, and the last one in the list wins.

@@ -48,16 +48,15 @@ public class SpriteWarThieveList : MonoBehaviour {
 	{
 		UISystem.Instance.OnLoadOK(gameObject);
 		
+		// A failed response closes the list.
+		if ( ret.NetError || !ret.Success )
+		{
+			UISystem.Instance.OnLoadOK(gameObject);
+			UISystem.Instance.Backward(gameObject);
+			return;
+		}
 		if( ret.Success )
 		{
-			// Inside the success branch this test is always false, so a failed response only
-			// clears loading and leaves the screen as is.
-			if ( ret.NetError || !ret.Success )
-			{
-				UISystem.Instance.OnLoadOK(gameObject);
-				UISystem.Instance.Backward(gameObject);
-				return;
-			}
 			for( int i = 0 ; i < m_Thieveparent.transform.childCount; ++i )
 			{
 				// Destroy is deferred to the end of the frame, so children are also detached so
