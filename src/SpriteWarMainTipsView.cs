@@ -232,10 +232,9 @@ public class SpriteWarMainTipsView : MonoBehaviour {
 			ResourceSystem.Load(Common.GetCardHeadPath(cardId.ToString()), delegate(UnityEngine.Object texture) {
 				m_Texture_Card.mainTexture=texture as Texture;
 			});
-			// The starts node needs at least star children; earlier child states are not reset
-			// here.
-			for(int i=0;i<star;i++){
-				m_GameObject_Star.GetChild(i).gameObject.SetActive(true);
+			// The first star children of the starts node are shown and the rest hidden.
+			for(int i=0;i<m_GameObject_Star.childCount;i++){
+				m_GameObject_Star.GetChild(i).gameObject.SetActive(i<star);
 			}
 			m_Lab_Num.text="X"+d["num"].ToString();
 		}
@@ -246,8 +245,8 @@ public class SpriteWarMainTipsView : MonoBehaviour {
 			ResourceSystem.Load(Common.GetCardHeadPath(cardId.ToString()), delegate(UnityEngine.Object texture) {
 				m_Texture_Card.mainTexture=texture as Texture;
 			});
-			for(int i=0;i<star;i++){
-				m_GameObject_Star.GetChild(i).gameObject.SetActive(true);
+			for(int i=0;i<m_GameObject_Star.childCount;i++){
+				m_GameObject_Star.GetChild(i).gameObject.SetActive(i<star);
 			}
 			m_Lab_Num.text="X"+d["num"].ToString();
 		}
@@ -259,7 +258,7 @@ public class SpriteWarMainTipsView : MonoBehaviour {
 	void OnTipsClickCard1()
 	{
 		if(int.Parse(d[0]["type"].ToString())==4){
-			TiptopCardDetails.CreateBaseCards(card1.CardId);
+			TiptopCardDetails.CreateBaseCards(card1.CardId, null);
 		}else if(int.Parse(d[0]["type"].ToString())==8){
 			TiptopCardDetails.CreateBaseCardID(card1.CardId, null, null, null, false, true);
 		}
@@ -268,7 +267,7 @@ public class SpriteWarMainTipsView : MonoBehaviour {
 	void OnTipsClickCard2()
 	{
 		if(int.Parse(d[1]["type"].ToString())==4){
-			TiptopCardDetails.CreateBaseCards(card2.CardId);
+			TiptopCardDetails.CreateBaseCards(card2.CardId, null);
 		}else if(int.Parse(d[1]["type"].ToString())==8){
 			TiptopCardDetails.CreateBaseCardID(card2.CardId, null, null, null, false, true);
 		}
@@ -277,7 +276,7 @@ public class SpriteWarMainTipsView : MonoBehaviour {
 	void OnTipsClickCard3()
 	{
 		if(int.Parse(d[2]["type"].ToString())==4){
-			TiptopCardDetails.CreateBaseCards(card3.CardId);
+			TiptopCardDetails.CreateBaseCards(card3.CardId, null);
 		}else if(int.Parse(d[2]["type"].ToString())==8){
 			TiptopCardDetails.CreateBaseCardID(card3.CardId, null, null, null, false, true);
 		}
@@ -286,7 +285,7 @@ public class SpriteWarMainTipsView : MonoBehaviour {
 	void OnTipsClickCard4()
 	{
 		if(int.Parse(d[3]["type"].ToString())==4){
-			TiptopCardDetails.CreateBaseCards(card4.CardId);
+			TiptopCardDetails.CreateBaseCards(card4.CardId, null);
 		}else if(int.Parse(d[3]["type"].ToString())==8){
 			TiptopCardDetails.CreateBaseCardID(card4.CardId, null, null, null, false, true);
 		}
@@ -295,7 +294,7 @@ public class SpriteWarMainTipsView : MonoBehaviour {
 	void OnTipsClickCard5()
 	{
 		if(int.Parse(d[4]["type"].ToString())==4){
-			TiptopCardDetails.CreateBaseCards(card5.CardId);
+			TiptopCardDetails.CreateBaseCards(card5.CardId, null);
 		}else if(int.Parse(d[4]["type"].ToString())==8){
 			TiptopCardDetails.CreateBaseCardID(card5.CardId, null, null, null, false, true);
 		}

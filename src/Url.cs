@@ -43,4 +43,11 @@ public static class Url
     // Event rankings: every tab's list (no form), and the top of one tab (form Type = the tab's key in the lists).
     public const string Get_ActionRankView_Data = "rank.php?do=GetActionRank";
     public const string ACTION_RANK_TOP = "rank.php?do=GetActionRankTop";
+    // Sprite war event (form isNew=1): home, region map, boss (bossNum), extra attempts, hunter ranking, gnome list.
+    public const string SPRITEWAR_GETINFO = "spritewar.php?do=GetInfo";
+    public const string SPRITEWAR_GETMAPINFO = "spritewar.php?do=GetMapInfo";
+    public const string SPRITEWAR_GETBOSSINFO = "spritewar.php?do=GetBossInfo";
+    public const string SPRITEWAR_BUYNUM = "spritewar.php?do=BuyNum";
+    public const string SPRITEWAR_MEMBER = "spritewar.php?do=Member";
+    public const string SPRITEWAR_THIEVELIST = "spritewar.php?do=ThieveList";
 }

@@ -38,12 +38,13 @@ public class UserInfo
     public int Paid { get; private set; }
     // Whatever the server sends as "invite"; null without it.
     public JsonData invite { get; private set; }
+    // The player's own code, put into the share texts.
+    public string InviteCode { get; private set; }
     public bool Boss { get; set; }
     public int TreeActStatus { get; set; }
     // 0: one map button per map of the catalogue; otherwise that many buttons.
     public int MaxMapStageId { get; private set; }
     public int VipLevel { get; private set; }
-    public string InviteCode { get; private set; }
     // The deck id the player fights with.
     public string DefaultGroup { get; set; }
 
