@@ -792,7 +792,7 @@ public class CountryWarInterface : MonoBehaviour
 	}
 	
 	void quantiGongHandle2(){
-		CountryData.Instance.RequestAddBuff(2,CountryData.Instance.Info.m_buffVoArray[0].id,CountryData.Instance.Info.m_buffVoArray[0].CostDiamond,quantiGongHandle2Back);
+		CountryData.Instance.RequestAddBuff(2,CountryData.Instance.Info.m_buffVoArray[0].id,CountryData.Instance.Info.m_buffVoArray[0].CostGift,quantiGongHandle2Back);
 		buffmenuoff();
 	}
 	
@@ -805,7 +805,7 @@ public class CountryWarInterface : MonoBehaviour
 	
 	void quantiXueHandle2(){
 		
-		CountryData.Instance.RequestAddBuff(2,CountryData.Instance.Info.m_buffVoArray[1].id,CountryData.Instance.Info.m_buffVoArray[1].CostDiamond,quantiXueHandle2Back);
+		CountryData.Instance.RequestAddBuff(2,CountryData.Instance.Info.m_buffVoArray[1].id,CountryData.Instance.Info.m_buffVoArray[1].CostGift,quantiXueHandle2Back);
 		buffmenuoff();
 	}
 	

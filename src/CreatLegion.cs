@@ -149,8 +149,8 @@ public class CreatLegion : MonoBehaviour
 		legionNamestr = legionNamestr.Replace("!", "*");
 		legionNamestr = legionNamestr.Replace("！", "*");
 		legionNamestr = legionNamestr.Replace("|", "*");
-		legionNamestr = legionNamestr.Replace("''", "*");
-		legionNamestr = legionNamestr.Replace("'/'", "*");
+		legionNamestr = legionNamestr.Replace("'", "*");
+		legionNamestr = legionNamestr.Replace("/", "*");
 		legionNamestr = legionNamestr.Replace("$", "*");
 		legionNamestr = legionNamestr.Replace("€", "*");
 		legionNamestr = legionNamestr.Replace("W", "*");

@@ -151,7 +151,6 @@ public class LegionNameChangeView : MonoBehaviour
 						// Kept so the success handler can broadcast the new name.
 						NameInfo = newname.text;
 						HttpClient.Instance.Request(Url.LEGION_CHANGENAME, form, OnChangename);
-						UISystem.Instance.Backward(this.gameObject);
 					}
 				});
 			});

@@ -82,6 +82,16 @@ public class Response
         }
     }
 
+    // The country war's state on forcefight.php?do=GetForceStatus: "1" on, "2" ended, "3" a king crowned.
+    public string CurrentStatus
+    {
+        get
+        {
+            JsonData status = Field("CurrentStatus");
+            return status == null ? null : status.ToString();
+        }
+    }
+
     public JsonData Achievements
     {
         get { return Field("achievements"); }

@@ -25,4 +25,12 @@ public static class Url
     // Sprite war thief (gnome) battle (form gnomeNum, isManual, isNew) and its manual rounds.
     public const string SPRITEWAR_THIEVEBATLEFIGHT = "spritewar.php?do=ThieveBattle";
     public const string SPRITEWAR_THIEVEBATTLE = "spritewar.php?do=ThieveManualBattle";
+
+    // Legion rename (form Name).
+    public const string LEGION_CHANGENAME = "legion.php?do=ChangeName";
+
+    // Country war (CountryData): the map's state, the cooldown bought off, a buff bought (form Currency, BuffId, Cost).
+    public const string FORCEFIGHT_GOCOUNTRYWAR = "forcefight.php?do=GoCountryWar";
+    public const string FORCEFIGHT_BUYCDTIME = "forcefight.php?do=BuyCDTime";
+    public const string FORCEFIGHT_ADDBUFF = "forcefight.php?do=AddBuff";
 }

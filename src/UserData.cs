@@ -52,6 +52,7 @@ public class UserData
 
     public UserStages Stages { get; private set; }
     public UserLegion Legion { get; set; }
+    public UserLegions Legions { get; private set; }
     public UserThieves Thieves { get; private set; }
 
     // The user card ids of the locked cards (key and value alike).
@@ -84,6 +85,7 @@ public class UserData
         m_pobjCardGroup = null;
         Stages = null;
         Legion = null;
+        Legions = null;
         Thieves = null;
         cardLockList.Clear();
         BattleType = 0;
@@ -199,6 +201,7 @@ public class UserData
             if (ret.Success && session == m_n32Session)
             {
                 Legion = new UserLegion(ret.Data);
+                Legions = new UserLegions(ret.Data);
             }
             UISystem.Instance.BroadcastMessage("OnGetUserLegion", ret);
         });

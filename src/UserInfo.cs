@@ -9,6 +9,9 @@ public class UserInfo
 {
     public string UID { get; private set; }
     public string NickName { get; private set; }
+    // The head's card id ("0" = none: the head goes by Sex).
+    public string Avatar { get; set; }
+    public string Sex { get; private set; }
     public int Level { get; private set; }
     public int Exp { get; private set; }
     public int Energy { get; private set; }
@@ -42,6 +45,8 @@ public class UserInfo
     {
         UID = data["Uid"].ToString();
         NickName = data["NickName"].ToString();
+        Avatar = data["Avatar"].ToString();
+        Sex = data["Sex"].ToString();
         Level = Int(data, "Level");
         Exp = Int(data, "Exp");
         Energy = Int(data, "Energy");

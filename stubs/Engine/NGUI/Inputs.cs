@@ -16,6 +16,12 @@ public class UIInput : MonoBehaviour
         {
             string v = value ?? "";
             mText = (maxChars > 0 && v.Length > maxChars) ? v.Substring(0, maxChars) : v;
+            // NGUI 2 shows the text in the input's label (the scripts read it there).
+            UILabel label = GetComponentInChildren<UILabel>() ?? GetComponent<UILabel>();
+            if (label != null)
+            {
+                label.text = mText;
+            }
         }
     }
 
