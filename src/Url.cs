@@ -43,6 +43,7 @@ public static class Url
     // Event rankings: every tab's list (no form), and the top of one tab (form Type = the tab's key in the lists).
     public const string Get_ActionRankView_Data = "rank.php?do=GetActionRank";
     public const string ACTION_RANK_TOP = "rank.php?do=GetActionRankTop";
+
     // Sprite war event (form isNew=1): home, region map, boss (bossNum), extra attempts, hunter ranking, gnome list.
     public const string SPRITEWAR_GETINFO = "spritewar.php?do=GetInfo";
     public const string SPRITEWAR_GETMAPINFO = "spritewar.php?do=GetMapInfo";
@@ -50,4 +51,12 @@ public static class Url
     public const string SPRITEWAR_BUYNUM = "spritewar.php?do=BuyNum";
     public const string SPRITEWAR_MEMBER = "spritewar.php?do=Member";
     public const string SPRITEWAR_THIEVELIST = "spritewar.php?do=ThieveList";
+
+    // Legion rename (form Name).
+    public const string LEGION_CHANGENAME = "legion.php?do=ChangeName";
+
+    // Country war (CountryData): the map's state, the cooldown bought off, a buff bought (form Currency, BuffId, Cost).
+    public const string FORCEFIGHT_GOCOUNTRYWAR = "forcefight.php?do=GoCountryWar";
+    public const string FORCEFIGHT_BUYCDTIME = "forcefight.php?do=BuyCDTime";
+    public const string FORCEFIGHT_ADDBUFF = "forcefight.php?do=AddBuff";
 }

@@ -7,7 +7,7 @@ public class UIInput : MonoBehaviour
     [SerializeField] string mText = "";
     public string defaultText = "";
     public int maxChars;
-    // As NGUI 2: the label showing the typed text, the first one on or under the input when not set.
+    // As NGUI 2: the label showing the typed text, the first one on or under the input when not set (a blank input gets one).
     public UILabel label;
 
     // Text beyond maxChars (when above 0) is cut off, as typing would have stopped there; the label shows it.
@@ -18,7 +18,7 @@ public class UIInput : MonoBehaviour
         {
             string v = value ?? "";
             mText = (maxChars > 0 && v.Length > maxChars) ? v.Substring(0, maxChars) : v;
-            label = label ?? GetComponentInChildren<UILabel>();
+            label = label ?? GetComponentInChildren<UILabel>() ?? GetComponent<UILabel>();
             if (label != null)
             {
                 label.text = mText;
