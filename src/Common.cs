@@ -106,6 +106,7 @@ public class Common
         OrderByCostDown,                  // 按照耗费从低到高排序
         OrderByLevelUp,                 // 按照等级从高到低排序
         OrderByLevelDown,               // 按照等级从低到高排序
+        OrderByCaptainUp, OrderByStarUp, OrderByEvolveUp, OrderBySpecialtyUp,   // deck editor orders the card list has no key for
     };
     #endregion
 
@@ -135,6 +136,7 @@ public class Common
         OrderByLevelDown,               // 按照等级从低到高排序
         OrderByStarUp,                  // 按照星级从高到低排序
         OrderByStarDown,                // 按照星级从低到高排序
+        OrderByEvolveUp, OrderByFaithUp,   // deck editor orders the rune list has no key for
     };
     #endregion
 

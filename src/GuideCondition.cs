@@ -13,4 +13,11 @@ public enum GuideCondition
     EnterStrengthCard,
     EnterSelectInterface,
     ClickTipTopDetail,
+    EnterCardRuneGroup,
+    ClickButtonBack,
+    EnterSetCard,
+    EnterSetRune,
+    LackOfCost,
+    ClickRune,
+    EnterStrengthRoom,
 }

@@ -57,6 +57,12 @@ public class HttpClient : MonoBehaviour
         StartCoroutine(Send(url, form, callback));
     }
 
+    // The same with no answer awaited.
+    public void Request(string path, WWWForm form)
+    {
+        Request(path, form, null);
+    }
+
     /// <summary>
     /// The same for an absolute URL (the passport server, a battle record): sent as given.
     /// </summary>

@@ -12,6 +12,8 @@ public class RuneInfo
     // The element, "1".."4".
     public string Property { get { return m_pobjData["Property"].ToString(); } }
     public int BaseExp { get { return int.Parse(m_pobjData["BaseExp"].ToString()); } }
+    // Coins the rune sells for.
+    public int Price { get { return int.Parse(m_pobjData["Price"].ToString()); } }
     // The skill ids ('_'-joined) that the rune casts at level 0..4.
     public string LockSkill1 { get { return m_pobjData["LockSkill1"].ToString(); } }
     public string LockSkill2 { get { return m_pobjData["LockSkill2"].ToString(); } }

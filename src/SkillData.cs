@@ -10,6 +10,8 @@ public class SkillData
     public string Desc { get { return m_pobjData["Desc"].ToString(); } }
     // The icon kind CardSkillElement.setSkill shows.
     public int SkillCategory { get { return int.Parse(m_pobjData["SkillCategory"].ToString()); } }
+    // The evolution rank that unlocks the skill (the evolve screen colours it by rank).
+    public int EvoRank { get { return int.Parse(m_pobjData["EvoRank"].ToString()); } }
 
     JsonData m_pobjData;
 

@@ -1,6 +1,8 @@
 using UnityEngine;
 using System.Runtime.InteropServices;
 using System;
+using CardInfos;
+using RuneInfos;
 
 
 public class UICardsRunesSet : MonoBehaviour 
@@ -16,8 +18,7 @@ public class UICardsRunesSet : MonoBehaviour
 
     private bool m_bIsEditCards = true;
     private GameObject m_LastUI = null;
-	private UICardGroup m_UICardGroup;
-	private NewUICardGroup m_UICardGroupNew;
+	private NewUICardGroup m_UICardGroup;
 	private bool m_bIsFirstIn = true;
     private bool m_bLoaded = false;
     private bool m_bIsCreateNewGroud = false;
@@ -27,10 +28,10 @@ public class UICardsRunesSet : MonoBehaviour
     private SelectGroup.OnClickElement m_OnClickSoftElement;
     private Common.UICardSortType m_eUICardSortType;
      private Common.UIRuneSortType m_eUIRuneSortType;
-    private Common.UIStar m_eCardUIStar = Common.UIStar.allStar;
-    private Common.UIStar m_eRuneUIStar = Common.UIStar.allStar;
-    private Common.UICardRace m_eUICardRace = Common.UICardRace.allRace;
-    private Common.UIRuneProperty m_eUIRuneProperty = Common.UIRuneProperty.AllType;
+    private Common.UIStar m_eCardUIStar = Common.UIStar.AllStar;
+    private Common.UIStar m_eRuneUIStar = Common.UIStar.AllStar;
+    private Common.UICardRace m_eUICardRace = Common.UICardRace.AllRace;
+    private Common.UIRuneProperty m_eUIRuneProperty = Common.UIRuneProperty.AllProperty;
     void Awake()
     {
         m_StrIDSort.stringID = "排序";
@@ -59,10 +60,9 @@ public class UICardsRunesSet : MonoBehaviour
 
    
 
-	public void Init(bool bShowCards, UICardGroup cardGroup)
+	public void Init(bool bShowCards, NewUICardGroup cardGroup)
 	{
-        // Frees unused assets and forces a collection before the item lists are rebuilt; only this
-        // overload does so.
+        // Frees unused assets and forces a collection before the item lists are rebuilt.
         UnityEngine.Resources.UnloadUnusedAssets();
         System.GC.Collect();
         
@@ -82,26 +82,6 @@ public class UICardsRunesSet : MonoBehaviour
 		m_bIsFirstIn = true;
 
 		m_UICardGroup = cardGroup;
-	}
-
-	public void Init(bool bShowCards,NewUICardGroup cardGroup)
-	{
-		m_bLoaded = false;
-		m_bIsEditCards = bShowCards;
-		OnGUISeeDetails (false);
-		if (bShowCards)
-		{
-			// 显示卡牌
-			OnGUIGetUserCards();
-		}
-		else
-		{
-			//显示符文
-			OnGUIGetUserRunes();
-		}
-		m_bIsFirstIn = true;
-		
-		m_UICardGroupNew = cardGroup;
 	}
 
     void OnGUIGetUserCards()
@@ -605,12 +585,12 @@ public class UICardsRunesSet : MonoBehaviour
         UISystem.Instance.CreateMessageBox("CommonWindows/SelectGroup", delegate(GameObject layer)
         {
             SelectGroup temp = layer.GetComponent<SelectGroup>();
-            temp.AddElement("allStartLv", (int)Common.UIStar.allStar);
-            temp.AddElement("startLv_1", (int)Common.UIStar.oneStar);
-            temp.AddElement("startLv_2", (int)Common.UIStar.twoStar);
-            temp.AddElement("startLv_3", (int)Common.UIStar.threeStar);
-            temp.AddElement("startLv_4", (int)Common.UIStar.fourStar);
-            temp.AddElement("startLv_5", (int)Common.UIStar.fiveStar);
+            temp.AddElement("allStartLv", (int)Common.UIStar.AllStar);
+            temp.AddElement("startLv_1", (int)Common.UIStar.OneStar);
+            temp.AddElement("startLv_2", (int)Common.UIStar.TwoStar);
+            temp.AddElement("startLv_3", (int)Common.UIStar.TherrStar);
+            temp.AddElement("startLv_4", (int)Common.UIStar.FourStar);
+            temp.AddElement("startLv_5", (int)Common.UIStar.FiveStar);
             if(m_bIsEditCards)
             {
                 temp.setSelectElement((int)m_eCardUIStar);
@@ -644,11 +624,11 @@ public class UICardsRunesSet : MonoBehaviour
             SelectGroup temp = layer.GetComponent<SelectGroup>();
             if (m_bIsEditCards)
             {
-                temp.AddElement("all_races", (int)Common.UICardRace.allRace);
-                temp.AddElement("kindom", (int)Common.UICardRace.kindom);
-                temp.AddElement("senlin", (int)Common.UICardRace.senlin);
-                temp.AddElement("hell", (int)Common.UICardRace.hell);
-                temp.AddElement("manghuan",(int)Common.UICardRace.manghuan);
+                temp.AddElement("all_races", (int)Common.UICardRace.AllRace);
+                temp.AddElement("kindom", (int)Common.UICardRace.KingdomRace);
+                temp.AddElement("senlin", (int)Common.UICardRace.ForestRace);
+                temp.AddElement("hell", (int)Common.UICardRace.HellRace);
+                temp.AddElement("manghuan",(int)Common.UICardRace.SavageRace);
                 temp.AddElement("special_Race",(int)Common.UICardRace.Special);
                 
                 temp.setSelectElement((int)m_eUICardRace);
@@ -656,11 +636,11 @@ public class UICardsRunesSet : MonoBehaviour
             }
             else
             {
-                temp.AddElement("all_qua", (int)Common.UIRuneProperty.AllType);
-                temp.AddElement("g_qua", (int)Common.UIRuneProperty.GType);
-                temp.AddElement("w_qua", (int)Common.UIRuneProperty.WType);
-                temp.AddElement("wi_qua", (int)Common.UIRuneProperty.WIType);
-                temp.AddElement("f_qua",(int)Common.UIRuneProperty.FType);
+                temp.AddElement("all_qua", (int)Common.UIRuneProperty.AllProperty);
+                temp.AddElement("g_qua", (int)Common.UIRuneProperty.SoilProperty);
+                temp.AddElement("w_qua", (int)Common.UIRuneProperty.WaterProperty);
+                temp.AddElement("wi_qua", (int)Common.UIRuneProperty.WindProperty);
+                temp.AddElement("f_qua",(int)Common.UIRuneProperty.FireProperty);
                 temp.setSelectElement((int)m_eUIRuneProperty);
                 temp.ShowGroup(OnClickRunePropertyElement);
             }
@@ -706,7 +686,7 @@ public class UICardsRunesSet : MonoBehaviour
     {
       if (isCard)
       {
-        if (m_eCardUIStar == Common.UIStar.allStar)
+        if (m_eCardUIStar == Common.UIStar.AllStar)
         {
           return true;
         }
@@ -724,7 +704,7 @@ public class UICardsRunesSet : MonoBehaviour
       }
       else
       {
-        if (m_eRuneUIStar == Common.UIStar.allStar)
+        if (m_eRuneUIStar == Common.UIStar.AllStar)
         {
           return true;
         }
@@ -748,7 +728,7 @@ public class UICardsRunesSet : MonoBehaviour
     /// </summary>
     bool isSelectRace(string userID)
     {
-       if (m_eUICardRace == Common.UICardRace.allRace)
+       if (m_eUICardRace == Common.UICardRace.AllRace)
        {
          return true;
        }
@@ -782,7 +762,7 @@ public class UICardsRunesSet : MonoBehaviour
     /// </summary>
     bool isSelectProperty(string userID)
     {
-       if (m_eUIRuneProperty == Common.UIRuneProperty.AllType)
+       if (m_eUIRuneProperty == Common.UIRuneProperty.AllProperty)
        {
          return true;
        }
@@ -809,9 +789,8 @@ public class UICardsRunesSet : MonoBehaviour
             if(cardElement != null)
             {
                 string temp = cardElement.cardId;
-                // The equip limit is shown only when this ID passes the current rune property
-                // filter.
-                if(isSelectProperty(cardElement.cardId))
+                // The equip limit is shown only when this ID passes the current race filter.
+                if(isSelectRace(cardElement.cardId))
                 {
                     cardElement.showLimit( m_UICardPlaceMain.FindCardNum(temp));
                 }
@@ -856,7 +835,7 @@ public class UICardsRunesSet : MonoBehaviour
                          RuneInfo cardInfo = Singleton<RuneDataBase>.Instance.GetRuneForID(info.RuneId);
                          if (cardInfo != null)
                          {
-                             TiptopCardDetails.CreateRuneID(temp);
+                             TiptopCardDetails.CreateRuneID(temp, null, null, null);
                          }
                      }
                      else

@@ -8,6 +8,10 @@ public static class Url
     public const string CARD_LOCKCARD = "card.php?do=LockCard";
     public const string CARD_UNLOCKCARD = "card.php?do=UnlockCard";
 
+    // Deck slots: make a deck the default (form GroupId), buy one more slot (no form).
+    public const string SET_DEFAULTGROUP_URL = "card.php?do=SetDefalutGroup";
+    public const string NEWCARDGROUP_BUYNEWCARD = "card.php?do=BuyCardGroup";
+
     // Field of honor: replay of a league battle (form BattleId, LeagueId).
     public const string FIELDOFHONOR_SHOWRECORD = "fieldofhonor.php?do=ShowRecord";
 

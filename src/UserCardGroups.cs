@@ -13,6 +13,18 @@ public class UserCardGroups
     CardSortType m_eCardSortType = CardSortType.OrderByGetTime;
     RuneSortType m_eRuneSortType = RuneSortType.OrderByGetTime;
 
+    // The legion war deck's GroupId, "0" for none.
+    public string WarGroupid { get; private set; }
+    // The price of the next deck slot to buy, 0 when none is for sale.
+    public int RmbGroupCash { get; private set; }
+    // The defence deck's GroupId, 0 for none.
+    public int DefineGroupId { get; private set; }
+
+    public UserCardGroups()
+    {
+        WarGroupid = "0";
+    }
+
     public void Load(JsonData groups)
     {
         m_listGroups.Clear();
@@ -20,6 +32,20 @@ public class UserCardGroups
         {
             m_listGroups.Add(new UserCardGroup(groups[i]));
         }
+    }
+
+    // The deck list's slot keys, each optional in the reply as the deck slots screen reads them.
+    public void LoadSlots(JsonData data)
+    {
+        WarGroupid = data.Contains("legionWarGroupId") ? data["legionWarGroupId"].ToString() : "0";
+        RmbGroupCash = data.Contains("RmbGroupCash") ? int.Parse(data["RmbGroupCash"].ToString()) : 0;
+        DefineGroupId = data.Contains("DefineGroupId") ? int.Parse(data["DefineGroupId"].ToString()) : 0;
+    }
+
+    // Null when there is no deck of that id (a new deck).
+    public UserCardGroup GetUserCardGroup(string groupId)
+    {
+        return m_listGroups.Find(group => group.GroupId == groupId);
     }
 
     // Null when the card is in no deck.

@@ -64,6 +64,8 @@ public class UserData
     public bool GuideBuild11Start { get; set; }
     // 1 on entering the strengthen screens, 2 once the material list has been shown.
     public int FirstTime { get; set; }
+    // 1 after a deck slot was bought: the deck list is rebuilt once.
+    public int BuyNewCard { get; set; }
     // The "too many cards" prompt has been shown.
     public bool ShowMuchCardInfo { get; set; }
     public bool ShowReport { get; set; }
@@ -216,6 +218,23 @@ public class UserData
                 m_pobjCardGroup = groups;
             }
             UISystem.Instance.BroadcastMessage("OnGetUserCardGroup", ret);
+        });
+    }
+
+    // The deck list of the deck slots screen: the decks and their slots (war deck, slots bought, price of the next one).
+    public void RequestUserNewCardGroup()
+    {
+        int session = m_n32Session;
+        HttpClient.Instance.Request("card.php?do=GetCardGroup", null, delegate(Response ret)
+        {
+            if (ret.Success && session == m_n32Session)
+            {
+                UserCardGroups groups = m_pobjCardGroup ?? new UserCardGroups();
+                groups.Load(ret.Data["Groups"]);
+                groups.LoadSlots(ret.Data);
+                m_pobjCardGroup = groups;
+            }
+            UISystem.Instance.BroadcastMessage("OnGetUserNewCardGroup", ret);
         });
     }
 

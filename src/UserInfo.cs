@@ -32,6 +32,16 @@ public class UserInfo
     public JsonData invite { get; private set; }
     public bool Boss { get; set; }
     public int TreeActStatus { get; set; }
+    // The default deck's GroupId; also the PlayerPrefs key of its local name (ChangeCardGroupName).
+    public string DefaultGroup { get; set; }
+    // The cost a deck's cards may add up to.
+    public int LeaderShip { get; private set; }
+    // 1: the evolve screen is open to this player.
+    public int ShowEvolve { get; private set; }
+
+    // The player levels at which the deck's card slots and rune slots open, one entry a slot.
+    static readonly int[] s_zn32CardSlotLevels = { 1, 1, 1, 3, 5, 8, 11, 15, 20, 25 };
+    static readonly int[] s_zn32RuneSlotLevels = { 1, 10, 20, 30 };
 
     public UserInfo(JsonData data)
     {
@@ -66,6 +76,26 @@ public class UserInfo
         FreshStep = steps;
 
         invite = data.Contains("invite") ? data["invite"] : null;
+        DefaultGroup = data["DefaultGroup"].ToString();
+        LeaderShip = Int(data, "LeaderShip");
+        ShowEvolve = Int(data, "ShowEvolve");
+    }
+
+    // The card slots open at that level.
+    public static int CardSlotThatLevel(int level)
+    {
+        return System.Array.FindAll(s_zn32CardSlotLevels, l => l <= level).Length;
+    }
+
+    // The level that opens the next card slot, 0 when all are open.
+    public static int CardNextSlotLevel(int level)
+    {
+        return System.Array.Find(s_zn32CardSlotLevels, l => l > level);
+    }
+
+    public static int RuneSlotThatLevel(int level)
+    {
+        return System.Array.FindAll(s_zn32RuneSlotLevels, l => l <= level).Length;
     }
 
     static int Int(JsonData data, string key)
