@@ -12,7 +12,7 @@ namespace UnityEngine
         internal bool m_inScene;
         // Blank-backed: stands for missing prefab content; scripts added here get placeholders for empty fields.
         internal bool m_blankBacked;
-        // A blank placeholder: GetComponent<T>() adds T, as the missing prefab would have had it.
+        // A blank placeholder: GetComponent<T>() adds T, as the missing prefab would have had it (one game script at most).
         internal bool m_placeholder;
 
         public GameObject() : this("New Game Object")
@@ -118,11 +118,18 @@ namespace UnityEngine
                     return c;
                 }
             }
-            if (m_placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+            if (m_placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !(IsGameScript(type) && m_components.Exists(IsGameScript)))
             {
                 return AddComponent(type);
             }
             return null;
+        }
+
+        // A placeholder that already carries one of the game's scripts stands for that script's object: it has no other.
+        static bool IsGameScript(object typeOrComponent)
+        {
+            Type t = typeOrComponent as Type ?? typeOrComponent.GetType();
+            return typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly != typeof(GameObject).Assembly;
         }
 
         public T[] GetComponents<T>()
