@@ -210,8 +210,8 @@ public class NewCardGroupItem : MonoBehaviour
 	}
 	
 	private void setDefaultGroup(Response res){
-		// The highlight moves in the callback whatever the response, because res is not checked
-		// here.
+		// The highlight moves once the server has taken the new default.
+		if(!res.Success) return;
 		if(SelectedGroupItem)
 		{
 			SelectedGroupItem.showSelected(false);

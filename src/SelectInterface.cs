@@ -621,7 +621,7 @@ public class SelectInterface : MonoBehaviour
 				{
 					return;
 				}
-				DebugLog.Log("m_StrengthenOpData.m_eCardMetralSortType:" + m_StrengthenOpData.m_eCardMetralRace);
+				DebugLog.Log("m_StrengthenOpData.m_eCardMetralRace:" + m_StrengthenOpData.m_eCardMetralRace);
 				flag = (m_StrengthenOpData.m_eCardMetralSortType == Common.UICardSortType.OrderByAttackDown || m_StrengthenOpData.m_eCardMetralSortType == Common.UICardSortType.OrderByCostDown || m_StrengthenOpData.m_eCardMetralSortType == Common.UICardSortType.OrderByHpDown || m_StrengthenOpData.m_eCardMetralSortType == Common.UICardSortType.OrderByLevelDown);
 			}
 		}
@@ -1063,7 +1063,7 @@ public class SelectInterface : MonoBehaviour
 				default:
 					UserData.Instance.Cards.SetCardsSortType(CardInfos.CardSortType.OrderByGetTime);
 					UserData.Instance.CardGroup.SetCardsSortType(CardInfos.CardSortType.OrderByGetTime);
-					m_StrengthenOpData.m_eCardSortType = Common.UICardSortType.OrderByGetTime;
+					m_StrengthenOpData.m_eCardMetralSortType = Common.UICardSortType.OrderByGetTime;
 					break;
 				}
 			}
@@ -1141,7 +1141,7 @@ public class SelectInterface : MonoBehaviour
 				default:
 					UserData.Instance.Runes.SetRunesSortType(RuneInfos.RuneSortType.OrderByGetTime);
 					UserData.Instance.CardGroup.SetRunesSortType(RuneInfos.RuneSortType.OrderByGetTime);
-					m_StrengthenOpData.m_eRuneSortType = Common.UIRuneSortType.OrderByGetTime;
+					m_StrengthenOpData.m_eRuneMetralSortType = Common.UIRuneSortType.OrderByGetTime;
 					break;
 				}
 			}
