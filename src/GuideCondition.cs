@@ -28,4 +28,11 @@ public enum GuideCondition
     ClickButtonReturnToMainFromStageView,
     ClickButtonTipInfo,
     EnterArena,
+    EnterCardRuneGroup,
+    ClickButtonBack,
+    EnterSetCard,
+    EnterSetRune,
+    LackOfCost,
+    ClickRune,
+    EnterStrengthRoom,
 }
