@@ -20,6 +20,12 @@ public class Agree_Cancel_MsgBox : MessageBox
         m_labelInfo.stringID = textId;
     }
 
+    // Fills $0..$n of the text.
+    public void Format(params string[] args)
+    {
+        m_labelInfo.Format(args);
+    }
+
     // The privacy prompt of the iOS box: the same age and privacy text as on the other platforms.
     public void InitIosPrivte()
     {

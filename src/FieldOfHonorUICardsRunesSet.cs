@@ -1,5 +1,7 @@
 using System;
 using UnityEngine;
+using CardInfos;
+using RuneInfos;
 
 public class FieldOfHonorUICardsRunesSet : MonoBehaviour
 {
@@ -554,12 +556,12 @@ public class FieldOfHonorUICardsRunesSet : MonoBehaviour
         UISystem.Instance.CreateMessageBox("CommonWindows/SelectGroup", delegate(GameObject layer) 
         {
             SelectGroup group = layer.GetComponent<SelectGroup>();
-            group.AddElement("allStartLv", (int)Common.UIStar.All);
-            group.AddElement("startLv_1", (int)Common.UIStar.Star1);
-            group.AddElement("startLv_2", (int)Common.UIStar.Star2);
-            group.AddElement("startLv_3", (int)Common.UIStar.Star3);
-            group.AddElement("startLv_4", (int)Common.UIStar.Star4);
-            group.AddElement("startLv_5", (int)Common.UIStar.Star5);
+            group.AddElement("allStartLv", (int)Common.UIStar.AllStar);
+            group.AddElement("startLv_1", (int)Common.UIStar.OneStar);
+            group.AddElement("startLv_2", (int)Common.UIStar.TwoStar);
+            group.AddElement("startLv_3", (int)Common.UIStar.TherrStar);
+            group.AddElement("startLv_4", (int)Common.UIStar.FourStar);
+            group.AddElement("startLv_5", (int)Common.UIStar.FiveStar);
             if(m_bIsEditCards)
             {
                 group.setSelectElement((int)m_eCardUIStar);
@@ -595,22 +597,22 @@ public class FieldOfHonorUICardsRunesSet : MonoBehaviour
             SelectGroup group = layer.GetComponent<SelectGroup>();
             if(m_bIsEditCards)
             {
-                group.AddElement("all_races", (int)Common.UICardRace.All);
-                group.AddElement("kindom", (int)Common.UICardRace.Type_1);
-                group.AddElement("senlin", (int)Common.UICardRace.Type_2);
-                group.AddElement("hell", (int)Common.UICardRace.Type_4);
-                group.AddElement("manghuan", (int)Common.UICardRace.Type_3);
+                group.AddElement("all_races", (int)Common.UICardRace.AllRace);
+                group.AddElement("kindom", (int)Common.UICardRace.KingdomRace);
+                group.AddElement("senlin", (int)Common.UICardRace.ForestRace);
+                group.AddElement("hell", (int)Common.UICardRace.HellRace);
+                group.AddElement("manghuan", (int)Common.UICardRace.SavageRace);
                 group.AddElement("special_Race", (int)Common.UICardRace.Special);
                 group.setSelectElement((int)m_eUICardRace);
                 group.ShowGroup(OnClickCardRaceElement);
             }
             else
             {
-                group.AddElement("all_qua", (int)Common.UIRuneProperty.All);
-                group.AddElement("g_qua", (int)Common.UIRuneProperty.Gold);
-                group.AddElement("w_qua", (int)Common.UIRuneProperty.Wind);
-                group.AddElement("wi_qua", (int)Common.UIRuneProperty.Wisdom);
-                group.AddElement("f_qua", (int)Common.UIRuneProperty.Fire); 
+                group.AddElement("all_qua", (int)Common.UIRuneProperty.AllProperty);
+                group.AddElement("g_qua", (int)Common.UIRuneProperty.SoilProperty);
+                group.AddElement("w_qua", (int)Common.UIRuneProperty.WaterProperty);
+                group.AddElement("wi_qua", (int)Common.UIRuneProperty.WindProperty);
+                group.AddElement("f_qua", (int)Common.UIRuneProperty.FireProperty); 
                 group.setSelectElement((int)m_eUIRuneProperty);
                 group.ShowGroup(OnClickRunePropertyElement);
             }
@@ -661,7 +663,7 @@ public class FieldOfHonorUICardsRunesSet : MonoBehaviour
     {
         if(isCard)
         {
-            if(m_eCardUIStar == Common.UIStar.All)
+            if(m_eCardUIStar == Common.UIStar.AllStar)
             {
                 return true;
             }
@@ -681,7 +683,7 @@ public class FieldOfHonorUICardsRunesSet : MonoBehaviour
         }
         else
         {
-            if(m_eRuneUIStar == Common.UIStar.All)
+            if(m_eRuneUIStar == Common.UIStar.AllStar)
             {
                 return true;
             }
@@ -705,7 +707,7 @@ public class FieldOfHonorUICardsRunesSet : MonoBehaviour
 
     private bool isSelectRace(string userID)
     {
-        if(m_eUICardRace == Common.UICardRace.All)
+        if(m_eUICardRace == Common.UICardRace.AllRace)
         {
             return true;
         }
@@ -748,7 +750,7 @@ public class FieldOfHonorUICardsRunesSet : MonoBehaviour
     {
         if (m_bIsEditCards)
         {
-            if(m_eUICardRace == Common.UICardRace.All)
+            if(m_eUICardRace == Common.UICardRace.AllRace)
             {
                 return true;
             }
@@ -764,7 +766,7 @@ public class FieldOfHonorUICardsRunesSet : MonoBehaviour
         }
         else
         {
-            if(m_eUIRuneProperty == Common.UIRuneProperty.All)
+            if(m_eUIRuneProperty == Common.UIRuneProperty.AllProperty)
             {
                 return true;
             }

@@ -13,4 +13,5 @@ public enum GuideCondition
     EnterStrengthCard,
     EnterSelectInterface,
     ClickTipTopDetail,
+    EnterSetRune,
 }

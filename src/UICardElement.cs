@@ -11,8 +11,11 @@ public class UICardElement : MonoBehaviour
     public UISprite m_sprFrame;
     public UILabel m_labLevel;
     public GameObject m_objSelect;
+    public UILabel m_labLimit;
+    public GameObject m_objLock;
 
     string m_strID;
+    string m_strCardId;
 
     /// <summary>
     /// The user card id.
@@ -20,6 +23,14 @@ public class UICardElement : MonoBehaviour
     public string ID
     {
         get { return m_strID; }
+    }
+
+    /// <summary>
+    /// The card's catalogue id.
+    /// </summary>
+    public string cardId
+    {
+        get { return m_strCardId; }
     }
 
     public void setCard(string userCardId, int level, bool selected)
@@ -40,6 +51,7 @@ public class UICardElement : MonoBehaviour
         }
         if (userCard != null)
         {
+            m_strCardId = userCard.CardId;
             CardInfo info = Singleton<CardDataBase>.Instance.GetCardForID(userCard.CardId);
             if (info != null && m_sprFrame != null)
             {
@@ -66,6 +78,19 @@ public class UICardElement : MonoBehaviour
         {
             m_objSelect.SetActive(selected);
         }
+    }
+
+    // How many copies of this card the deck holds, against the most a deck may hold.
+    public void showLimit(int count)
+    {
+        CardInfo info = Singleton<CardDataBase>.Instance.GetCardForID(m_strCardId);
+        m_labLimit.text = count + "/" + (info != null ? info.MaxInDeck : "0");
+    }
+
+    // Shows the lock mark when the card is locked.
+    public void ShowLockOrUnLock()
+    {
+        m_objLock.SetActive(UserData.Instance.cardLockList.ContainsKey(m_strID ?? string.Empty));
     }
 
     void OnClick()

@@ -10,6 +10,19 @@ public static class Url
 
     // Field of honor: replay of a league battle (form BattleId, LeagueId).
     public const string FIELDOFHONOR_SHOWRECORD = "fieldofhonor.php?do=ShowRecord";
+    // Field of honor league: overview (no form), past league (LeagueId), deck sign-up (Cards, Runes), bet (Winner,
+    // LeaguePoint), pub state and spin (New [, UseCash]), shop list, refreshes (free, by points), buy (GoodsId), buy all.
+    public const string FIELDOFHONOR_GETINFO = "fieldofhonor.php?do=GetInfo";
+    public const string FIELDOFHONOR_LASTINFO = "fieldofhonor.php?do=LastInfo";
+    public const string FIELDOFHONOR_SIGN = "fieldofhonor.php?do=Sign";
+    public const string FIELDOFHONOR_GUESS = "fieldofhonor.php?do=Guess";
+    public const string FIELDOFHONOR_PUBRESULT = "fieldofhonor.php?do=PubResult";
+    public const string FIELDOFHONOR_PUBDO = "fieldofhonor.php?do=PubDo";
+    public const string FIELDOFHONOR_SHOPINFO = "fieldofhonor.php?do=ShopInfo";
+    public const string FIELDOFHONOR_REFRESHSHOPINFO = "fieldofhonor.php?do=RefreshShopInfo";
+    public const string FIELDOFHONOR_REFRESHSHOPBYPOINT = "fieldofhonor.php?do=RefreshShopByPoint";
+    public const string FIELDOFHONOR_SHOPBUY = "fieldofhonor.php?do=ShopBuy";
+    public const string FIELDOFHONOR_SHOPBUYALL = "fieldofhonor.php?do=ShopBuyAll";
 
     // World tree battle (form isManual, Uid) and its manual rounds (isManual, battleid, stage).
     public const string WORLDTREE_BATTLE = "worldtree.php?do=Battle";

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using LitJson;
 
@@ -32,6 +33,17 @@ public class UserInfo
     public JsonData invite { get; private set; }
     public bool Boss { get; set; }
     public int TreeActStatus { get; set; }
+    // "0" or "1"; Avatar is a card id, "0" for the default head.
+    public string Sex { get; private set; }
+    public string Avatar { get; set; }
+    public int HP { get; private set; }
+    public int LeaderShip { get; private set; }
+    // The field of honor league's points.
+    public int LeaguePoint { get; set; }
+
+    // The level that opens each deck slot (cards, runes).
+    static readonly int[] s_zn32CardSlotLevel = { 1, 1, 1, 5, 10, 15, 20, 25, 30, 40 };
+    static readonly int[] s_zn32RuneSlotLevel = { 1, 10, 20, 35 };
 
     public UserInfo(JsonData data)
     {
@@ -66,6 +78,28 @@ public class UserInfo
         FreshStep = steps;
 
         invite = data.Contains("invite") ? data["invite"] : null;
+        Sex = data["Sex"].ToString();
+        Avatar = data["Avatar"].ToString();
+        HP = Int(data, "HP");
+        LeaderShip = Int(data, "LeaderShip");
+        LeaguePoint = Int(data, "LeaguePoint");
+    }
+
+    // The card slots open at that level.
+    public static int CardSlotThatLevel(int level)
+    {
+        return Array.FindAll(s_zn32CardSlotLevel, l => l <= level).Length;
+    }
+
+    // The level that opens the next card slot, 0 when all are open.
+    public static int CardNextSlotLevel(int level)
+    {
+        return Array.Find(s_zn32CardSlotLevel, l => l > level);
+    }
+
+    public static int RuneSlotThatLevel(int level)
+    {
+        return Array.FindAll(s_zn32RuneSlotLevel, l => l <= level).Length;
     }
 
     static int Int(JsonData data, string key)
