@@ -65,6 +65,7 @@ public class FieldOfHonorGuessDetailSmallView : MonoBehaviour
 		
 		m_Label_WillGetMoney.text = Mathf.Ceil ((float)(min * _rate*0.95)).ToString ();
 		slider.sliderValue = 0;
+		OnSliderChange ();
 	}
 	//滑动条
 	private void OnSliderChange ()

@@ -424,9 +424,10 @@ using LitJson;
 				{
 					datas[i] = res.Data["BetHistory"][i];
 				}
-				// Keeps the logs that were showing in BetOldLogs, so returning to the current
-				// league can restore them.
-				FieldOfHonorModal.Instance.BetOldLogs = FieldOfHonorModal.Instance.BetLogs;
+				// Keeps the current league's logs in BetOldLogs when leaving it, so returning to
+				// the current league can restore them.
+				if (ShowCurrentId == FieldOfHonorModal.Instance.LeagueCurrentId)
+					FieldOfHonorModal.Instance.BetOldLogs = FieldOfHonorModal.Instance.BetLogs;
 				FieldOfHonorModal.Instance.BetLogs = datas;
 			}
 			// Info is rendered even when BetHistory is absent. In that case the previous BetLogs

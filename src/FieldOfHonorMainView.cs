@@ -30,6 +30,7 @@ public class FieldOfHonorMainView : MonoBehaviour
     private int _currentBtn;
     private void OnLoad(UISystem.LoadOperation op)
     {
+        FieldOfHonorModal.Instance.ShowMovePic = false;
         // Opens the sign-up tab, which also starts the first info request.
         DefaultSelectedBg(1);
         SetCashAndFieldMoney();
@@ -37,7 +38,6 @@ public class FieldOfHonorMainView : MonoBehaviour
         m_PubView.setBackFun(SetCashAndFieldMoney);
         // Gives other league views access to this screen through the shared model.
         FieldOfHonorModal.Instance.mainView = this;
-        FieldOfHonorModal.Instance.ShowMovePic = false;
     }
     public void OnGetInfo( )
     {

@@ -56,8 +56,9 @@ public class FieldOfHonorSignView : MonoBehaviour
             m_Sprite_Text.transform.localPosition = new Vector3(475, -130, 0);
         }
     }
-    int m_n32Time;
-    int m_n32Time1;
+    // -2: no sign-up countdown runs; -1: no guess countdown runs.
+    int m_n32Time = -2;
+    int m_n32Time1 = -1;
     // Update is called once per frame
     void Update()
     {
@@ -76,7 +77,7 @@ public class FieldOfHonorSignView : MonoBehaviour
             refreshData1 = true;
             m_n32Time = -1;
         }
-        else
+        else if (m_n32Time > 0)
         {
             m_Sprite_NextTips.gameObject.SetActive(true);
             m_Label_NextLeftTime.text = Common.SecondToStrTime(m_n32Time, "HH:mm:ss");
@@ -166,7 +167,7 @@ public class FieldOfHonorSignView : MonoBehaviour
          if (da["LeagueNext"]["BattleInfo"].Count == 0)
          {
              m_ButtonTxt_Next.spriteName = "btn5";
-             if (m_Button_NextSign != null)
+             if (m_Sprite_NextSign != null)
                  m_Sprite_NextSign.gameObject.SetActive(false);
              if (RemainTime == 0 && m_Button_NextSign != null)
              {

@@ -43,7 +43,8 @@ namespace UnityEngine
                 }
                 if (type.IsAbstract || Repeats(owner, type))
                 {
-                    return null;
+                    // A field of a script type standing above points back at it, as a prefab's child scripts do.
+                    return type.IsAbstract ? null : Above(owner, type);
                 }
                 GameObject child = MakeChild(owner, name);
                 return child.GetComponent(type) ?? child.AddComponent(type);
@@ -58,6 +59,21 @@ namespace UnityEngine
             {
                 return null;
             }
+        }
+
+        static Component Above(GameObject owner, Type type)
+        {
+            for (Transform t = owner.transform; t != null; t = t.parent)
+            {
+                foreach (Component c in t.gameObject.m_components)
+                {
+                    if (type.IsInstanceOfType(c))
+                    {
+                        return c;
+                    }
+                }
+            }
+            return null;
         }
 
         // A script type already standing on the owner or above it would fill its fields without end.

@@ -99,7 +99,8 @@ namespace UnityEngine
                 Component c = null;
                 foreach (GameObject go in root.Walk(false))
                 {
-                    c = c ?? go.GetComponent(type);
+                    // The script already there: GetComponent on a blank placeholder would add one.
+                    c = c ?? Array.Find(go.GetComponents<Component>(), x => type.IsInstanceOfType(x));
                 }
                 FieldInfo f = type.GetField(fieldName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 if (c == null || f == null)
