@@ -1,21 +1,62 @@
 using UnityEngine;
 
 /// <summary>
-/// The player panel of the deck slots screen: the player (updateUserInfo) and the default deck
-/// (updateAck): its cards' attack and HP at their levels and their cost against the leadership.
+/// The player panel of the deck screens: head, name, level, server, the deck's attack, health and
+/// cost ("sum/leadership"); set by the screen, or from the player (updateUserInfo) and the default
+/// deck's cards at their levels (updateAck).
 /// </summary>
 public class UICardUserInfo : MonoBehaviour
 {
+    public UITexture m_texHead;
     public UILabel m_labName;
     public UILabel m_labLevel;
+    public UILabel m_labServer;
     public UILabel m_labAttack;
     public UILabel m_labHp;
     public UILabel m_labCost;
 
+    public int Attack
+    {
+        set { m_labAttack.text = value.ToString(); }
+    }
+
+    public int Hp
+    {
+        set { m_labHp.text = value.ToString(); }
+    }
+
+    public string HeroName
+    {
+        set { m_labName.text = value; }
+    }
+
+    public string Cost
+    {
+        set { m_labCost.text = value; }
+    }
+
+    public int Level
+    {
+        set { m_labLevel.text = "Lv." + value; }
+    }
+
+    public string ServerName
+    {
+        set { m_labServer.text = value; }
+    }
+
+    public void HeadTexID(string avatar, string sex)
+    {
+        ResourceSystem.Load(Common.GetCardHeadPath(avatar, sex), delegate(Object asset)
+        {
+            m_texHead.mainTexture = asset as Texture;
+        });
+    }
+
     public void updateUserInfo()
     {
-        m_labName.text = UserData.Instance.Info.NickName;
-        m_labLevel.text = "Lv." + UserData.Instance.Info.Level;
+        HeroName = UserData.Instance.Info.NickName;
+        Level = UserData.Instance.Info.Level;
     }
 
     public void updateAck()
@@ -30,8 +71,8 @@ public class UICardUserInfo : MonoBehaviour
             hp += info.HpArray[card.Level];
             cost += info.Cost;
         }
-        m_labAttack.text = attack.ToString();
-        m_labHp.text = hp.ToString();
-        m_labCost.text = cost + "/" + UserData.Instance.Info.LeaderShip;
+        Attack = attack;
+        Hp = hp;
+        Cost = cost + "/" + UserData.Instance.Info.LeaderShip;
     }
 }

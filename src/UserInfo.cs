@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using LitJson;
 
@@ -49,6 +50,9 @@ public class UserInfo
     public string DefaultGroup { get; set; }
     // The cost a deck's cards may add up to.
     public int LeaderShip { get; private set; }
+    public int HP { get; private set; }
+    // The field of honor league's points.
+    public int LeaguePoint { get; set; }
     // 1: the evolve screen is open to this player.
     public int ShowEvolve { get; private set; }
 
@@ -100,6 +104,8 @@ public class UserInfo
         DefaultGroup = data["DefaultGroup"].ToString();
         LeaderShip = Int(data, "LeaderShip");
         ShowEvolve = Int(data, "ShowEvolve");
+        HP = Int(data, "HP");
+        LeaguePoint = Int(data, "LeaguePoint");
     }
 
     // The card slots open at that level.
