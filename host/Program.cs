@@ -145,6 +145,10 @@ public static class Program
         {
             text.Append("  input \"").Append(input.text).Append('"');
         }
+        foreach (NGUIHTML html in t.gameObject.GetComponents<NGUIHTML>())
+        {
+            text.Append("  html \"").Append(html.html).Append('"');
+        }
         text.Append('\n');
         for (int i = 0; i < t.childCount; i++)
         {

@@ -515,6 +515,7 @@ public class ChatCenter : MonoBehaviour
 		string banTimeStr = Encoding.UTF8.GetString(buffer, n32Len, n32PacketLen);
 		// A ban time that is not a plain integer throws here.
 		m_n32BanTime = int.Parse(banTimeStr);
+		m_bIsBan = true;
 		DebugLog.Log (" ban time " + m_n32BanTime);
 		return true;
 	}
@@ -661,6 +662,7 @@ public class ChatCenter : MonoBehaviour
 		}
 		
 		m_bLogined = true;
+		m_bIsBan = false;
 		// The first heartbeat is queued right after login so the five second check finds it
 		// answered, or reconnects if it is not.
 		SendHeart();

@@ -194,7 +194,7 @@ public class ChatMessage : MonoBehaviour
                 return;
             }
             tempDestLinkText = tempDestLinkText.Replace("event:", string.Empty);
-            tempDestLinkText = tempDestLinkText.ToLower();
+            tempDestLinkText = tempDestLinkText.Substring(0, tempDestLinkText.IndexOf('_') + 1).ToLower() + tempDestLinkText.Substring(tempDestLinkText.IndexOf('_') + 1);
             if (tempDestLinkText.StartsWith("card_"))
             {
                 string[] tempStr = tempDestLinkText.Replace("card_", string.Empty).Split('_');
@@ -244,7 +244,7 @@ public class ChatMessage : MonoBehaviour
                 string userName = string.Empty;
                 if (temp.Length < 2)
                 {
-                    userName = linkText.linkText;
+                    userName = m_pobjParent.GetUserName(userID);
                 }
                 else
                 {

@@ -20,6 +20,7 @@ public static class ChatRex
     // Enclosed CJK signs, hexagrams, pictographs and emoji.
     public const string reg_en8 = @"[\u3220-\u325f\u3280-\u33ff\u4dc0-\u4dff\u2600-\u27bf]|\ud83c[\udc00-\udcff\ude00-\udfff]|\ud83d[\udc00-\udfff]|\ud83e[\udd00-\udfff]";
     // Symbols: Latin-1 signs (not the Spanish and Russian ¡ ¿ ª º « »), super- and subscripts, currency,
-    // letter-like symbols, number forms, arrows, mathematical and technical signs.
-    public const string reg_en9 = @"[\u00a2-\u00a9\u00ac-\u00b9\u00bc-\u00be\u00d7\u00f7\u2070-\u209f\u20a0-\u20cf\u2100-\u23ff]";
+    // letter-like symbols (not the Ohm, Kelvin and Angstrom signs, which match ω, k and å when case is ignored),
+    // number forms, arrows, mathematical and technical signs.
+    public const string reg_en9 = @"[\u00a2-\u00a9\u00ac-\u00b9\u00bc-\u00be\u00d7\u00f7\u2070-\u209f\u20a0-\u20cf\u2100-\u2125\u2127-\u2129\u212c-\u23ff]";
 }

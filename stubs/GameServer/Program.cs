@@ -44,8 +44,10 @@ namespace GameServer
             }
             dataDir = dataDir ?? StandInServer.DefaultDataDir();
 
-            Running running = StandInServer.Start(dataDir, port);
-            Console.WriteLine("GameServer listening on http://127.0.0.1:" + running.Port + " (data " + running.DataDir + ")");
+            // The chat part listens on the port the login data names.
+            Running running = StandInServer.Start(dataDir, port, StandInServer.ChatPortOf(dataDir));
+            Console.WriteLine("GameServer listening on http://127.0.0.1:" + running.Port + " (data " + running.DataDir + ")"
+                + (running.ChatPort < 0 ? "" : ", chat on 127.0.0.1:" + running.ChatPort));
 
             using (var stop = new ManualResetEventSlim(false))
             {

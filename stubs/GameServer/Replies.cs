@@ -59,7 +59,7 @@ namespace GameServer
         }
 
         // The first existing file of that relative path in the data folders, or null (also for a path leaving them).
-        string Find(string relative)
+        public string Find(string relative)
         {
             foreach (string dir in _dataDirs)
             {

@@ -1,4 +1,4 @@
-// Plain stand-in for the game's servers: starting, stopping and recording the requests of the HTTP part.
+// Plain stand-in for the game's servers: starting, stopping and recording the requests of the HTTP and chat parts.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -23,16 +23,18 @@ namespace GameServer
     {
         /// <summary>
         /// Starts the HTTP part on 127.0.0.1:<paramref name="port"/> (0 = any free port) serving
-        /// <paramref name="dataDir"/>, and returns once it accepts connections.
+        /// <paramref name="dataDir"/>, and the chat part on 127.0.0.1:<paramref name="chatPort"/> (0 = any free
+        /// port, -1 = none), and returns once they accept connections.
         /// </summary>
-        public static Running Start(string dataDir, int port)
+        public static Running Start(string dataDir, int port, int chatPort = -1)
         {
             if (string.IsNullOrEmpty(dataDir)) throw new ArgumentException("dataDir is required", nameof(dataDir));
             if (port < 0 || port > 65535) throw new ArgumentOutOfRangeException(nameof(port));
+            if (chatPort < -1 || chatPort > 65535) throw new ArgumentOutOfRangeException(nameof(chatPort));
             var running = new Running(dataDir);
             try
             {
-                running.StartParts(port);
+                running.StartParts(port, chatPort);
             }
             catch
             {
@@ -57,6 +59,20 @@ namespace GameServer
             return Path.Combine(AppContext.BaseDirectory, "data");
         }
 
+        /// <summary>The chat port the login data names (GS_CHAT_PORT of mpassport/plogin.json's "current"), or -1.</summary>
+        public static int ChatPortOf(string dataDir)
+        {
+            string file = new Replies(dataDir).Find(Path.Combine("mpassport", "plogin.json"));
+            if (file == null) return -1;
+            using (var document = System.Text.Json.JsonDocument.Parse(File.ReadAllText(file)))
+            {
+                System.Text.Json.JsonElement current, port;
+                int value;
+                return document.RootElement.TryGetProperty("current", out current) && current.TryGetProperty("GS_CHAT_PORT", out port)
+                    && int.TryParse(port.ToString(), out value) ? value : -1;
+            }
+        }
+
         static string FindUpwards(string start)
         {
             DirectoryInfo dir = string.IsNullOrEmpty(start) ? null : new DirectoryInfo(start);
@@ -72,11 +88,13 @@ namespace GameServer
         }
     }
 
-    /// <summary>A started stand-in server. Each listener (for now the HTTP one) is a part; Stop ends them all.</summary>
+    /// <summary>A started stand-in server. Each listener (HTTP, chat) is a part; Stop ends them all.</summary>
     public sealed class Running
     {
         readonly object _lock = new object();
         readonly List<ReceivedRequest> _requests = new List<ReceivedRequest>();
+        readonly List<ReceivedChat> _chats = new List<ReceivedChat>();
+        ChatServer _chat;
         readonly List<Func<Task>> _stoppers = new List<Func<Task>>();
         int _stopped;
 
@@ -102,6 +120,21 @@ namespace GameServer
             lock (_lock) _requests.Clear();
         }
 
+        /// <summary>The port of the chat part, or -1 when there is none.</summary>
+        public int ChatPort { get; private set; } = -1;
+
+        /// <summary>A snapshot of the chat packets received so far, oldest first.</summary>
+        public IReadOnlyList<ReceivedChat> Chats
+        {
+            get { lock (_lock) return _chats.ToArray(); }
+        }
+
+        /// <summary>Closes every chat connection, as a restarted chat server would.</summary>
+        public void DropChat()
+        {
+            if (_chat != null) _chat.Drop();
+        }
+
         /// <summary>Stops every listener; safe to call twice.</summary>
         public void Stop()
         {
@@ -125,10 +158,13 @@ namespace GameServer
             lock (_lock) _requests.Add(request);
         }
 
-        internal void StartParts(int httpPort)
+        internal void StartParts(int httpPort, int chatPort)
         {
             Port = StartHttp(httpPort);
-            // A later listener (the chat server) starts here and adds its own stopper.
+            if (chatPort < 0) return;
+            _chat = new ChatServer(chatPort, new Replies(DataDir), chat => { lock (_lock) _chats.Add(chat); });
+            ChatPort = _chat.Port;
+            lock (_lock) _stoppers.Add(() => { _chat.Stop(); return Task.CompletedTask; });
         }
 
         int StartHttp(int port)

@@ -2,6 +2,7 @@
 // http_proxy pointing the game's hosts at it, the player's data in a folder of its own, the host's scenes, and frames.
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Threading;
 using GameServer;
 using UnityEngine;
@@ -39,12 +40,34 @@ public static class World
         {
             string data = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", data);
-            s_server = StandInServer.Start(StandInServer.DefaultDataDir(), 0);
+            s_server = StartServer(StandInServer.DefaultDataDir());
             Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + s_server.Port);
             Scenes.Install();
             Assert.NotNull(GameClient.Instance);
             Frames(2);
         }
+    }
+
+    static int s_servers;
+
+    // A stand-in server over those data folders, with its chat part on a free port: a folder of its own in front of
+    // them holds their login data naming that port, so the game's chat connects to it.
+    static Running StartServer(string data)
+    {
+        string own = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId + "-chat" + ++s_servers);
+        Running server = StandInServer.Start(own + Path.PathSeparator + data, 0, 0);
+        string login = Path.Combine("mpassport", "plogin.json");
+        foreach (string folder in data.Split(Path.PathSeparator))
+        {
+            if (File.Exists(Path.Combine(folder, login)))
+            {
+                Directory.CreateDirectory(Path.Combine(own, "mpassport"));
+                string text = File.ReadAllText(Path.Combine(folder, login));
+                File.WriteAllText(Path.Combine(own, login), Regex.Replace(text, "\"GS_CHAT_PORT\": *\"\\d+\"", "\"GS_CHAT_PORT\": \"" + server.ChatPort + "\""));
+                break;
+            }
+        }
+        return server;
     }
 
     public static void Frames(int count)
@@ -104,7 +127,7 @@ public static class World
     // stays up: requests still on their way to it must not fail into the next test.
     public static void WithData(string folder, Action<Running> body)
     {
-        Running server = StandInServer.Start(folder + Path.PathSeparator + StandInServer.DefaultDataDir(), 0);
+        Running server = StartServer(folder + Path.PathSeparator + StandInServer.DefaultDataDir());
         Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.Port);
         try
         {
