@@ -169,11 +169,16 @@ namespace GameServer
             {
                 foreach (Client older in Clients(c => c.Uid == uid && c != client))
                 {
+                    // Ended gently, so the code arrives before the connection closes.
                     Send(older, Code((int)Protocol.MSG_TYPE.MSG_RETURN_MESSAGE, 1));
-                    older.Socket.Close();
+                    lock (_clients) older.Uid = null;
+                    older.Socket.Shutdown(SocketShutdown.Send);
                 }
-                client.Uid = uid;
-                client.Name = name;
+                lock (_clients)
+                {
+                    client.Uid = uid;
+                    client.Name = name;
+                }
             }
             Send(client, Code((int)Protocol.CHAT_SERVER_TO_CLIENT.SCTS_LOGIN_ACK, code));
             if (client.Uid == null || !Read("chat/Login.json", out data)) return;

@@ -28,6 +28,11 @@ public class TestScreen : MonoBehaviour
         got.Add("OnGetThieves " + ret.Success);
     }
 
+    void OnCountryInfoUpdataByChat(string content)
+    {
+        got.Add("OnCountryInfoUpdataByChat " + content);
+    }
+
     public static TestScreen Open()
     {
         TestScreen screen = null;

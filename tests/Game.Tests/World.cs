@@ -1,4 +1,4 @@
-// The one world the tests share, as the program joins it: the stand-in server started in this process on a free port,
+// The one world the tests share, as the program joins it: the stand-in server (HTTP and chat) started in this process on free ports,
 // http_proxy pointing the game's hosts at it, the player's data in a folder of its own, the host's scenes, and frames.
 using System;
 using System.IO;
