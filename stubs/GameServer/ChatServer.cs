@@ -172,7 +172,14 @@ namespace GameServer
                     // Ended gently, so the code arrives before the connection closes.
                     Send(older, Code((int)Protocol.MSG_TYPE.MSG_RETURN_MESSAGE, 1));
                     lock (_clients) older.Uid = null;
-                    older.Socket.Shutdown(SocketShutdown.Send);
+                    try
+                    {
+                        older.Socket.Shutdown(SocketShutdown.Send);
+                    }
+                    catch (Exception e) when (e is SocketException || e is ObjectDisposedException)
+                    {
+                        // Already gone.
+                    }
                 }
                 lock (_clients)
                 {
