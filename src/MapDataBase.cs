@@ -7,7 +7,7 @@ using LitJson;
 /// with stageNum = GameClient.m_n32MapStageNum (Data.Maps: maps {MapStageId, Name, Reward, Next,
 /// Stages}).
 /// </summary>
-public class MapDataBase : Singleton<MapDataBase>
+public class MapDataBase : CachedDataBase<MapDataBase>
 {
     /// <summary>
     /// One map: its stages, the coins its full stars are worth (Reward) and the map after it (Next).
@@ -109,29 +109,11 @@ public class MapDataBase : Singleton<MapDataBase>
         }
     }
 
-    const string m_cstrMapDatasKey = "AllMapStages";
-
-    private bool m_bLoaded = false;
     Dictionary<string, StageData> m_dictStages = new Dictionary<string, StageData>();
     List<MapData> m_listMaps = new List<MapData>();
-    HttpClient.OnResponse m_pfunOnUpdated;
 
-    public bool IsLoaded
+    public MapDataBase() : base("AllMapStages", "Maps")
     {
-        get { return m_bLoaded; }
-    }
-
-    public MapDataBase()
-    {
-        if (DataBaseStorage.HasKey(m_cstrMapDatasKey))
-        {
-            JsonData maps = JsonMapper.ToObject(DataBaseStorage.GetString(m_cstrMapDatasKey));
-            if (maps.IsArray && maps.Count > 0)
-            {
-                InitMapDatas(maps);
-                m_bLoaded = true;
-            }
-        }
     }
 
     public MapData[] MapArray
@@ -163,35 +145,12 @@ public class MapDataBase : Singleton<MapDataBase>
         return null;
     }
 
-    // The callbacks gathered until the reply all get it once, on failure too.
-    public void Refresh(HttpClient.OnResponse callback)
+    protected override string RequestPath
     {
-        m_pfunOnUpdated += callback;
-        HttpClient.Instance.Request("mapstage.php?do=GetMapStageALL&stageNum=" + GameClient.Instance.m_n32MapStageNum, null, NetRGetAllMapStage);
+        get { return "mapstage.php?do=GetMapStageALL&stageNum=" + GameClient.Instance.m_n32MapStageNum; }
     }
 
-    void NetRGetAllMapStage(Response ret)
-    {
-        if (ret.Success)
-        {
-            JsonData maps = ret.Data["Maps"];
-            InitMapDatas(maps);
-            m_bLoaded = true;
-            if (maps.IsArray && maps.Count > 0)
-            {
-                DataBaseStorage.SetString(m_cstrMapDatasKey, maps.ToJson());
-            }
-        }
-
-        if (m_pfunOnUpdated != null)
-        {
-            HttpClient.OnResponse callbacks = m_pfunOnUpdated;
-            m_pfunOnUpdated = null;
-            callbacks(ret);
-        }
-    }
-
-    void InitMapDatas(JsonData maps)
+    protected override void Init(JsonData maps)
     {
         m_dictStages.Clear();
         m_listMaps.Clear();

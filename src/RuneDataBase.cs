@@ -5,30 +5,12 @@ using LitJson;
 /// The rune catalogue, kept like the card catalogue (CardDataBase): loaded from the on-device
 /// cache on construction and replaced by Refresh from rune.php?do=GetAllRune (Data.Runes).
 /// </summary>
-public class RuneDataBase : Singleton<RuneDataBase>
+public class RuneDataBase : CachedDataBase<RuneDataBase>
 {
-    const string m_cstrRuneDatasKey = "AllRunes";
-
-    private bool m_bLoaded = false;
     Dictionary<string, RuneInfo> m_dictRuneInfos = new Dictionary<string, RuneInfo>();
-    HttpClient.OnResponse m_pfunOnUpdated;
 
-    public bool IsLoaded
+    public RuneDataBase() : base("AllRunes", "Runes")
     {
-        get { return m_bLoaded; }
-    }
-
-    public RuneDataBase()
-    {
-        if (DataBaseStorage.HasKey(m_cstrRuneDatasKey))
-        {
-            JsonData runes = JsonMapper.ToObject(DataBaseStorage.GetString(m_cstrRuneDatasKey));
-            if (runes.IsArray && runes.Count > 0)
-            {
-                InitRuneDatas(runes);
-                m_bLoaded = true;
-            }
-        }
     }
 
     // Null for an unknown id.
@@ -42,35 +24,12 @@ public class RuneDataBase : Singleton<RuneDataBase>
         return null;
     }
 
-    // The callbacks gathered until the reply all get it once, on failure too.
-    public void Refresh(HttpClient.OnResponse callback)
+    protected override string RequestPath
     {
-        m_pfunOnUpdated += callback;
-        HttpClient.Instance.Request("rune.php?do=GetAllRune", null, NetRGetAllRune);
+        get { return "rune.php?do=GetAllRune"; }
     }
 
-    void NetRGetAllRune(Response ret)
-    {
-        if (ret.Success)
-        {
-            JsonData runes = ret.Data["Runes"];
-            InitRuneDatas(runes);
-            m_bLoaded = true;
-            if (runes.IsArray && runes.Count > 0)
-            {
-                DataBaseStorage.SetString(m_cstrRuneDatasKey, runes.ToJson());
-            }
-        }
-
-        if (m_pfunOnUpdated != null)
-        {
-            HttpClient.OnResponse callbacks = m_pfunOnUpdated;
-            m_pfunOnUpdated = null;
-            callbacks(ret);
-        }
-    }
-
-    void InitRuneDatas(JsonData runes)
+    protected override void Init(JsonData runes)
     {
         m_dictRuneInfos.Clear();
         for (int i = 0; i < runes.Count; i++)

@@ -5,30 +5,12 @@ using LitJson;
 /// The skill catalogue, kept like the card catalogue (CardDataBase): loaded from the on-device
 /// cache on construction and replaced by Refresh from card.php?do=GetAllSkill (Data.Skills).
 /// </summary>
-public class SkillDataBase : Singleton<SkillDataBase>
+public class SkillDataBase : CachedDataBase<SkillDataBase>
 {
-    const string m_cstrSkillDatasKey = "AllSkills";
-
-    private bool m_bLoaded = false;
     Dictionary<string, SkillData> m_dictSkills = new Dictionary<string, SkillData>();
-    HttpClient.OnResponse m_pfunOnUpdated;
 
-    public bool IsLoaded
+    public SkillDataBase() : base("AllSkills", "Skills")
     {
-        get { return m_bLoaded; }
-    }
-
-    public SkillDataBase()
-    {
-        if (DataBaseStorage.HasKey(m_cstrSkillDatasKey))
-        {
-            JsonData skills = JsonMapper.ToObject(DataBaseStorage.GetString(m_cstrSkillDatasKey));
-            if (skills.IsArray && skills.Count > 0)
-            {
-                InitSkillDatas(skills);
-                m_bLoaded = true;
-            }
-        }
     }
 
     // Null for an unknown id.
@@ -42,35 +24,12 @@ public class SkillDataBase : Singleton<SkillDataBase>
         return null;
     }
 
-    // The callbacks gathered until the reply all get it once, on failure too.
-    public void Refresh(HttpClient.OnResponse callback)
+    protected override string RequestPath
     {
-        m_pfunOnUpdated += callback;
-        HttpClient.Instance.Request("card.php?do=GetAllSkill", null, NetRGetAllSkill);
+        get { return "card.php?do=GetAllSkill"; }
     }
 
-    void NetRGetAllSkill(Response ret)
-    {
-        if (ret.Success)
-        {
-            JsonData skills = ret.Data["Skills"];
-            InitSkillDatas(skills);
-            m_bLoaded = true;
-            if (skills.IsArray && skills.Count > 0)
-            {
-                DataBaseStorage.SetString(m_cstrSkillDatasKey, skills.ToJson());
-            }
-        }
-
-        if (m_pfunOnUpdated != null)
-        {
-            HttpClient.OnResponse callbacks = m_pfunOnUpdated;
-            m_pfunOnUpdated = null;
-            callbacks(ret);
-        }
-    }
-
-    void InitSkillDatas(JsonData skills)
+    protected override void Init(JsonData skills)
     {
         m_dictSkills.Clear();
         for (int i = 0; i < skills.Count; i++)
