@@ -123,6 +123,26 @@ public class CountryWarTests : GameTest
     }
 
     [Fact]
+    public void TheServersFightNoticeRunsTheFightAndReturnsToTheMap()
+    {
+        World.WithData(LegionTests.LegionData, server =>
+        {
+            GameObject map = OpenMap();
+            map.transform.Find("map/WarPoint_14").SendMessage("clickHandle", map);
+            Push((int)Protocol.CHAT_SERVER_TO_CLIENT.SCTS_SERVER_NOTIFICATION, "forcefight");
+            World.Until(() => World.Ui("Battle_NewResult_MsgBox") != null, 30);
+            World.Sent(server, "forcefight", "GetFightData");
+            Assert.False(map.activeSelf);
+            Assert.Equal("30", World.Ui("Battle_NewResult_MsgBox").GetComponent<Battle_NewResult_MsgBox>().m_pobjLabelRongyu.text);
+            World.Ui("Battle_NewResult_MsgBox").SendMessage("OnSureButton");
+            World.Until(() => World.Ui("BattleGround") == null && map.activeSelf);
+            server.ClearRequests();
+            World.Until(() => server.Requests.Count > 0);
+            World.Sent(server, "forcefight", "GoCountryWar");
+        });
+    }
+
+    [Fact]
     public void ChatPushesUpdateTheMapAndTheWarsEndClosesIt()
     {
         World.WithData(LegionTests.LegionData, server =>
