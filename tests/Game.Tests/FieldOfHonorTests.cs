@@ -1,16 +1,29 @@
+using System.IO;
 using System.Linq;
+using GameServer;
 using UnityEngine;
 using Xunit;
 
-// The field of honor league, opened the way the arena hub opens it: the layer "Arena/FieldOfHonor/FieldOfHonorMainView".
+// The field of honor league (Arena/FieldOfHonor/FieldOfHonorMainView), entered from the arena hub by a level 40 player.
 public class FieldOfHonorTests : GameTest
 {
-    static FieldOfHonorMainView Open()
+    static readonly string League = Path.Combine(Path.GetDirectoryName(StandInServer.DefaultDataDir()), "data-league");
+
+    // From the hub through the arena hub's button to the league's overview.
+    static FieldOfHonorMainView Enter()
     {
-        World.ToHub();
-        UISystem.Instance.CreateLayer("Arena/FieldOfHonor/FieldOfHonorMainView");
+        World.ToHub().SendMessage("OnClickArenan");
+        World.Ui("NewArena").SendMessage("OnClickFieldOfHonor");
         FieldOfHonorMainView main = World.Ui("FieldOfHonorMainView").GetComponent<FieldOfHonorMainView>();
         World.Until(() => main.m_SignView.m_Label_Next.text == "4");
+        return main;
+    }
+
+    // Entered as the level 40 player of data-league; the league's own requests then go to the shared data.
+    static FieldOfHonorMainView Open()
+    {
+        FieldOfHonorMainView main = null;
+        World.WithData(League, server => main = Enter());
         return main;
     }
 
@@ -29,8 +42,8 @@ public class FieldOfHonorTests : GameTest
     [Fact]
     public void OverviewShowsBothLeaguesWithTheirCountdowns()
     {
-        World.Server.ClearRequests();
         FieldOfHonorMainView main = Open();
+        World.Server.ClearRequests();
         FieldOfHonorSignView sign = main.m_SignView;
         Assert.Equal("3", sign.m_Label_Current.text);
         Assert.Equal("Players of level 40 and above", sign.m_Label_NextNeed.text);
@@ -41,7 +54,7 @@ public class FieldOfHonorTests : GameTest
         World.Frames(55);
         Assert.Equal("01:29:59", sign.m_Label_NextLeftTime.text);
         Assert.Equal("00:59:59", sign.m_Label_GuessLeftTimes.text);
-        Assert.Single(World.Server.Requests, r => r.Query.StartsWith("do=GetInfo"));
+        Assert.DoesNotContain(World.Server.Requests, r => r.Query.StartsWith("do=GetInfo"));
 
         World.WithData(World.TestData("honor-none"), server =>
         {
@@ -99,11 +112,9 @@ public class FieldOfHonorTests : GameTest
     [Fact]
     public void OnceSignUpHasClosedTheRegisteredDeckIsShown()
     {
-        World.WithData(World.TestData("honor-closed"), server =>
+        World.WithData(World.TestData("honor-closed") + Path.PathSeparator + League, server =>
         {
-            World.ToHub();
-            UISystem.Instance.CreateLayer("Arena/FieldOfHonor/FieldOfHonorMainView");
-            FieldOfHonorSignView sign = World.Ui("FieldOfHonorMainView").GetComponent<FieldOfHonorMainView>().m_SignView;
+            FieldOfHonorSignView sign = Enter().m_SignView;
             World.Until(() => sign.m_Label_NextLeftTime.text == "Sign-up closed");
             World.Frames(2);
             Assert.Equal("Sign-up closed", sign.m_Label_NextLeftTime.text);
