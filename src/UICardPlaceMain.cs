@@ -109,13 +109,7 @@ public class UICardPlaceMain : MonoBehaviour
     {
         while (m_listSlots.Count < m_n32MaxEquip)
         {
-            GameObject slot = NGUITools.AddChild(m_grid.gameObject);
-            slot.name = "Slot" + m_listSlots.Count.ToString("00");
-            slot.AddComponent<UILabel>();
-            UIButtonMessage button = slot.AddComponent<UIButtonMessage>();
-            button.target = gameObject;
-            button.functionName = "OnClickSlot";
-            m_listSlots.Add(slot);
+            m_listSlots.Add(AddSlot(m_grid, gameObject, m_listSlots.Count));
         }
         for (int i = 0; i < m_listSlots.Count; i++)
         {
@@ -125,6 +119,18 @@ public class UICardPlaceMain : MonoBehaviour
         }
         m_grid.Reposition();
         m_labCost.text = NowCost + "/" + AllCost;
+    }
+
+    // A slot under the grid: a label, and a tap sent to the owner as OnClickSlot(slot).
+    internal static GameObject AddSlot(UIGrid grid, GameObject owner, int index)
+    {
+        GameObject slot = NGUITools.AddChild(grid.gameObject);
+        slot.name = "Slot" + index.ToString("00");
+        slot.AddComponent<UILabel>();
+        UIButtonMessage button = slot.AddComponent<UIButtonMessage>();
+        button.target = owner;
+        button.functionName = "OnClickSlot";
+        return slot;
     }
 
     // An owned card, from the card list or, before it has come, from the decks.

@@ -75,13 +75,7 @@ public class UIRunePlaceMain : MonoBehaviour
     {
         while (m_listSlots.Count < m_n32MaxEquip)
         {
-            GameObject slot = NGUITools.AddChild(m_grid.gameObject);
-            slot.name = "Slot" + m_listSlots.Count.ToString("00");
-            slot.AddComponent<UILabel>();
-            UIButtonMessage button = slot.AddComponent<UIButtonMessage>();
-            button.target = gameObject;
-            button.functionName = "OnClickSlot";
-            m_listSlots.Add(slot);
+            m_listSlots.Add(UICardPlaceMain.AddSlot(m_grid, gameObject, m_listSlots.Count));
         }
         for (int i = 0; i < m_listSlots.Count; i++)
         {

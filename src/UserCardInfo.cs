@@ -53,19 +53,18 @@ public class UserCardInfo
         public int Compare(UserCardInfo x, UserCardInfo y)
         {
             int result = Key(x).CompareTo(Key(y));
-            if (result == 0)
+            return result != 0 ? result : CompareGetTime(x.UserCardId, y.UserCardId);
+        }
+
+        // By get time: user ids grow as things are got (numerically; ordinally for ids that are not numbers).
+        internal static int CompareGetTime(string x, string y)
+        {
+            long a, b;
+            if (long.TryParse(x, out a) && long.TryParse(y, out b))
             {
-                long a, b;
-                if (long.TryParse(x.UserCardId, out a) && long.TryParse(y.UserCardId, out b))
-                {
-                    result = a.CompareTo(b);
-                }
-                else
-                {
-                    result = string.CompareOrdinal(x.UserCardId, y.UserCardId);
-                }
+                return a.CompareTo(b);
             }
-            return result;
+            return string.CompareOrdinal(x, y);
         }
 
         int Key(UserCardInfo card)

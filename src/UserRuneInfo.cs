@@ -37,19 +37,7 @@ public class UserRuneInfo
         public int Compare(UserRuneInfo x, UserRuneInfo y)
         {
             int result = Key(x).CompareTo(Key(y));
-            if (result == 0)
-            {
-                long a, b;
-                if (long.TryParse(x.UserRuneId, out a) && long.TryParse(y.UserRuneId, out b))
-                {
-                    result = a.CompareTo(b);
-                }
-                else
-                {
-                    result = string.CompareOrdinal(x.UserRuneId, y.UserRuneId);
-                }
-            }
-            return result;
+            return result != 0 ? result : UserCardInfo.SortComparer.CompareGetTime(x.UserRuneId, y.UserRuneId);
         }
 
         int Key(UserRuneInfo rune)
