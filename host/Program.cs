@@ -42,6 +42,8 @@ public static class Program
                 break;
             }
         }
+        // Unity writes the player's prefs when the application quits.
+        PlayerPrefs.Save();
         return 0;
     }
 

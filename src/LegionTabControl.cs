@@ -28,6 +28,39 @@ public class LegionTabControl : MonoBehaviour
         return m_objPanel;
     }
 
+    // On opening, the player's legion is asked for again.
+    void Start()
+    {
+        UserData.Instance.RequestLegion();
+    }
+
+    // The reply sets the tabs, unless a tab was tapped first.
+    void OnGetUserLegion(Response ret)
+    {
+        if (m_objPanel == null)
+        {
+            ShowTabs(UserData.Instance.Legion.LegionID != 0);
+        }
+    }
+
+    // A member sees the legion's tabs and opens on its panel, a player without one the create tab and the list.
+    void ShowTabs(bool member)
+    {
+        m_objLegionCreatButton.SetActive(!member);
+        m_objMyLegionButton.SetActive(member);
+        m_objLegionMemberButton.SetActive(member);
+        m_objApplyButton.SetActive(member);
+        m_objTechButton.SetActive(member);
+        if (member)
+        {
+            OnMyLegion();
+        }
+        else
+        {
+            OnList();
+        }
+    }
+
     void OnCreate()
     {
         Open(CreatLegion).GetComponent<CreatLegion>().Init(gameObject);
@@ -52,11 +85,6 @@ public class LegionTabControl : MonoBehaviour
     public void CreateLegionSucess()
     {
         UserData.Instance.RequestLegion();
-        m_objLegionCreatButton.SetActive(false);
-        m_objMyLegionButton.SetActive(true);
-        m_objLegionMemberButton.SetActive(true);
-        m_objApplyButton.SetActive(true);
-        m_objTechButton.SetActive(true);
-        OnMyLegion();
+        ShowTabs(true);
     }
 }

@@ -256,6 +256,7 @@ public class SetNickInterface : MonoBehaviour
         Adjust.trackEvent("Register", null);
        
         UISystem.Instance.CreateLayer("Update/UpdateUI");
+        UISystem.Instance.Backward(gameObject);
 	}
 
 	void OnClickWoman()

@@ -138,17 +138,18 @@ public class HubScreensTests : GameTest
         GameObject settings = MenuScreen("OnClickSetting", "Menu_Set");
         settings.SendMessage("OnClickChangeName");
         GameObject panel = settings.transform.Find("m_objNameSetPrefab(Clone)").gameObject;
-        panel.GetComponent<NameChangePrefab>().newname.text = "Bad#Name";
+        panel.GetComponent<NameChangePrefab>().newNameInput.text = "Bad#Name";
         panel.SendMessage("OnClickConfirm");
         Assert.Contains(Singleton<LanguageSystem>.Instance.IDTable.GetUIString("敏感字"), World.Text(World.Ui("Alpha_MsgBox")));
         World.Ui("Alpha_MsgBox").SendMessage("OnClick");
 
         World.Server.ClearRequests();
-        panel.GetComponent<NameChangePrefab>().newname.text = "Ironblade";
+        // Typing stops at 12 characters in English.
+        panel.GetComponent<NameChangePrefab>().newNameInput.text = "IronbladeTheBold";
         panel.SendMessage("OnClickConfirm");
         World.Ui("Agree_Cancel_MsgBox").SendMessage("OnAgreeButton");
         World.Until(() => World.Server.Requests.Any(r => r.Query.StartsWith("do=GetUserinfo")));
-        Assert.Equal("Ironblade", World.Sent("user", "ChangeNick").Form["NickName"]);
+        Assert.Equal("IronbladeThe", World.Sent("user", "ChangeNick").Form["NickName"]);
         Assert.Equal(1, World.Server.Requests.Count(r => r.Query.StartsWith("do=ChangeNick")));
     }
 
@@ -158,6 +159,7 @@ public class HubScreensTests : GameTest
         GameObject records = MenuScreen("OnClickFightRecords", "Menu_FightRecords");
         World.Until(() => World.Text(records).Contains("Moonfern"));
         Assert.Contains("[0077ff]-2", World.Text(records));
+        World.NoneThrown(typeof(BattleRecords));
         records.transform.Find("m_objGrids/000").SendMessage("OnClickPlay");
         World.Until(() => World.Ui("Battle_NewResult_MsgBox") != null, 30);
         Assert.Equal("youwin", World.Ui("Battle_NewResult_MsgBox").GetComponent<Battle_NewResult_MsgBox>().m_pobjSpriteWinSmall.spriteName);

@@ -9,10 +9,14 @@ public class LegionTests : GameTest
     // A player of level 20 who leads the legion "Iron Wolves" (faction 1).
     public static string LegionData = Path.Combine(Path.GetDirectoryName(StandInServer.DefaultDataDir()), "data-legion");
 
+    // The screen opens on the player's legion, or on the list for a player without one; then a tab is tapped.
     static GameObject Tab(string handler, string panel)
     {
         World.ToHub().SendMessage("OnSociety");
+        World.Until(() => GameObject.Find(UserData.Instance.Legion.LegionID != 0 ? "MyLegionInterface(Clone)" : "legionListInterface(Clone)") != null);
+        Assert.Equal(UserData.Instance.Legion.LegionID == 0, GameObject.Find("LegionTab").GetComponent<LegionTabControl>().m_objLegionCreatButton.activeSelf);
         GameObject.Find("LegionTab").SendMessage(handler);
+        World.Frames(1);
         return GameObject.Find(panel + "(Clone)");
     }
 
@@ -43,12 +47,12 @@ public class LegionTests : GameTest
         panel.SendMessage("onChooseCountryFun", GameObject.Find("CreatLegion(Clone)/bingyuanBtn"));
 
         CreatLegion creat = panel.GetComponent<CreatLegion>();
-        creat.m_objLegionNameTxt.GetComponent<UIInput>().text = "Iron/Wolves";
+        creat.m_pobjInput.text = "Iron/Wolves";
         panel.SendMessage("onCreatLegionFun");
         Assert.Contains(Ui("敏感字"), Box("Alpha_MsgBox"));
 
-        creat.m_objLegionNameTxt.GetComponent<UIInput>().text = "Iron Wolves";
-        creat.m_objLegionMesTxt.GetComponent<UIInput>().text = "Stand together";
+        creat.m_pobjInput.text = "Iron Wolves";
+        creat.m_pobjInput2.text = "Stand together";
         World.Server.ClearRequests();
         panel.SendMessage("onCreatLegionFun");
         Assert.Contains(Ui("createLegionConfirm"), Box("Agree_Cancel_MsgBox"));
@@ -113,7 +117,7 @@ public class LegionTests : GameTest
             Assert.Equal("Iron Wolves", rename.oldName.text);
             rename.SendMessage("OnClickConfirm");
             Assert.Contains(Ui("newNameInfo"), Box("Alpha_MsgBox"));
-            rename.newname.GetComponent<UIInput>().text = "Storm Riders";
+            rename.newNameInput.text = "Storm Riders";
             rename.SendMessage("OnClickConfirm");
             Assert.Contains(Ui("LegionNameSettingsInfo"), Box("Agree_Cancel_MsgBox"));
             World.Until(() => rename == null);

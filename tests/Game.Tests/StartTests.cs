@@ -55,6 +55,7 @@ public class StartTests : GameTest
             screen.m_objName.text = "Ironblade";
             nick.SendMessage("OnClickStart");
             World.Until(() => World.Ui("MainInterface") != null);
+            Assert.Null(World.Ui("SetNickUI"));
             ReceivedRequest named = World.Sent(server, "user", "EditNickName");
             Assert.Equal("Ironblade", named.Form["NickName"]);
             Assert.Equal("1", named.Form["Sex"]);

@@ -98,6 +98,26 @@ public class StoreTests : GameTest
     }
 
     [Fact]
+    public void APlayerOfLevel15OrMoreTapsOnThroughTheCardsOrSkipsTheRest()
+    {
+        World.WithData(World.TestData("veteran"), server =>
+        {
+            GameObject store = OpenStore();
+            Goods(store, 3).SendMessage("OnClick");
+            store.SendMessage("OnGUIBuy");
+            World.Ui("Agree_Cancel_MsgBox").SendMessage("OnAgreeButton");
+            World.Until(() => World.Ui("TiptopCardDetails") != null);
+            TiptopCardDetails details = World.Ui("TiptopCardDetails").GetComponent<TiptopCardDetails>();
+            Assert.Equal("skip", details.m_BtnSkip.GetComponentInChildren<UISprite>().spriteName);
+            details.SendMessage("OnClick");
+            World.Frames(60);
+            Assert.Contains("Shield Knight", World.Text(details.gameObject));
+            details.SendMessage("OnGUIClickSkip");
+            World.Until(() => World.Ui("UIStoreContinueBuy") != null && World.Ui("TiptopCardDetails") == null);
+        });
+    }
+
+    [Fact]
     public void FragmentSlotsTellHowEachIsGot()
     {
         OpenStore().SendMessage("OnGUIFragment");

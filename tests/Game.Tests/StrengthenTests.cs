@@ -43,10 +43,10 @@ public class StrengthenTests : GameTest
         CardRuneMsg msg = screen.GetComponent<CardRuneMsg>();
         Assert.Equal("Lv.5", msg.m_uilabLevel.text);
         GameObject picker = Pick(screen, "OnClickSelectMaterial");
-        picker.SendMessage("OnCheckBox_AI", false);
-        picker.SendMessage("OnCheckBox_AI", true);
+        picker.transform.Find("m_AI").SendMessage("OnClick");
         SelectInterface select = picker.GetComponent<SelectInterface>();
         Assert.Equal("12/200", select.m_labeExpNum.text);
+        Assert.Equal("Selected: 1", select.m_stringIDLab2.text);
         picker.SendMessage("OnGUIClickOk");
         Assert.Equal("60", msg.m_uilabPrice.text);
 

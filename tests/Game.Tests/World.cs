@@ -16,6 +16,7 @@ public abstract class GameTest
     protected GameTest()
     {
         World.Start();
+        EngineLoop.Exceptions.Clear();
         Application.LoadLevel("test");
         World.Frames(1);
     }
@@ -100,6 +101,12 @@ public static class World
             text += label.text + "\n";
         }
         return text;
+    }
+
+    // Fails when a script of that type has thrown since the test began (the engine logs it and goes on, as Unity does).
+    public static void NoneThrown(Type script)
+    {
+        Assert.DoesNotContain(EngineLoop.Exceptions, e => e.TargetSite?.DeclaringType == script);
     }
 
     // The last request sent for <file>.php?do=<name>.

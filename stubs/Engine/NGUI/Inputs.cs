@@ -66,6 +66,15 @@ public class UICheckbox : MonoBehaviour
         Set(startsChecked);
     }
 
+    // As NGUI 2: a tap turns the box over.
+    void OnClick()
+    {
+        if (enabled)
+        {
+            isChecked = !isChecked;
+        }
+    }
+
     // Before Start a new state only becomes the starting state; after it, a change is sent with the new state.
     void Set(bool state)
     {
