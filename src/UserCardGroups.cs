@@ -17,12 +17,13 @@ public class UserCardGroups
     public string WarGroupid { get; private set; }
     // The price of the next deck slot to buy, 0 when none is for sale.
     public int RmbGroupCash { get; private set; }
-    // The defence deck's GroupId, 0 for none.
+    // The defence deck's GroupId, -1 for none (a new deck's id is "0").
     public int DefineGroupId { get; private set; }
 
     public UserCardGroups()
     {
         WarGroupid = "0";
+        DefineGroupId = -1;
     }
 
     public void Load(JsonData groups)
@@ -39,7 +40,7 @@ public class UserCardGroups
     {
         WarGroupid = data.Contains("legionWarGroupId") ? data["legionWarGroupId"].ToString() : "0";
         RmbGroupCash = data.Contains("RmbGroupCash") ? int.Parse(data["RmbGroupCash"].ToString()) : 0;
-        DefineGroupId = data.Contains("DefineGroupId") ? int.Parse(data["DefineGroupId"].ToString()) : 0;
+        DefineGroupId = data.Contains("DefineGroupId") ? int.Parse(data["DefineGroupId"].ToString()) : -1;
     }
 
     // Null when there is no deck of that id (a new deck).

@@ -127,6 +127,7 @@ public class DeckTests : GameTest
             }
             Assert.Single(server.Requests, r => r.Query.StartsWith("do=SetCardGroup"));
             ReceivedRequestCheck(World.Sent(server, "card", "SetCardGroup"), null, "1008_1006", "2003");
+            Assert.False(World.Sent(server, "card", "SetCardGroup").Form.ContainsKey("Defence"));
         });
     }
 
