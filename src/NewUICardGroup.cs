@@ -350,8 +350,8 @@ public class NewUICardGroup : MonoBehaviour
 					if(warCardid == int.Parse(data["Groups"][i]["GroupId"].ToString()))
 					{
 						JsonData temp = GroupData[0];
-						GroupData[0] = data["Groups"][i];
 						GroupData[i] = temp;
+						GroupData[0] = data["Groups"][i];
 					}
 					else
 					{

@@ -47,6 +47,18 @@ public class DeckTests : GameTest
     }
 
     [Fact]
+    public void TheWarDeckFirstTakesTheFirstSlot()
+    {
+        World.WithData(World.TestData("wardeck"), server =>
+        {
+            World.ToHub();
+            NewCardGroupItem[] slots = OpenDeckSlots(2);
+            Assert.Equal("b1", slots[0].ui_Sprite_Num.spriteName);
+            Assert.Equal("502", slots[1].data["GroupId"].ToString());
+        });
+    }
+
+    [Fact]
     public void DeckEditorFiltersSortsEquipsAndSavesADeck()
     {
         World.ToHub();
