@@ -508,6 +508,22 @@ public class Fighter : MonoBehaviour
 
     }
 
+    /// <summary>
+    /// BattleGround's broadcast on each later round's reply: the cards placed by hand leave the
+    /// battle row, so one the round's record does not bring in stays only in the waiting row.
+    /// </summary>
+    void ClearEnterCard()
+    {
+        while (hasManualCard)
+        {
+            Card card = m_listBattleCards[m_n32LocalBattleCardIndex];
+            Destroy(card.m_pobjBattleCard.gameObject);
+            card.m_pobjBattleCard = null;
+            m_listBattleCards.RemoveAt(m_n32LocalBattleCardIndex);
+        }
+        m_n32LocalBattleCardIndex = -1;
+    }
+
     public void CardDeadDestory(string cardID)
     {
         Card card = GetCard(cardID);

@@ -225,12 +225,16 @@ public class MapTests : GameTest
         Assert.DoesNotContain(World.Server.Requests, r => r.Path.EndsWith("/mapstage.php") && r.QueryArgs["do"] == "Battle");
 
         battle.m_pobjAttacker.GetCard("atk_1").m_pobjWaitingCard.SendMessage("OnClick");
-        World.Until(() => battle.m_pobjAttacker.ManualCards == "atk_1,");
+        battle.m_pobjAttacker.GetCard("atk_2").m_pobjWaitingCard.SendMessage("OnClick");
+        World.Until(() => battle.m_pobjAttacker.ManualCards == "atk_1,atk_2,");
         battle.OnManualBattle();
         World.Until(() => World.Ui("Battle_NewResult_MsgBox") != null, 30);
-        Assert.Equal("atk_1,", World.Sent("mapstage", "Battle").Form["stage"]);
+        Assert.Equal("atk_1,atk_2,", World.Sent("mapstage", "Battle").Form["stage"]);
         Assert.Equal("1", World.Sent("mapstage", "Battle").Form["isManual"]);
         Assert.Equal("0", battle.m_pobjDefender.m_pobjLabelHP.GetComponent<UILabel>().text);
+        // The round's record brings in atk_1 only: atk_2 is back in the waiting row alone.
+        Assert.Equal(new[] { "atk_1" }, battle.m_pobjAttacker.m_listBattleCards.ConvertAll(c => c.UUID));
+        Assert.Null(battle.m_pobjAttacker.GetCard("atk_2").m_pobjBattleCard);
 
         World.Ui("Battle_NewResult_MsgBox").SendMessage("OnStore");
         World.Until(() => World.Ui("UIStore") != null && World.Ui("BattleGround") == null);
