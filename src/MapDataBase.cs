@@ -46,7 +46,7 @@ public class MapDataBase : CachedDataBase<MapDataBase>
             // The energy a fight and an explore of this level cost.
             public int Energy { get { return int.Parse(m_pobjData["Energy"].ToString()); } }
             public int EnergyExplore { get { return int.Parse(m_pobjData["EnergyExplore"].ToString()); } }
-            // The goal that earns the level's star, and the hint shown until it is earned.
+            // The goal that earns the level's star, and the id of its lost fight's tip ("hint" + id).
             public string AchievementText { get { return m_pobjData["AchievementText"].ToString(); } }
             public string Hint { get { return m_pobjData["Hint"].ToString(); } }
 

@@ -115,6 +115,18 @@ public class MapTests : GameTest
     }
 
     [Fact]
+    public void ALostFightsBoxGivesTheTipOfTheLevelToEarn()
+    {
+        World.WithData(World.TestData("lostfight"), server =>
+        {
+            OpenStage(OpenMap("1"), "2").SendMessage("OnStartBattle");
+            WaitForRound().OnManualBattle();
+            World.Until(() => World.Ui("Battle_NewResult_MsgBox") != null, 30);
+            Assert.Contains("Tip: Higher-star cards have stronger skills.", World.Text(World.Ui("Battle_NewResult_MsgBox")));
+        });
+    }
+
+    [Fact]
     public void BossFirstClearClearsTheMapAndTheShareClaimsTheClearAward()
     {
         GameObject map = OpenMap("2");
