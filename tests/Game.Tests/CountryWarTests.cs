@@ -37,6 +37,13 @@ public class CountryWarTests : GameTest
             GameObject map = OpenMap();
             Assert.Equal("1", World.Sent(server, "forcefight", "ShowForceMap").Form["Type"]);
             Assert.Contains("Attacking Crossroads", World.Text(map));
+
+            // The faction channel and its lines carry the faction's name.
+            ChatUI chat = map.GetComponent<CountryWarInterface>().chatuiscript;
+            Assert.Equal("Kingdom", chat.m_pobjChannel.text);
+            Protocol.ServerToChannel line = new Protocol.ServerToChannel { m_n32MessageType = (int)Protocol.CHAT_SERVER_TO_CLIENT.SCTC_CHANNEL_CHAT, src_id = "10002", src_name = "Mira", dst_name = "Country_1", content = "To the bridge" };
+            ChatCenter.Instance.SendMessage("OnServerToChannel", Protocol.ReadPacket(new MemoryStream(line.Encode())));
+            World.Until(() => chat.m_pobjLastMessage.GetComponent<NGUIHTML>().html.StartsWith("[Kingdom]"));
         });
     }
 
