@@ -104,6 +104,11 @@ namespace GameServer
             {
                 // A dropped or broken connection ends the client.
             }
+            catch (Exception e)
+            {
+                // A fault in serving one client ends that client only.
+                Console.WriteLine("GameServer: warning: a chat client ended by " + e.GetType().Name + ": " + e.Message);
+            }
             lock (_clients) _clients.Remove(client);
             client.Socket.Close();
         }
@@ -188,7 +193,7 @@ namespace GameServer
                 }
             }
             Send(client, Code((int)Protocol.CHAT_SERVER_TO_CLIENT.SCTS_LOGIN_ACK, code));
-            if (client.Uid == null || !Read("chat/Login.json", out data)) return;
+            if (client.Uid == null || !_replies.ReadData("chat/Login.json", out data)) return;
 
             JsonElement value;
             if (data.TryGetProperty("ban", out value))
@@ -215,20 +220,10 @@ namespace GameServer
         bool KeyAccepted(string key)
         {
             JsonElement data;
-            if (!Read("mpassport/plogin.json", out data)) return false;
+            if (!_replies.ReadData("mpassport/plogin.json", out data)) return false;
             foreach (JsonElement server in data.GetProperty("list").EnumerateArray())
                 if (key == Protocol.LoginKey(Text(server, "GS_ID"))) return true;
             return false;
-        }
-
-        bool Read(string relative, out JsonElement data)
-        {
-            data = default;
-            string file = _replies.Find(relative);
-            if (file == null) return false;
-            using (JsonDocument document = JsonDocument.Parse(File.ReadAllText(file)))
-                data = document.RootElement.Clone();
-            return true;
         }
 
         static string Text(JsonElement element, string key)

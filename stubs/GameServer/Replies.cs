@@ -118,6 +118,22 @@ namespace GameServer
                    name.IndexOfAny(Path.GetInvalidFileNameChars()) < 0 && name.IndexOf('\\') < 0;
         }
 
+        static bool IsEnvelope(JsonElement root)
+        {
+            return root.ValueKind == JsonValueKind.Object && root.TryGetProperty("data", out _);
+        }
+
+        // The data part of a data file, as a .php reply carries it, or false when there is no such file.
+        public bool ReadData(string relative, out JsonElement data)
+        {
+            data = default;
+            string file = Find(relative);
+            if (file == null) return false;
+            using (JsonDocument document = JsonDocument.Parse(File.ReadAllText(file), ReadOptions))
+                data = (IsEnvelope(document.RootElement) ? document.RootElement.GetProperty("data") : document.RootElement).Clone();
+            return true;
+        }
+
         static byte[] Build(JsonElement root)
         {
             long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
@@ -126,7 +142,7 @@ namespace GameServer
                 using (var writer = new Utf8JsonWriter(stream))
                 {
                     writer.WriteStartObject();
-                    if (root.ValueKind == JsonValueKind.Object && root.TryGetProperty("data", out _))
+                    if (IsEnvelope(root))
                     {
                         // The file is the whole envelope; fill in what it leaves out.
                         JsonElement value;

@@ -62,15 +62,11 @@ namespace GameServer
         /// <summary>The chat port the login data names (GS_CHAT_PORT of mpassport/plogin.json's "current"), or -1.</summary>
         public static int ChatPortOf(string dataDir)
         {
-            string file = new Replies(dataDir).Find(Path.Combine("mpassport", "plogin.json"));
-            if (file == null) return -1;
-            using (var document = System.Text.Json.JsonDocument.Parse(File.ReadAllText(file)))
-            {
-                System.Text.Json.JsonElement current, port;
-                int value;
-                return document.RootElement.TryGetProperty("current", out current) && current.TryGetProperty("GS_CHAT_PORT", out port)
-                    && int.TryParse(port.ToString(), out value) ? value : -1;
-            }
+            System.Text.Json.JsonElement data, current, port;
+            int value;
+            return new Replies(dataDir).ReadData(Path.Combine("mpassport", "plogin.json"), out data)
+                && data.ValueKind == System.Text.Json.JsonValueKind.Object && data.TryGetProperty("current", out current)
+                && current.TryGetProperty("GS_CHAT_PORT", out port) && int.TryParse(port.ToString(), out value) ? value : -1;
         }
 
         static string FindUpwards(string start)

@@ -2,12 +2,13 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.InteropServices;
 using GameServer;
 using UnityEngine;
 using Xunit;
 
 // The chat: connected from the hub to the stand-in chat server, the panel's sends, the lines and their links, the
-// server's pushes, a second login and a ban.
+// server's pushes, a second login, a ban, and the chat server behind a refused passport login.
 public class ChatTests : GameTest
 {
     static readonly string PushData = Path.Combine(Path.GetDirectoryName(StandInServer.DefaultDataDir()), "data-chat");
@@ -64,9 +65,11 @@ public class ChatTests : GameTest
         socket.Send(login.Result());
         using (NetworkStream stream = new NetworkStream(socket, false))
         {
-            while (Protocol.PacketType(Protocol.ReadPacket(stream)) != (int)Protocol.CHAT_SERVER_TO_CLIENT.SCTS_LOGIN_ACK)
+            byte[] ack;
+            while (Protocol.PacketType(ack = Protocol.ReadPacket(stream)) != (int)Protocol.CHAT_SERVER_TO_CLIENT.SCTS_LOGIN_ACK)
             {
             }
+            Assert.Equal((int)Common.ChatLoginCode.ChatLoginCode_Sucess, (int)Protocol.BytesToStruct(ack, Marshal.SizeOf(typeof(Protocol.NullMsg)), typeof(int)));
         }
         return socket;
     }
@@ -202,6 +205,18 @@ public class ChatTests : GameTest
             ChatCenter.Instance.ConnectChat();
             World.Until(() => screen.got.Contains("OnCountryInfoUpdataByChat {\"1\": 1200, \"2\": 900, \"3\": 1500, \"4\": 700}"));
             Assert.Equal(salary + 1, UserData.Instance.Info.SalaryCount);
+        });
+    }
+
+    [Fact]
+    public void ARefusedPassportLoginIsShownAndTheChatServerGoesOnWithItsServerList()
+    {
+        World.WithData(World.TestData("refused"), server =>
+        {
+            World.ToLogin();
+            World.Until(() => World.Ui("LoginError") != null);
+            Assert.Contains("The passport token has expired.", World.Text(World.Ui("LoginError")));
+            Player(server, "10002", "Mira").Close();
         });
     }
 
