@@ -262,17 +262,17 @@ public class Action: MonoBehaviour
             // action inside a callback of the current one.
             GameClient.Instance.NextTick(ReportFinish);
 
-			// Target[0] is indexed without a null check. A hero HP or card HP action that finishes
-			// with no targets throws here.
-			if (OP == OpCode.Op_HeroHPVary && Target[0] == "def")
+			// Target[0] is read only when a target list exists. A hero HP or card HP action that
+			// finishes with no targets raises no guide event.
+			if (OP == OpCode.Op_HeroHPVary && Target != null && Target[0] == "def")
 			{
 				Singleton<GuideSystem>.Instance.OnEvent(GuideCondition.DenfenderHPLost, m_pobjBattleGround.Wrapper);	
 			}
-			if (OP == OpCode.Op_CardHPVary && Target[0].StartsWith("def_"))
+			if (OP == OpCode.Op_CardHPVary && Target != null && Target[0].StartsWith("def_"))
 			{
 				Singleton<GuideSystem>.Instance.OnEvent(GuideCondition.DenfenderHPLost, m_pobjBattleGround.Wrapper);	
 			}
-			if (OP == OpCode.Op_CardHPVary && Target[0].StartsWith("atk_"))
+			if (OP == OpCode.Op_CardHPVary && Target != null && Target[0].StartsWith("atk_"))
 			{
 				Singleton<GuideSystem>.Instance.OnEvent(GuideCondition.AttackerCardHPLost, m_pobjBattleGround.Wrapper);	
 			}
@@ -1281,8 +1281,8 @@ public class Action: MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Each listed uuid is revived. The status check uses the actor UUID, but the card that is
-	/// moved is the one looked up by the listed uuid. The destination depends on the op: hand,
+	/// Each listed uuid is revived. The status check and the card that is moved both use the
+	/// listed uuid. The destination depends on the op: hand,
 	/// waiting row or battle row.
 	/// </summary>
 	void CardRevive()
@@ -1299,7 +1299,7 @@ public class Action: MonoBehaviour
             {
                 pobjFighter = m_pobjBattleGround.m_pobjDefender;
             }
-            Fighter.Card pobjCard = pobjFighter.GetCard(UUID);
+            Fighter.Card pobjCard = pobjFighter.GetCard(uuid);
 			if (pobjCard == null || pobjCard.m_eStatus != Fighter.Card.Status.Cemetery)
 			{
 				if (pobjCard == null)
