@@ -182,6 +182,11 @@ public class ArcInterface : MonoBehaviour
             UISystem.Instance.CreateLayer("Update/UpdateUI");
 
 		}
+		else
+		{
+			UISystem.Instance.OnLoadOK(this.gameObject);
+			ShowBox();
+		}
 	} 
     
 
