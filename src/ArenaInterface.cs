@@ -53,6 +53,7 @@ public class ArenaInterface : MonoBehaviour
 			return;
 		}
 		if(ret.CurrentStatus == "3"){
+			UISystem.Instance.OnLoadOK(gameObject);
 			UISystem.Instance.CreateLayer ("CountryWar/CountryKing");
 		}else
 			if(ret.CurrentStatus == "1"){
@@ -84,6 +85,7 @@ public class ArenaInterface : MonoBehaviour
 					});
 				}
 			} else  if(ret.CurrentStatus == "2"){
+				UISystem.Instance.OnLoadOK(gameObject);
 				UISystem.Instance.CreateLayer ("CountryWar/CountryEndInfo");
 			}else{
 				UISystem.Instance.CreateMessageBox ("CommonWindows/Alpha_MsgBox", UISystem.Layer.Layer_MessageBox_High,
