@@ -80,7 +80,7 @@ public class AudioSystem : MonoBehaviour
             {
                 Stop();
             }
-            else
+            else if (Instance.m_pobjBGM != null)
             {
                 // Turning music back on replays the last clip, so the track restarts from the
                 // beginning instead of resuming.
