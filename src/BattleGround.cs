@@ -444,12 +444,13 @@ public class BattleGround : MonoBehaviour
     }
 
     /// <summary>
-    /// This path skips the started and finished checks the other manual senders make. It also
-    /// leaves m_bWaitingManual unchanged.
+    /// This path skips the started and finished checks the other manual senders make. It
+    /// clears m_bWaitingManual before sending.
     /// </summary>
     void StartSpriteWarThieveManualBattle(string cardIDs)
     {
         m_eType = Type.SpriteWarThieveBattle;
+        m_bWaitingManual = false;
         UISystem.Instance.ShowLoading(gameObject);
 
         WWWForm form = new WWWForm();
@@ -507,10 +508,13 @@ public class BattleGround : MonoBehaviour
 			}
 
             // Error type "2048" always closes the window and tells the UI to return to the sprite
-            // war boss view. This applies even when one of the branches above has already run.
+            // war boss view. The window is closed here unless the first branch above already closed it.
             if (ret.ErrorType != null && ret.ErrorType == "2048")
             {
-                OnClose();
+                if (IsBattleStart)
+                {
+                    OnClose();
+                }
                 UISystem.Instance.BroadcastMessage("OnSpriteWarBossReturn");
             }
 
