@@ -439,7 +439,7 @@ public class CardDataBase : Singleton<CardDataBase>
             switch (card.Star)
             {
                 case 1:
-                    cardMask |= CardMask.Race_95;
+                    cardMask |= CardMask.Star_1;
                     break;
                 case 2:
                     cardMask |= CardMask.Star_2;

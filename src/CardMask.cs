@@ -3,8 +3,8 @@ using System;
 /// <summary>
 /// Race and star bits for CardDataBase.GetCards, which keeps a card when both its race bit and
 /// its star bit are in the mask. The layout makes 0x0FFF (the avatar list) keep the four
-/// kingdoms, gold, food, special and universal cards of every star, and leave out the boss races
-/// (hydra, demon).
+/// kingdoms, gold, food and special cards of every star, and leave out the universal and boss
+/// races (hydra, demon).
 /// </summary>
 [Flags]
 public enum CardMask
@@ -20,7 +20,8 @@ public enum CardMask
     Race_95 = 0x0100,
     Race_96 = 0x0200,
     Race_99 = 0x0400,
-    Race_98 = 0x0800,
+    Star_1 = 0x0800,
     Race_97 = 0x1000,
     Race_100 = 0x2000,
+    Race_98 = 0x4000,
 }
