@@ -963,7 +963,11 @@ public class CardRuneMsg : MonoBehaviour
         {
             return "0";
         }
-        int legionCoin = UserData.Instance.Legion.StrengExpAdd;
+        int legionCoin = 0;
+        if (UserData.Instance.Legion != null)
+        {
+            legionCoin = UserData.Instance.Legion.StrengExpAdd;
+        }
         m_f32Price = 0.0f;
         float fExpTotal = 0.0f;
         foreach (string materialCardId in this.m_StrengthenOpData.m_strRuneMaterial)
