@@ -208,7 +208,7 @@ public class ChatMessage : MonoBehaviour
                 }
                 else
                 {
-                    if (tempStr[3].StartsWith("/"))
+                    if (tempStr.Length < 5 || tempStr[3].StartsWith("/"))
                     {
                         TiptopCardDetails.CreateBaseCardID(tempStr[0], int.Parse(tempStr[1]), 0, null, null, null, false);
                     }
