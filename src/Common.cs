@@ -332,9 +332,9 @@ public class Common
             if(index >= 0 && index < fill.Length)
             {
                 int i = 0;
-                // fill[index + 1] throws when '$' is the last character. fill[index - 1] throws
+                // fill[index + 1] is read only when '$' is not the last character. fill[index - 1] throws
                 // when '$' is first and not followed by a digit.
-                if(int.TryParse(fill[index+1].ToString(), out i))
+                if(index + 1 < fill.Length && int.TryParse(fill[index+1].ToString(), out i))
                 {
                     if(i >= paramList.Length)
                     {
@@ -359,8 +359,13 @@ public class Common
                         fill = fill.Substring(0, index - 1) + paramList[i];
                     }
                 }
+                else if (paramList[i].Length == 0)
+                {
+                    newIndex = index + 1;
+                    continue;
+                }
                 // When neither side is a digit, i stays 0 and the search skips paramList[0].Length
-                // characters. If paramList is empty, this indexing throws.
+                // characters, or one character when that is empty. If paramList is empty, this indexing throws.
                 newIndex = index + paramList[i].Length;
             }
             else
