@@ -615,6 +615,7 @@ public class CountryWarInterface : MonoBehaviour
 	void AckBack(Response res){
 		UISystem.Instance.OnLoadOK(gameObject);
 		if(res.Success){
+			CancelInvoke ("UpdateMap");
 			UISystem.Instance.Backward (gameObject);
 		}
 	}
@@ -881,19 +882,19 @@ public class CountryWarInterface : MonoBehaviour
 			JsonData aJson=JsonMapper.ToObject(str);
 			// Only the fields present in the push are changed. Missing keys keep their current
 			// values.
-			if(aJson["user_medal"]!=null){
+			if(aJson.Contains("user_medal")&&aJson["user_medal"]!=null){
 				CountryData.Instance.Info.medal=int.Parse(aJson["user_medal"].ToString());
 			}
-			if(aJson["user_cd"]!=null){
+			if(aJson.Contains("user_cd")&&aJson["user_cd"]!=null){
 				CountryData.Instance.Info.cd_time=int.Parse(aJson["user_cd"].ToString());
 			}
-			if(aJson["user_life"]!=null){
+			if(aJson.Contains("user_life")&&aJson["user_life"]!=null){
 				CountryData.Instance.Info.left_life=int.Parse(aJson["user_life"].ToString());
 			}
-			if(aJson["battle_dead"]!=null){
+			if(aJson.Contains("battle_dead")&&aJson["battle_dead"]!=null){
 				CountryData.Instance.Info.battle_dead=int.Parse(aJson["battle_dead"].ToString());
 			}
-			if(aJson["battle_win"]!=null){
+			if(aJson.Contains("battle_win")&&aJson["battle_win"]!=null){
 				CountryData.Instance.Info.battle_win=int.Parse(aJson["battle_win"].ToString());
 			}
 			countryWarMapUpdate(3);
