@@ -125,7 +125,7 @@ public class CountryWarZhanJi : MonoBehaviour {
 	
 	/// <summary>
 	/// Each frame moves the panel 10% of the way to its target and snaps once within 1 unit. The
-	/// "mine" scroll runs first; the "top" scroll waits until it has finished.
+	/// "mine" and "top" scrolls never run together: each button stops the other's scroll.
 	/// </summary>
 	void Update(){
 		if(Input.GetKeyDown(KeyCode.S))
@@ -217,11 +217,13 @@ public class CountryWarZhanJi : MonoBehaviour {
 
 	void OnClickMyRank(){
 		
+		tunestarttop = false;
 		tunestartmine=true;
 	}
 	
 	void OnClickTop()
 	{
+		tunestartmine = false;
 		tunestarttop = true;
 		
 	}
