@@ -969,19 +969,19 @@ public class FieldOfHonorGuessDetailView : MonoBehaviour
 
         // A null "Evolution", "SkillNew" or "WashTime" value defaults to 0 before opening the
         // detail view.
-        if (data["Cards"][0]["Evolution"] != null)
+        if (data["Cards"][0].Contains("Evolution") && data["Cards"][0]["Evolution"] != null)
         {
             Evolution = int.Parse(data["Cards"][0]["Evolution"].ToString());
         }
         int SkillNew = 0;
 
-        if (data["Cards"][0]["SkillNew"] != null)
+        if (data["Cards"][0].Contains("SkillNew") && data["Cards"][0]["SkillNew"] != null)
         {
             SkillNew = int.Parse(data["Cards"][0]["SkillNew"].ToString());
         }
         int WashTime = 0;
 
-        if (data["Cards"][0]["WashTime"] != null)
+        if (data["Cards"][0].Contains("WashTime") && data["Cards"][0]["WashTime"] != null)
         {
             WashTime = int.Parse(data["Cards"][0]["WashTime"].ToString());
         }
@@ -1000,19 +1000,19 @@ public class FieldOfHonorGuessDetailView : MonoBehaviour
         int id = int.Parse(data["Cards"][1]["CardId"].ToString());
         int Evolution = 0;
 
-        if (data["Cards"][1]["Evolution"] != null)
+        if (data["Cards"][1].Contains("Evolution") && data["Cards"][1]["Evolution"] != null)
         {
             Evolution = int.Parse(data["Cards"][1]["Evolution"].ToString());
         }
         int SkillNew = 0;
 
-        if (data["Cards"][1]["SkillNew"] != null)
+        if (data["Cards"][1].Contains("SkillNew") && data["Cards"][1]["SkillNew"] != null)
         {
             SkillNew = int.Parse(data["Cards"][1]["SkillNew"].ToString());
         }
         int WashTime = 0;
 
-        if (data["Cards"][1]["WashTime"] != null)
+        if (data["Cards"][1].Contains("WashTime") && data["Cards"][1]["WashTime"] != null)
         {
             WashTime = int.Parse(data["Cards"][1]["WashTime"].ToString());
         }
@@ -1030,19 +1030,19 @@ public class FieldOfHonorGuessDetailView : MonoBehaviour
         int id = int.Parse(data["Cards"][2]["CardId"].ToString());
         int Evolution = 0;
 
-        if (data["Cards"][2]["Evolution"] != null)
+        if (data["Cards"][2].Contains("Evolution") && data["Cards"][2]["Evolution"] != null)
         {
             Evolution = int.Parse(data["Cards"][2]["Evolution"].ToString());
         }
         int SkillNew = 0;
 
-        if (data["Cards"][2]["SkillNew"] != null)
+        if (data["Cards"][2].Contains("SkillNew") && data["Cards"][2]["SkillNew"] != null)
         {
             SkillNew = int.Parse(data["Cards"][2]["SkillNew"].ToString());
         }
         int WashTime = 0;
 
-        if (data["Cards"][2]["WashTime"] != null)
+        if (data["Cards"][2].Contains("WashTime") && data["Cards"][2]["WashTime"] != null)
         {
             WashTime = int.Parse(data["Cards"][2]["WashTime"].ToString());
         }
@@ -1061,19 +1061,19 @@ public class FieldOfHonorGuessDetailView : MonoBehaviour
         int id = int.Parse(data["Cards"][3]["CardId"].ToString());
         int Evolution = 0;
 
-        if (data["Cards"][3]["Evolution"] != null)
+        if (data["Cards"][3].Contains("Evolution") && data["Cards"][3]["Evolution"] != null)
         {
             Evolution = int.Parse(data["Cards"][3]["Evolution"].ToString());
         }
         int SkillNew = 0;
 
-        if (data["Cards"][3]["SkillNew"] != null)
+        if (data["Cards"][3].Contains("SkillNew") && data["Cards"][3]["SkillNew"] != null)
         {
             SkillNew = int.Parse(data["Cards"][3]["SkillNew"].ToString());
         }
         int WashTime = 0;
 
-        if (data["Cards"][3]["WashTime"] != null)
+        if (data["Cards"][3].Contains("WashTime") && data["Cards"][3]["WashTime"] != null)
         {
             WashTime = int.Parse(data["Cards"][3]["WashTime"].ToString());
         }
@@ -1092,19 +1092,19 @@ public class FieldOfHonorGuessDetailView : MonoBehaviour
         int id = int.Parse(data["Cards"][4]["CardId"].ToString());
         int Evolution = 0;
 
-        if (data["Cards"][4]["Evolution"] != null)
+        if (data["Cards"][4].Contains("Evolution") && data["Cards"][4]["Evolution"] != null)
         {
             Evolution = int.Parse(data["Cards"][4]["Evolution"].ToString());
         }
         int SkillNew = 0;
 
-        if (data["Cards"][4]["SkillNew"] != null)
+        if (data["Cards"][4].Contains("SkillNew") && data["Cards"][4]["SkillNew"] != null)
         {
             SkillNew = int.Parse(data["Cards"][4]["SkillNew"].ToString());
         }
         int WashTime = 0;
 
-        if (data["Cards"][4]["WashTime"] != null)
+        if (data["Cards"][4].Contains("WashTime") && data["Cards"][4]["WashTime"] != null)
         {
             WashTime = int.Parse(data["Cards"][4]["WashTime"].ToString());
         }
@@ -1123,19 +1123,19 @@ public class FieldOfHonorGuessDetailView : MonoBehaviour
         int id = int.Parse(data["Cards"][5]["CardId"].ToString());
         int Evolution = 0;
 
-        if (data["Cards"][5]["Evolution"] != null)
+        if (data["Cards"][5].Contains("Evolution") && data["Cards"][5]["Evolution"] != null)
         {
             Evolution = int.Parse(data["Cards"][5]["Evolution"].ToString());
         }
         int SkillNew = 0;
 
-        if (data["Cards"][5]["SkillNew"] != null)
+        if (data["Cards"][5].Contains("SkillNew") && data["Cards"][5]["SkillNew"] != null)
         {
             SkillNew = int.Parse(data["Cards"][5]["SkillNew"].ToString());
         }
         int WashTime = 0;
 
-        if (data["Cards"][5]["WashTime"] != null)
+        if (data["Cards"][5].Contains("WashTime") && data["Cards"][5]["WashTime"] != null)
         {
             WashTime = int.Parse(data["Cards"][5]["WashTime"].ToString());
         }
@@ -1153,19 +1153,19 @@ public class FieldOfHonorGuessDetailView : MonoBehaviour
         int id = int.Parse(data["Cards"][6]["CardId"].ToString());
         int Evolution = 0;
 
-        if (data["Cards"][6]["Evolution"] != null)
+        if (data["Cards"][6].Contains("Evolution") && data["Cards"][6]["Evolution"] != null)
         {
             Evolution = int.Parse(data["Cards"][6]["Evolution"].ToString());
         }
         int SkillNew = 0;
 
-        if (data["Cards"][6]["SkillNew"] != null)
+        if (data["Cards"][6].Contains("SkillNew") && data["Cards"][6]["SkillNew"] != null)
         {
             SkillNew = int.Parse(data["Cards"][6]["SkillNew"].ToString());
         }
         int WashTime = 0;
 
-        if (data["Cards"][6]["WashTime"] != null)
+        if (data["Cards"][6].Contains("WashTime") && data["Cards"][6]["WashTime"] != null)
         {
             WashTime = int.Parse(data["Cards"][6]["WashTime"].ToString());
         }
@@ -1183,19 +1183,19 @@ public class FieldOfHonorGuessDetailView : MonoBehaviour
         int id = int.Parse(data["Cards"][7]["CardId"].ToString());
         int Evolution = 0;
 
-        if (data["Cards"][7]["Evolution"] != null)
+        if (data["Cards"][7].Contains("Evolution") && data["Cards"][7]["Evolution"] != null)
         {
             Evolution = int.Parse(data["Cards"][7]["Evolution"].ToString());
         }
         int SkillNew = 0;
 
-        if (data["Cards"][7]["SkillNew"] != null)
+        if (data["Cards"][7].Contains("SkillNew") && data["Cards"][7]["SkillNew"] != null)
         {
             SkillNew = int.Parse(data["Cards"][7]["SkillNew"].ToString());
         }
         int WashTime = 0;
 
-        if (data["Cards"][7]["WashTime"] != null)
+        if (data["Cards"][7].Contains("WashTime") && data["Cards"][7]["WashTime"] != null)
         {
             WashTime = int.Parse(data["Cards"][7]["WashTime"].ToString());
         }
@@ -1214,19 +1214,19 @@ public class FieldOfHonorGuessDetailView : MonoBehaviour
         int id = int.Parse(data["Cards"][8]["CardId"].ToString());
         int Evolution = 0;
 
-        if (data["Cards"][8]["Evolution"] != null)
+        if (data["Cards"][8].Contains("Evolution") && data["Cards"][8]["Evolution"] != null)
         {
             Evolution = int.Parse(data["Cards"][8]["Evolution"].ToString());
         }
         int SkillNew = 0;
 
-        if (data["Cards"][8]["SkillNew"] != null)
+        if (data["Cards"][8].Contains("SkillNew") && data["Cards"][8]["SkillNew"] != null)
         {
             SkillNew = int.Parse(data["Cards"][8]["SkillNew"].ToString());
         }
         int WashTime = 0;
 
-        if (data["Cards"][8]["WashTime"] != null)
+        if (data["Cards"][8].Contains("WashTime") && data["Cards"][8]["WashTime"] != null)
         {
             WashTime = int.Parse(data["Cards"][8]["WashTime"].ToString());
         }
@@ -1245,19 +1245,19 @@ public class FieldOfHonorGuessDetailView : MonoBehaviour
         int id = int.Parse(data["Cards"][9]["CardId"].ToString());
         int Evolution = 0;
 
-        if (data["Cards"][9]["Evolution"] != null)
+        if (data["Cards"][9].Contains("Evolution") && data["Cards"][9]["Evolution"] != null)
         {
             Evolution = int.Parse(data["Cards"][9]["Evolution"].ToString());
         }
         int SkillNew = 0;
 
-        if (data["Cards"][9]["SkillNew"] != null)
+        if (data["Cards"][9].Contains("SkillNew") && data["Cards"][9]["SkillNew"] != null)
         {
             SkillNew = int.Parse(data["Cards"][9]["SkillNew"].ToString());
         }
         int WashTime = 0;
 
-        if (data["Cards"][9]["WashTime"] != null)
+        if (data["Cards"][9].Contains("WashTime") && data["Cards"][9]["WashTime"] != null)
         {
             WashTime = int.Parse(data["Cards"][9]["WashTime"].ToString());
         }
@@ -1327,19 +1327,19 @@ public class FieldOfHonorGuessDetailView : MonoBehaviour
         int id = int.Parse(data["Cards"][0]["CardId"].ToString());
         int Evolution = 0;
 
-        if (data["Cards"][0]["Evolution"] != null)
+        if (data["Cards"][0].Contains("Evolution") && data["Cards"][0]["Evolution"] != null)
         {
             Evolution = int.Parse(data["Cards"][0]["Evolution"].ToString());
         }
         int SkillNew = 0;
 
-        if (data["Cards"][0]["SkillNew"] != null)
+        if (data["Cards"][0].Contains("SkillNew") && data["Cards"][0]["SkillNew"] != null)
         {
             SkillNew = int.Parse(data["Cards"][0]["SkillNew"].ToString());
         }
         int WashTime = 0;
 
-        if (data["Cards"][0]["WashTime"] != null)
+        if (data["Cards"][0].Contains("WashTime") && data["Cards"][0]["WashTime"] != null)
         {
             WashTime = int.Parse(data["Cards"][0]["WashTime"].ToString());
         }
@@ -1358,19 +1358,19 @@ public class FieldOfHonorGuessDetailView : MonoBehaviour
         int id = int.Parse(data["Cards"][1]["CardId"].ToString());
         int Evolution = 0;
 
-        if (data["Cards"][1]["Evolution"] != null)
+        if (data["Cards"][1].Contains("Evolution") && data["Cards"][1]["Evolution"] != null)
         {
             Evolution = int.Parse(data["Cards"][1]["Evolution"].ToString());
         }
         int SkillNew = 0;
 
-        if (data["Cards"][1]["SkillNew"] != null)
+        if (data["Cards"][1].Contains("SkillNew") && data["Cards"][1]["SkillNew"] != null)
         {
             SkillNew = int.Parse(data["Cards"][1]["SkillNew"].ToString());
         }
         int WashTime = 0;
 
-        if (data["Cards"][1]["WashTime"] != null)
+        if (data["Cards"][1].Contains("WashTime") && data["Cards"][1]["WashTime"] != null)
         {
             WashTime = int.Parse(data["Cards"][1]["WashTime"].ToString());
         }
@@ -1388,19 +1388,19 @@ public class FieldOfHonorGuessDetailView : MonoBehaviour
         int id = int.Parse(data["Cards"][2]["CardId"].ToString());
         int Evolution = 0;
 
-        if (data["Cards"][2]["Evolution"] != null)
+        if (data["Cards"][2].Contains("Evolution") && data["Cards"][2]["Evolution"] != null)
         {
             Evolution = int.Parse(data["Cards"][2]["Evolution"].ToString());
         }
         int SkillNew = 0;
 
-        if (data["Cards"][2]["SkillNew"] != null)
+        if (data["Cards"][2].Contains("SkillNew") && data["Cards"][2]["SkillNew"] != null)
         {
             SkillNew = int.Parse(data["Cards"][2]["SkillNew"].ToString());
         }
         int WashTime = 0;
 
-        if (data["Cards"][2]["WashTime"] != null)
+        if (data["Cards"][2].Contains("WashTime") && data["Cards"][2]["WashTime"] != null)
         {
             WashTime = int.Parse(data["Cards"][2]["WashTime"].ToString());
         }
@@ -1419,19 +1419,19 @@ public class FieldOfHonorGuessDetailView : MonoBehaviour
         int id = int.Parse(data["Cards"][3]["CardId"].ToString());
         int Evolution = 0;
 
-        if (data["Cards"][3]["Evolution"] != null)
+        if (data["Cards"][3].Contains("Evolution") && data["Cards"][3]["Evolution"] != null)
         {
             Evolution = int.Parse(data["Cards"][3]["Evolution"].ToString());
         }
         int SkillNew = 0;
 
-        if (data["Cards"][3]["SkillNew"] != null)
+        if (data["Cards"][3].Contains("SkillNew") && data["Cards"][3]["SkillNew"] != null)
         {
             SkillNew = int.Parse(data["Cards"][3]["SkillNew"].ToString());
         }
         int WashTime = 0;
 
-        if (data["Cards"][3]["WashTime"] != null)
+        if (data["Cards"][3].Contains("WashTime") && data["Cards"][3]["WashTime"] != null)
         {
             WashTime = int.Parse(data["Cards"][3]["WashTime"].ToString());
         }
@@ -1450,19 +1450,19 @@ public class FieldOfHonorGuessDetailView : MonoBehaviour
         int id = int.Parse(data["Cards"][4]["CardId"].ToString());
         int Evolution = 0;
 
-        if (data["Cards"][4]["Evolution"] != null)
+        if (data["Cards"][4].Contains("Evolution") && data["Cards"][4]["Evolution"] != null)
         {
             Evolution = int.Parse(data["Cards"][4]["Evolution"].ToString());
         }
         int SkillNew = 0;
 
-        if (data["Cards"][4]["SkillNew"] != null)
+        if (data["Cards"][4].Contains("SkillNew") && data["Cards"][4]["SkillNew"] != null)
         {
             SkillNew = int.Parse(data["Cards"][4]["SkillNew"].ToString());
         }
         int WashTime = 0;
 
-        if (data["Cards"][4]["WashTime"] != null)
+        if (data["Cards"][4].Contains("WashTime") && data["Cards"][4]["WashTime"] != null)
         {
             WashTime = int.Parse(data["Cards"][4]["WashTime"].ToString());
         }
@@ -1481,19 +1481,19 @@ public class FieldOfHonorGuessDetailView : MonoBehaviour
         int id = int.Parse(data["Cards"][5]["CardId"].ToString());
         int Evolution = 0;
 
-        if (data["Cards"][5]["Evolution"] != null)
+        if (data["Cards"][5].Contains("Evolution") && data["Cards"][5]["Evolution"] != null)
         {
             Evolution = int.Parse(data["Cards"][5]["Evolution"].ToString());
         }
         int SkillNew = 0;
 
-        if (data["Cards"][5]["SkillNew"] != null)
+        if (data["Cards"][5].Contains("SkillNew") && data["Cards"][5]["SkillNew"] != null)
         {
             SkillNew = int.Parse(data["Cards"][5]["SkillNew"].ToString());
         }
         int WashTime = 0;
 
-        if (data["Cards"][5]["WashTime"] != null)
+        if (data["Cards"][5].Contains("WashTime") && data["Cards"][5]["WashTime"] != null)
         {
             WashTime = int.Parse(data["Cards"][5]["WashTime"].ToString());
         }
@@ -1511,19 +1511,19 @@ public class FieldOfHonorGuessDetailView : MonoBehaviour
         int id = int.Parse(data["Cards"][6]["CardId"].ToString());
         int Evolution = 0;
 
-        if (data["Cards"][6]["Evolution"] != null)
+        if (data["Cards"][6].Contains("Evolution") && data["Cards"][6]["Evolution"] != null)
         {
             Evolution = int.Parse(data["Cards"][6]["Evolution"].ToString());
         }
         int SkillNew = 0;
 
-        if (data["Cards"][6]["SkillNew"] != null)
+        if (data["Cards"][6].Contains("SkillNew") && data["Cards"][6]["SkillNew"] != null)
         {
             SkillNew = int.Parse(data["Cards"][6]["SkillNew"].ToString());
         }
         int WashTime = 0;
 
-        if (data["Cards"][6]["WashTime"] != null)
+        if (data["Cards"][6].Contains("WashTime") && data["Cards"][6]["WashTime"] != null)
         {
             WashTime = int.Parse(data["Cards"][6]["WashTime"].ToString());
         }
@@ -1541,19 +1541,19 @@ public class FieldOfHonorGuessDetailView : MonoBehaviour
         int id = int.Parse(data["Cards"][7]["CardId"].ToString());
         int Evolution = 0;
 
-        if (data["Cards"][7]["Evolution"] != null)
+        if (data["Cards"][7].Contains("Evolution") && data["Cards"][7]["Evolution"] != null)
         {
             Evolution = int.Parse(data["Cards"][7]["Evolution"].ToString());
         }
         int SkillNew = 0;
 
-        if (data["Cards"][7]["SkillNew"] != null)
+        if (data["Cards"][7].Contains("SkillNew") && data["Cards"][7]["SkillNew"] != null)
         {
             SkillNew = int.Parse(data["Cards"][7]["SkillNew"].ToString());
         }
         int WashTime = 0;
 
-        if (data["Cards"][7]["WashTime"] != null)
+        if (data["Cards"][7].Contains("WashTime") && data["Cards"][7]["WashTime"] != null)
         {
             WashTime = int.Parse(data["Cards"][7]["WashTime"].ToString());
         }
@@ -1572,19 +1572,19 @@ public class FieldOfHonorGuessDetailView : MonoBehaviour
         int id = int.Parse(data["Cards"][8]["CardId"].ToString());
         int Evolution = 0;
 
-        if (data["Cards"][8]["Evolution"] != null)
+        if (data["Cards"][8].Contains("Evolution") && data["Cards"][8]["Evolution"] != null)
         {
             Evolution = int.Parse(data["Cards"][8]["Evolution"].ToString());
         }
         int SkillNew = 0;
 
-        if (data["Cards"][8]["SkillNew"] != null)
+        if (data["Cards"][8].Contains("SkillNew") && data["Cards"][8]["SkillNew"] != null)
         {
             SkillNew = int.Parse(data["Cards"][8]["SkillNew"].ToString());
         }
         int WashTime = 0;
 
-        if (data["Cards"][8]["WashTime"] != null)
+        if (data["Cards"][8].Contains("WashTime") && data["Cards"][8]["WashTime"] != null)
         {
             WashTime = int.Parse(data["Cards"][8]["WashTime"].ToString());
         }
@@ -1603,19 +1603,19 @@ public class FieldOfHonorGuessDetailView : MonoBehaviour
         int id = int.Parse(data["Cards"][9]["CardId"].ToString());
         int Evolution = 0;
 
-        if (data["Cards"][9]["Evolution"] != null)
+        if (data["Cards"][9].Contains("Evolution") && data["Cards"][9]["Evolution"] != null)
         {
             Evolution = int.Parse(data["Cards"][9]["Evolution"].ToString());
         }
         int SkillNew = 0;
 
-        if (data["Cards"][9]["SkillNew"] != null)
+        if (data["Cards"][9].Contains("SkillNew") && data["Cards"][9]["SkillNew"] != null)
         {
             SkillNew = int.Parse(data["Cards"][9]["SkillNew"].ToString());
         }
         int WashTime = 0;
 
-        if (data["Cards"][9]["WashTime"] != null)
+        if (data["Cards"][9].Contains("WashTime") && data["Cards"][9]["WashTime"] != null)
         {
             WashTime = int.Parse(data["Cards"][9]["WashTime"].ToString());
         }
