@@ -450,17 +450,17 @@ public class FieldOfHonorSeeCardGroupView : MonoBehaviour
     {
         JsonData obj = FieldOfHonorModal.Instance.LeagueNextData;
         int Evolution = 0;
-        if (obj["BattleInfo"]["Cards"][0]["Evolution"] != null)
+        if (obj["BattleInfo"]["Cards"][0].Contains("Evolution") && obj["BattleInfo"]["Cards"][0]["Evolution"] != null)
         {
             Evolution = int.Parse(obj["BattleInfo"]["Cards"][0]["Evolution"].ToString());
         }
         int SkillNew = 0;
-        if (obj["BattleInfo"]["Cards"][0]["SkillNew"] != null)
+        if (obj["BattleInfo"]["Cards"][0].Contains("SkillNew") && obj["BattleInfo"]["Cards"][0]["SkillNew"] != null)
         {
             SkillNew = int.Parse(obj["BattleInfo"]["Cards"][0]["SkillNew"].ToString());
         }
         int WashTime = 0;
-        if (obj["BattleInfo"]["Cards"][0]["WashTime"] != null)
+        if (obj["BattleInfo"]["Cards"][0].Contains("WashTime") && obj["BattleInfo"]["Cards"][0]["WashTime"] != null)
         {
             WashTime = int.Parse(obj["BattleInfo"]["Cards"][0]["WashTime"].ToString());
         }
@@ -480,9 +480,16 @@ public class FieldOfHonorSeeCardGroupView : MonoBehaviour
         }
       
       
-        // Level and Exp come from the local UserCardInfo, while Evolution, SkillNew and WashTime
-        // come from the server entry.
-        TiptopCardDetails.CreateBaseCardID(_uci.CardId, _uci.Level, _uci.Exp, Evolution, SkillNew, WashTime, null, null, null, true);
+        // Level and Exp come from the local UserCardInfo when one matches, else the server entry's
+        // CardId and Level are used with no Exp. Evolution, SkillNew and WashTime come from the server entry.
+        if (_uci != null)
+        {
+            TiptopCardDetails.CreateBaseCardID(_uci.CardId, _uci.Level, _uci.Exp, Evolution, SkillNew, WashTime, null, null, null, true);
+        }
+        else
+        {
+            TiptopCardDetails.CreateBaseCardID(obj["BattleInfo"]["Cards"][0]["CardId"].ToString(), RuneLevel, 0, Evolution, SkillNew, WashTime, null, null, null, true);
+        }
     }
     /// <summary>
     /// Same as OnCard1, for entry 1.
@@ -491,17 +498,17 @@ public class FieldOfHonorSeeCardGroupView : MonoBehaviour
     {
         JsonData obj = FieldOfHonorModal.Instance.LeagueNextData;
         int Evolution = 0;
-        if (obj["BattleInfo"]["Cards"][1]["Evolution"] != null)
+        if (obj["BattleInfo"]["Cards"][1].Contains("Evolution") && obj["BattleInfo"]["Cards"][1]["Evolution"] != null)
         {
             Evolution = int.Parse(obj["BattleInfo"]["Cards"][1]["Evolution"].ToString());
         }
         int SkillNew = 0;
-        if (obj["BattleInfo"]["Cards"][1]["SkillNew"] != null)
+        if (obj["BattleInfo"]["Cards"][1].Contains("SkillNew") && obj["BattleInfo"]["Cards"][1]["SkillNew"] != null)
         {
             SkillNew = int.Parse(obj["BattleInfo"]["Cards"][1]["SkillNew"].ToString());
         }
         int WashTime = 0;
-        if (obj["BattleInfo"]["Cards"][1]["WashTime"] != null)
+        if (obj["BattleInfo"]["Cards"][1].Contains("WashTime") && obj["BattleInfo"]["Cards"][1]["WashTime"] != null)
         {
             WashTime = int.Parse(obj["BattleInfo"]["Cards"][1]["WashTime"].ToString());
         }
@@ -517,7 +524,14 @@ public class FieldOfHonorSeeCardGroupView : MonoBehaviour
             _uci = UserData.Instance.Cards.GetUserCardInfo(CardID.ToString());
         }
       
-        TiptopCardDetails.CreateBaseCardID(_uci.CardId, _uci.Level, _uci.Exp, Evolution, SkillNew, WashTime, null, null, null, true);
+        if (_uci != null)
+        {
+            TiptopCardDetails.CreateBaseCardID(_uci.CardId, _uci.Level, _uci.Exp, Evolution, SkillNew, WashTime, null, null, null, true);
+        }
+        else
+        {
+            TiptopCardDetails.CreateBaseCardID(obj["BattleInfo"]["Cards"][1]["CardId"].ToString(), RuneLevel, 0, Evolution, SkillNew, WashTime, null, null, null, true);
+        }
     }
     /// <summary>
     /// Same as OnCard1, for entry 2.
@@ -526,17 +540,17 @@ public class FieldOfHonorSeeCardGroupView : MonoBehaviour
     {
         JsonData obj = FieldOfHonorModal.Instance.LeagueNextData;
         int Evolution = 0;
-        if (obj["BattleInfo"]["Cards"][2]["Evolution"] != null)
+        if (obj["BattleInfo"]["Cards"][2].Contains("Evolution") && obj["BattleInfo"]["Cards"][2]["Evolution"] != null)
         {
             Evolution = int.Parse(obj["BattleInfo"]["Cards"][2]["Evolution"].ToString());
         }
         int SkillNew = 0;
-        if (obj["BattleInfo"]["Cards"][2]["SkillNew"] != null)
+        if (obj["BattleInfo"]["Cards"][2].Contains("SkillNew") && obj["BattleInfo"]["Cards"][2]["SkillNew"] != null)
         {
             SkillNew = int.Parse(obj["BattleInfo"]["Cards"][2]["SkillNew"].ToString());
         }
         int WashTime = 0;
-        if (obj["BattleInfo"]["Cards"][2]["WashTime"] != null)
+        if (obj["BattleInfo"]["Cards"][2].Contains("WashTime") && obj["BattleInfo"]["Cards"][2]["WashTime"] != null)
         {
             WashTime = int.Parse(obj["BattleInfo"]["Cards"][2]["WashTime"].ToString());
         }
@@ -552,7 +566,14 @@ public class FieldOfHonorSeeCardGroupView : MonoBehaviour
             _uci = UserData.Instance.Cards.GetUserCardInfo(CardID.ToString());
         }
       
-        TiptopCardDetails.CreateBaseCardID(_uci.CardId, _uci.Level, _uci.Exp, Evolution, SkillNew, WashTime, null, null, null, true);
+        if (_uci != null)
+        {
+            TiptopCardDetails.CreateBaseCardID(_uci.CardId, _uci.Level, _uci.Exp, Evolution, SkillNew, WashTime, null, null, null, true);
+        }
+        else
+        {
+            TiptopCardDetails.CreateBaseCardID(obj["BattleInfo"]["Cards"][2]["CardId"].ToString(), RuneLevel, 0, Evolution, SkillNew, WashTime, null, null, null, true);
+        }
     }
     /// <summary>
     /// Same as OnCard1, for entry 3.
@@ -561,17 +582,17 @@ public class FieldOfHonorSeeCardGroupView : MonoBehaviour
     {
         JsonData obj = FieldOfHonorModal.Instance.LeagueNextData;
         int Evolution = 0;
-        if (obj["BattleInfo"]["Cards"][3]["Evolution"] != null)
+        if (obj["BattleInfo"]["Cards"][3].Contains("Evolution") && obj["BattleInfo"]["Cards"][3]["Evolution"] != null)
         {
             Evolution = int.Parse(obj["BattleInfo"]["Cards"][3]["Evolution"].ToString());
         }
         int SkillNew = 0;
-        if (obj["BattleInfo"]["Cards"][3]["SkillNew"] != null)
+        if (obj["BattleInfo"]["Cards"][3].Contains("SkillNew") && obj["BattleInfo"]["Cards"][3]["SkillNew"] != null)
         {
             SkillNew = int.Parse(obj["BattleInfo"]["Cards"][3]["SkillNew"].ToString());
         }
         int WashTime = 0;
-        if (obj["BattleInfo"]["Cards"][3]["WashTime"] != null)
+        if (obj["BattleInfo"]["Cards"][3].Contains("WashTime") && obj["BattleInfo"]["Cards"][3]["WashTime"] != null)
         {
             WashTime = int.Parse(obj["BattleInfo"]["Cards"][3]["WashTime"].ToString());
         }
@@ -587,7 +608,14 @@ public class FieldOfHonorSeeCardGroupView : MonoBehaviour
             _uci = UserData.Instance.Cards.GetUserCardInfo(CardID.ToString());
         }
       
-        TiptopCardDetails.CreateBaseCardID(_uci.CardId, _uci.Level, _uci.Exp, Evolution, SkillNew, WashTime, null, null, null, true);
+        if (_uci != null)
+        {
+            TiptopCardDetails.CreateBaseCardID(_uci.CardId, _uci.Level, _uci.Exp, Evolution, SkillNew, WashTime, null, null, null, true);
+        }
+        else
+        {
+            TiptopCardDetails.CreateBaseCardID(obj["BattleInfo"]["Cards"][3]["CardId"].ToString(), RuneLevel, 0, Evolution, SkillNew, WashTime, null, null, null, true);
+        }
     }
     /// <summary>
     /// Same as OnCard1, for entry 4.
@@ -596,17 +624,17 @@ public class FieldOfHonorSeeCardGroupView : MonoBehaviour
     {
         JsonData obj = FieldOfHonorModal.Instance.LeagueNextData;
         int Evolution = 0;
-        if (obj["BattleInfo"]["Cards"][4]["Evolution"] != null)
+        if (obj["BattleInfo"]["Cards"][4].Contains("Evolution") && obj["BattleInfo"]["Cards"][4]["Evolution"] != null)
         {
             Evolution = int.Parse(obj["BattleInfo"]["Cards"][4]["Evolution"].ToString());
         }
         int SkillNew = 0;
-        if (obj["BattleInfo"]["Cards"][4]["SkillNew"] != null)
+        if (obj["BattleInfo"]["Cards"][4].Contains("SkillNew") && obj["BattleInfo"]["Cards"][4]["SkillNew"] != null)
         {
             SkillNew = int.Parse(obj["BattleInfo"]["Cards"][4]["SkillNew"].ToString());
         }
         int WashTime = 0;
-        if (obj["BattleInfo"]["Cards"][4]["WashTime"] != null)
+        if (obj["BattleInfo"]["Cards"][4].Contains("WashTime") && obj["BattleInfo"]["Cards"][4]["WashTime"] != null)
         {
             WashTime = int.Parse(obj["BattleInfo"]["Cards"][4]["WashTime"].ToString());
         }
@@ -622,7 +650,14 @@ public class FieldOfHonorSeeCardGroupView : MonoBehaviour
             _uci = UserData.Instance.Cards.GetUserCardInfo(CardID.ToString());
         }
       
-        TiptopCardDetails.CreateBaseCardID(_uci.CardId, _uci.Level, _uci.Exp, Evolution, SkillNew, WashTime, null, null, null, true);
+        if (_uci != null)
+        {
+            TiptopCardDetails.CreateBaseCardID(_uci.CardId, _uci.Level, _uci.Exp, Evolution, SkillNew, WashTime, null, null, null, true);
+        }
+        else
+        {
+            TiptopCardDetails.CreateBaseCardID(obj["BattleInfo"]["Cards"][4]["CardId"].ToString(), RuneLevel, 0, Evolution, SkillNew, WashTime, null, null, null, true);
+        }
     }
     /// <summary>
     /// Same as OnCard1, for entry 5.
@@ -631,17 +666,17 @@ public class FieldOfHonorSeeCardGroupView : MonoBehaviour
     {
         JsonData obj = FieldOfHonorModal.Instance.LeagueNextData;
         int Evolution = 0;
-        if (obj["BattleInfo"]["Cards"][5]["Evolution"] != null)
+        if (obj["BattleInfo"]["Cards"][5].Contains("Evolution") && obj["BattleInfo"]["Cards"][5]["Evolution"] != null)
         {
             Evolution = int.Parse(obj["BattleInfo"]["Cards"][5]["Evolution"].ToString());
         }
         int SkillNew = 0;
-        if (obj["BattleInfo"]["Cards"][5]["SkillNew"] != null)
+        if (obj["BattleInfo"]["Cards"][5].Contains("SkillNew") && obj["BattleInfo"]["Cards"][5]["SkillNew"] != null)
         {
             SkillNew = int.Parse(obj["BattleInfo"]["Cards"][5]["SkillNew"].ToString());
         }
         int WashTime = 0;
-        if (obj["BattleInfo"]["Cards"][5]["WashTime"] != null)
+        if (obj["BattleInfo"]["Cards"][5].Contains("WashTime") && obj["BattleInfo"]["Cards"][5]["WashTime"] != null)
         {
             WashTime = int.Parse(obj["BattleInfo"]["Cards"][5]["WashTime"].ToString());
         }
@@ -657,7 +692,14 @@ public class FieldOfHonorSeeCardGroupView : MonoBehaviour
             _uci = UserData.Instance.Cards.GetUserCardInfo(CardID.ToString());
         }
       
-        TiptopCardDetails.CreateBaseCardID(_uci.CardId, _uci.Level, _uci.Exp, Evolution, SkillNew, WashTime, null, null, null, true);
+        if (_uci != null)
+        {
+            TiptopCardDetails.CreateBaseCardID(_uci.CardId, _uci.Level, _uci.Exp, Evolution, SkillNew, WashTime, null, null, null, true);
+        }
+        else
+        {
+            TiptopCardDetails.CreateBaseCardID(obj["BattleInfo"]["Cards"][5]["CardId"].ToString(), RuneLevel, 0, Evolution, SkillNew, WashTime, null, null, null, true);
+        }
     }
     /// <summary>
     /// Same as OnCard1, for entry 6.
@@ -666,17 +708,17 @@ public class FieldOfHonorSeeCardGroupView : MonoBehaviour
     {
         JsonData obj = FieldOfHonorModal.Instance.LeagueNextData;
         int Evolution = 0;
-        if (obj["BattleInfo"]["Cards"][6]["Evolution"] != null)
+        if (obj["BattleInfo"]["Cards"][6].Contains("Evolution") && obj["BattleInfo"]["Cards"][6]["Evolution"] != null)
         {
             Evolution = int.Parse(obj["BattleInfo"]["Cards"][6]["Evolution"].ToString());
         }
         int SkillNew = 0;
-        if (obj["BattleInfo"]["Cards"][6]["SkillNew"] != null)
+        if (obj["BattleInfo"]["Cards"][6].Contains("SkillNew") && obj["BattleInfo"]["Cards"][6]["SkillNew"] != null)
         {
             SkillNew = int.Parse(obj["BattleInfo"]["Cards"][6]["SkillNew"].ToString());
         }
         int WashTime = 0;
-        if (obj["BattleInfo"]["Cards"][6]["WashTime"] != null)
+        if (obj["BattleInfo"]["Cards"][6].Contains("WashTime") && obj["BattleInfo"]["Cards"][6]["WashTime"] != null)
         {
             WashTime = int.Parse(obj["BattleInfo"]["Cards"][6]["WashTime"].ToString());
         }
@@ -692,7 +734,14 @@ public class FieldOfHonorSeeCardGroupView : MonoBehaviour
             _uci = UserData.Instance.Cards.GetUserCardInfo(CardID.ToString());
         }
        
-        TiptopCardDetails.CreateBaseCardID(_uci.CardId, _uci.Level, _uci.Exp, Evolution, SkillNew, WashTime, null, null, null, true);
+        if (_uci != null)
+        {
+            TiptopCardDetails.CreateBaseCardID(_uci.CardId, _uci.Level, _uci.Exp, Evolution, SkillNew, WashTime, null, null, null, true);
+        }
+        else
+        {
+            TiptopCardDetails.CreateBaseCardID(obj["BattleInfo"]["Cards"][6]["CardId"].ToString(), RuneLevel, 0, Evolution, SkillNew, WashTime, null, null, null, true);
+        }
     }
     /// <summary>
     /// Same as OnCard1, for entry 7.
@@ -701,17 +750,17 @@ public class FieldOfHonorSeeCardGroupView : MonoBehaviour
     {
         JsonData obj = FieldOfHonorModal.Instance.LeagueNextData;
         int Evolution = 0;
-        if (obj["BattleInfo"]["Cards"][7]["Evolution"] != null)
+        if (obj["BattleInfo"]["Cards"][7].Contains("Evolution") && obj["BattleInfo"]["Cards"][7]["Evolution"] != null)
         {
             Evolution = int.Parse(obj["BattleInfo"]["Cards"][7]["Evolution"].ToString());
         }
         int SkillNew = 0;
-        if (obj["BattleInfo"]["Cards"][7]["SkillNew"] != null)
+        if (obj["BattleInfo"]["Cards"][7].Contains("SkillNew") && obj["BattleInfo"]["Cards"][7]["SkillNew"] != null)
         {
             SkillNew = int.Parse(obj["BattleInfo"]["Cards"][7]["SkillNew"].ToString());
         }
         int WashTime = 0;
-        if (obj["BattleInfo"]["Cards"][7]["WashTime"] != null)
+        if (obj["BattleInfo"]["Cards"][7].Contains("WashTime") && obj["BattleInfo"]["Cards"][7]["WashTime"] != null)
         {
             WashTime = int.Parse(obj["BattleInfo"]["Cards"][7]["WashTime"].ToString());
         }
@@ -727,7 +776,14 @@ public class FieldOfHonorSeeCardGroupView : MonoBehaviour
             _uci = UserData.Instance.Cards.GetUserCardInfo(CardID.ToString());
         }
        
-        TiptopCardDetails.CreateBaseCardID(_uci.CardId, _uci.Level, _uci.Exp, Evolution, SkillNew, WashTime, null, null, null, true);
+        if (_uci != null)
+        {
+            TiptopCardDetails.CreateBaseCardID(_uci.CardId, _uci.Level, _uci.Exp, Evolution, SkillNew, WashTime, null, null, null, true);
+        }
+        else
+        {
+            TiptopCardDetails.CreateBaseCardID(obj["BattleInfo"]["Cards"][7]["CardId"].ToString(), RuneLevel, 0, Evolution, SkillNew, WashTime, null, null, null, true);
+        }
     }
     /// <summary>
     /// Same as OnCard1, for entry 8.
@@ -736,17 +792,17 @@ public class FieldOfHonorSeeCardGroupView : MonoBehaviour
     {
         JsonData obj = FieldOfHonorModal.Instance.LeagueNextData;
         int Evolution = 0;
-        if (obj["BattleInfo"]["Cards"][8]["Evolution"] != null)
+        if (obj["BattleInfo"]["Cards"][8].Contains("Evolution") && obj["BattleInfo"]["Cards"][8]["Evolution"] != null)
         {
             Evolution = int.Parse(obj["BattleInfo"]["Cards"][8]["Evolution"].ToString());
         }
         int SkillNew = 0;
-        if (obj["BattleInfo"]["Cards"][8]["SkillNew"] != null)
+        if (obj["BattleInfo"]["Cards"][8].Contains("SkillNew") && obj["BattleInfo"]["Cards"][8]["SkillNew"] != null)
         {
             SkillNew = int.Parse(obj["BattleInfo"]["Cards"][8]["SkillNew"].ToString());
         }
         int WashTime = 0;
-        if (obj["BattleInfo"]["Cards"][8]["WashTime"] != null)
+        if (obj["BattleInfo"]["Cards"][8].Contains("WashTime") && obj["BattleInfo"]["Cards"][8]["WashTime"] != null)
         {
             WashTime = int.Parse(obj["BattleInfo"]["Cards"][8]["WashTime"].ToString());
         }
@@ -762,7 +818,14 @@ public class FieldOfHonorSeeCardGroupView : MonoBehaviour
             _uci = UserData.Instance.Cards.GetUserCardInfo(CardID.ToString());
         }
       
-        TiptopCardDetails.CreateBaseCardID(_uci.CardId, _uci.Level, _uci.Exp, Evolution, SkillNew, WashTime, null, null, null, true);
+        if (_uci != null)
+        {
+            TiptopCardDetails.CreateBaseCardID(_uci.CardId, _uci.Level, _uci.Exp, Evolution, SkillNew, WashTime, null, null, null, true);
+        }
+        else
+        {
+            TiptopCardDetails.CreateBaseCardID(obj["BattleInfo"]["Cards"][8]["CardId"].ToString(), RuneLevel, 0, Evolution, SkillNew, WashTime, null, null, null, true);
+        }
     }
     /// <summary>
     /// Same as OnCard1, for entry 9, the last slot handled.
@@ -771,17 +834,17 @@ public class FieldOfHonorSeeCardGroupView : MonoBehaviour
     {
         JsonData obj = FieldOfHonorModal.Instance.LeagueNextData;
         int Evolution = 0;
-        if (obj["BattleInfo"]["Cards"][9]["Evolution"] != null)
+        if (obj["BattleInfo"]["Cards"][9].Contains("Evolution") && obj["BattleInfo"]["Cards"][9]["Evolution"] != null)
         {
             Evolution = int.Parse(obj["BattleInfo"]["Cards"][9]["Evolution"].ToString());
         }
         int SkillNew = 0;
-        if (obj["BattleInfo"]["Cards"][9]["SkillNew"] != null)
+        if (obj["BattleInfo"]["Cards"][9].Contains("SkillNew") && obj["BattleInfo"]["Cards"][9]["SkillNew"] != null)
         {
             SkillNew = int.Parse(obj["BattleInfo"]["Cards"][9]["SkillNew"].ToString());
         }
         int WashTime = 0;
-        if (obj["BattleInfo"]["Cards"][9]["WashTime"] != null)
+        if (obj["BattleInfo"]["Cards"][9].Contains("WashTime") && obj["BattleInfo"]["Cards"][9]["WashTime"] != null)
         {
             WashTime = int.Parse(obj["BattleInfo"]["Cards"][9]["WashTime"].ToString());
         }
@@ -797,6 +860,13 @@ public class FieldOfHonorSeeCardGroupView : MonoBehaviour
             _uci = UserData.Instance.Cards.GetUserCardInfo(CardID.ToString());
         }
       
-        TiptopCardDetails.CreateBaseCardID(_uci.CardId, _uci.Level, _uci.Exp, Evolution, SkillNew, WashTime, null, null, null, true);
+        if (_uci != null)
+        {
+            TiptopCardDetails.CreateBaseCardID(_uci.CardId, _uci.Level, _uci.Exp, Evolution, SkillNew, WashTime, null, null, null, true);
+        }
+        else
+        {
+            TiptopCardDetails.CreateBaseCardID(obj["BattleInfo"]["Cards"][9]["CardId"].ToString(), RuneLevel, 0, Evolution, SkillNew, WashTime, null, null, null, true);
+        }
     }
 }
