@@ -552,7 +552,8 @@ public class Fighter : MonoBehaviour
         // Only the newest tomb card is shown, so earlier ones are hidden first.
         foreach (var deadCard in m_listDeadCards)
         {
-            deadCard.m_pobjDeadCard.gameObject.SetActive(false);
+            if (deadCard.m_pobjDeadCard != null)
+                deadCard.m_pobjDeadCard.gameObject.SetActive(false);
         }
         // Added before the prefab loads, so a card in the list may still have no m_pobjDeadCard
         // until the load finishes.
@@ -609,7 +610,8 @@ public class Fighter : MonoBehaviour
     {
         foreach (var deadCard in m_listDeadCards)
         {
-            deadCard.m_pobjDeadCard.gameObject.SetActive(false);
+            if (deadCard.m_pobjDeadCard != null)
+                deadCard.m_pobjDeadCard.gameObject.SetActive(false);
         }
         m_listDeadCards.Add(card);
 
