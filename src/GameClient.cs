@@ -625,10 +625,10 @@ public class GameClient : MonoBehaviour
         }
         else
         {
-			// Error 10006 gets no box, but the flag has already been set, so later error boxes
-			// stay suppressed until something resets it.
+			// Error 10006 gets no box, so the flag is cleared again before returning.
 			if (ret.Ret == 10006)
             {
+                m_bHasErrorBox = false;
                 return;
             }
 
