@@ -26,7 +26,7 @@ public class HTMLParser
         {
             // n32Quote holds the opening quote character, so '<' and '>' inside an attribute value
             // do not start or end a tag.
-            if (text[i] == '\"' || text[i] == '\'')
+            if (nStart >= 0 && (text[i] == '\"' || text[i] == '\''))
             {
                 if (n32Quote == 0) n32Quote = text[i];
                 else if (n32Quote == text[i]) n32Quote = 0;
