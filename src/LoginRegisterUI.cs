@@ -294,6 +294,11 @@ public class LoginRegisterUI : MonoBehaviour
 		{
             UISystem.Instance.CreateLayer("Update/UpdateUI");
 		}
+		else
+		{
+            UISystem.Instance.OnLoadOK(gameObject);
+			ShowBox();
+		}
 	} 
 
 	/// <summary>
