@@ -65,15 +65,15 @@ public class SensitiveTable
 		{
 			return false;
 		}
-		// The lowercased original is kept to compare against at the end; any difference from it
-		// counts as a hit.
-		string stmp = str.ToLower();
 		str = str.Replace("<br>", string.Empty);
 		str = str.Replace("<br/>", string.Empty);
 		// Existing <br> tags are removed first, so only real newlines are left as <br> in the
 		// string that gets scanned.
 		str = str.Replace("\n", "<br>");
 		str = str.ToLower();
+		// The lowercased text, after tag and newline handling, is kept to compare against at the
+		// end; any difference from it counts as a hit.
+		string stmp = NoSign ? str.Replace("<br>", "*br*") : str;
 
 		str = Regex.Replace(str, ChatRex.reg_en1, "*");
         str = Regex.Replace(str, ChatRex.reg_en2, "*");
