@@ -205,19 +205,19 @@ public class SpriteWarBossInfo : MonoBehaviour {
 		int evoLevel = 0;
 		
 		// Missing Evolution, SkillNew or WashTime fall back to 0.
-		if (d[0]["Evolution"] != null) {
+		if (d[0].Contains("Evolution") && d[0]["Evolution"] != null) {
 			evoLevel = int.Parse(d[0]["Evolution"].ToString());
 		}
 		
 		int skillNes = 0;
 		
-		if (d[0]["SkillNew"] != null) {
+		if (d[0].Contains("SkillNew") && d[0]["SkillNew"] != null) {
 			skillNes = int.Parse(d[0]["SkillNew"].ToString());
 		}
 		
 		int flushTimes = 0;
 		
-		if (d[0]["WashTime"] != null) {
+		if (d[0].Contains("WashTime") && d[0]["WashTime"] != null) {
 			flushTimes = int.Parse(d[0]["WashTime"].ToString());
 		}
 
@@ -230,19 +230,19 @@ public class SpriteWarBossInfo : MonoBehaviour {
 		int id_2 = int.Parse(d[1]["CardId"].ToString());
 		int evoLevel = 0;
 		
-		if (d[1]["Evolution"] != null) {
+		if (d[1].Contains("Evolution") && d[1]["Evolution"] != null) {
 			evoLevel = int.Parse(d[1]["Evolution"].ToString());
 		}
 		
 		int skillNes = 0;
 		
-		if (d[1]["SkillNew"] != null) {
+		if (d[1].Contains("SkillNew") && d[1]["SkillNew"] != null) {
 			skillNes = int.Parse(d[1]["SkillNew"].ToString());
 		}
 		
 		int flushTimes = 0;
 		
-		if (d[1]["WashTime"] != null) {
+		if (d[1].Contains("WashTime") && d[1]["WashTime"] != null) {
 			flushTimes = int.Parse(d[1]["WashTime"].ToString());
 		}
 		
@@ -255,19 +255,19 @@ public class SpriteWarBossInfo : MonoBehaviour {
 		int id_3 = int.Parse(d[2]["CardId"].ToString());
 		int evoLevel = 0;
 		
-		if (d[2]["Evolution"] != null) {
+		if (d[2].Contains("Evolution") && d[2]["Evolution"] != null) {
 			evoLevel = int.Parse(d[2]["Evolution"].ToString());
 		}
 		
 		int skillNes = 0;
 		
-		if (d[2]["SkillNew"] != null) {
+		if (d[2].Contains("SkillNew") && d[2]["SkillNew"] != null) {
 			skillNes = int.Parse(d[2]["SkillNew"].ToString());
 		}
 		
 		int flushTimes = 0;
 		
-		if (d[2]["WashTime"] != null) {
+		if (d[2].Contains("WashTime") && d[2]["WashTime"] != null) {
 			flushTimes = int.Parse(d[2]["WashTime"].ToString());
 		}
 		
@@ -280,19 +280,19 @@ public class SpriteWarBossInfo : MonoBehaviour {
 		int id_4 = int.Parse(d[3]["CardId"].ToString());
 		int evoLevel = 0;
 		
-		if (d[3]["Evolution"] != null) {
+		if (d[3].Contains("Evolution") && d[3]["Evolution"] != null) {
 			evoLevel = int.Parse(d[3]["Evolution"].ToString());
 		}
 		
 		int skillNes = 0;
 		
-		if (d[3]["SkillNew"] != null) {
+		if (d[3].Contains("SkillNew") && d[3]["SkillNew"] != null) {
 			skillNes = int.Parse(d[3]["SkillNew"].ToString());
 		}
 		
 		int flushTimes = 0;
 		
-		if (d[3]["WashTime"] != null) {
+		if (d[3].Contains("WashTime") && d[3]["WashTime"] != null) {
 			flushTimes = int.Parse(d[3]["WashTime"].ToString());
 		}
 		
@@ -305,19 +305,19 @@ public class SpriteWarBossInfo : MonoBehaviour {
 		int id_5 = int.Parse(d[4]["CardId"].ToString());
 		int evoLevel = 0;
 		
-		if (d[4]["Evolution"] != null) {
+		if (d[4].Contains("Evolution") && d[4]["Evolution"] != null) {
 			evoLevel = int.Parse(d[4]["Evolution"].ToString());
 		}
 		
 		int skillNes = 0;
 		
-		if (d[4]["SkillNew"] != null) {
+		if (d[4].Contains("SkillNew") && d[4]["SkillNew"] != null) {
 			skillNes = int.Parse(d[4]["SkillNew"].ToString());
 		}
 		
 		int flushTimes = 0;
 		
-		if (d[4]["WashTime"] != null) {
+		if (d[4].Contains("WashTime") && d[4]["WashTime"] != null) {
 			flushTimes = int.Parse(d[4]["WashTime"].ToString());
 		}
 		
@@ -330,19 +330,19 @@ public class SpriteWarBossInfo : MonoBehaviour {
 		int id_6 = int.Parse(d[5]["CardId"].ToString());
 		int evoLevel = 0;
 		
-		if (d[5]["Evolution"] != null) {
+		if (d[5].Contains("Evolution") && d[5]["Evolution"] != null) {
 			evoLevel = int.Parse(d[5]["Evolution"].ToString());
 		}
 		
 		int skillNes = 0;
 		
-		if (d[5]["SkillNew"] != null) {
+		if (d[5].Contains("SkillNew") && d[5]["SkillNew"] != null) {
 			skillNes = int.Parse(d[5]["SkillNew"].ToString());
 		}
 		
 		int flushTimes = 0;
 		
-		if (d[5]["WashTime"] != null) {
+		if (d[5].Contains("WashTime") && d[5]["WashTime"] != null) {
 			flushTimes = int.Parse(d[5]["WashTime"].ToString());
 		}
 		
@@ -355,19 +355,19 @@ public class SpriteWarBossInfo : MonoBehaviour {
 		int id_7 = int.Parse(d[6]["CardId"].ToString());
 		int evoLevel = 0;
 		
-		if (d[6]["Evolution"] != null) {
+		if (d[6].Contains("Evolution") && d[6]["Evolution"] != null) {
 			evoLevel = int.Parse(d[6]["Evolution"].ToString());
 		}
 		
 		int skillNes = 0;
 		
-		if (d[6]["SkillNew"] != null) {
+		if (d[6].Contains("SkillNew") && d[6]["SkillNew"] != null) {
 			skillNes = int.Parse(d[6]["SkillNew"].ToString());
 		}
 		
 		int flushTimes = 0;
 		
-		if (d[6]["WashTime"] != null) {
+		if (d[6].Contains("WashTime") && d[6]["WashTime"] != null) {
 			flushTimes = int.Parse(d[6]["WashTime"].ToString());
 		}
 		
@@ -380,19 +380,19 @@ public class SpriteWarBossInfo : MonoBehaviour {
 		int id_8 = int.Parse(d[7]["CardId"].ToString());
 		int evoLevel = 0;
 		
-		if (d[7]["Evolution"] != null) {
+		if (d[7].Contains("Evolution") && d[7]["Evolution"] != null) {
 			evoLevel = int.Parse(d[7]["Evolution"].ToString());
 		}
 		
 		int skillNes = 0;
 		
-		if (d[7]["SkillNew"] != null) {
+		if (d[7].Contains("SkillNew") && d[7]["SkillNew"] != null) {
 			skillNes = int.Parse(d[7]["SkillNew"].ToString());
 		}
 		
 		int flushTimes = 0;
 		
-		if (d[7]["WashTime"] != null) {
+		if (d[7].Contains("WashTime") && d[7]["WashTime"] != null) {
 			flushTimes = int.Parse(d[7]["WashTime"].ToString());
 		}
 		
@@ -405,19 +405,19 @@ public class SpriteWarBossInfo : MonoBehaviour {
 		int id_9 = int.Parse(d[8]["CardId"].ToString());
 		int evoLevel = 0;
 		
-		if (d[8]["Evolution"] != null) {
+		if (d[8].Contains("Evolution") && d[8]["Evolution"] != null) {
 			evoLevel = int.Parse(d[8]["Evolution"].ToString());
 		}
 		
 		int skillNes = 0;
 		
-		if (d[8]["SkillNew"] != null) {
+		if (d[8].Contains("SkillNew") && d[8]["SkillNew"] != null) {
 			skillNes = int.Parse(d[8]["SkillNew"].ToString());
 		}
 		
 		int flushTimes = 0;
 		
-		if (d[8]["WashTime"] != null) {
+		if (d[8].Contains("WashTime") && d[8]["WashTime"] != null) {
 			flushTimes = int.Parse(d[8]["WashTime"].ToString());
 		}
 		
@@ -430,19 +430,19 @@ public class SpriteWarBossInfo : MonoBehaviour {
 		int id_10 = int.Parse(d[9]["CardId"].ToString());
 		int evoLevel = 0;
 		
-		if (d[9]["Evolution"] != null) {
+		if (d[9].Contains("Evolution") && d[9]["Evolution"] != null) {
 			evoLevel = int.Parse(d[9]["Evolution"].ToString());
 		}
 		
 		int skillNes = 0;
 		
-		if (d[9]["SkillNew"] != null) {
+		if (d[9].Contains("SkillNew") && d[9]["SkillNew"] != null) {
 			skillNes = int.Parse(d[9]["SkillNew"].ToString());
 		}
 		
 		int flushTimes = 0;
 		
-		if (d[9]["WashTime"] != null) {
+		if (d[9].Contains("WashTime") && d[9]["WashTime"] != null) {
 			flushTimes = int.Parse(d[9]["WashTime"].ToString());
 		}
 		
