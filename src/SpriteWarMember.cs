@@ -117,6 +117,10 @@ public class SpriteWarMember : MonoBehaviour {
         {
             m_objPanel.GetComponent<UIDraggablePanel>().enabled = false;
         }
+        else
+        {
+            m_objPanel.GetComponent<UIDraggablePanel>().enabled = true;
+        }
         CalMyPostion(m_mid,data.Count,(int)m_objGrids.cellHeight);
 
 
