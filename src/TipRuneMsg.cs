@@ -73,35 +73,35 @@ public class TipRuneMsg : MonoBehaviour
 
         // The LockSkill1 lookup doubles as the fallback for levels outside 0..4, so skilldata is
         // never left unassigned.
-        SkillData skilldata = Singleton<SkillDataBase>.Instance.GetSkillData(info.LockSkill1);
+        SkillData skilldata = getLevelSkill(info.LockSkill1);
         if (level == 0)
         {
-            skilldata = Singleton<SkillDataBase>.Instance.GetSkillData(info.LockSkill1);
+            skilldata = getLevelSkill(info.LockSkill1);
         }
         else if (level == 1)
         {
-            skilldata = Singleton<SkillDataBase>.Instance.GetSkillData(info.LockSkill2);
+            skilldata = getLevelSkill(info.LockSkill2);
         }
         else if (level == 2)
         {
-            skilldata = Singleton<SkillDataBase>.Instance.GetSkillData(info.LockSkill3);
+            skilldata = getLevelSkill(info.LockSkill3);
         }
         else if (level == 3)
         {
-            skilldata = Singleton<SkillDataBase>.Instance.GetSkillData(info.LockSkill4);
+            skilldata = getLevelSkill(info.LockSkill4);
         }
         else if (level == 4)
         {
-            skilldata = Singleton<SkillDataBase>.Instance.GetSkillData(info.LockSkill5);
+            skilldata = getLevelSkill(info.LockSkill5);
         }
 
         string strTemp = "$0时,发动$1(每局最多发动$2次)";
 
         string[] strPara = new string[3];
         strPara[0] = info.Condition;
-        // A null skilldata throws here, so the LockSkillN field for this level must name a skill
-        // the skill database knows.
-        strPara[1] = skilldata.Name;
+        // A null skilldata (no known skill in the LockSkillN field for this level) leaves the
+        // skill name empty.
+        strPara[1] = skilldata != null ? skilldata.Name : string.Empty;
         strPara[2] = info.SkillTimes.ToString();
         string CardID = Common.FillString(Singleton<LanguageSystem>.Instance.IDTable.GetUIString(strTemp), strPara);
         m_labeOutCondition.text = CardID;
@@ -184,6 +184,25 @@ public class TipRuneMsg : MonoBehaviour
             case "4": m_property.spriteName = "rune5"; break;
             default: break;
         }
+    }
+
+    private SkillData getLevelSkill(string ids)
+    {
+        SkillData result = null;
+        if (string.IsNullOrEmpty(ids))
+        {
+            return null;
+        }
+        string[] skillArray = ids.Split('_');
+        for (int i = 0; i < skillArray.Length; i++)
+        {
+            SkillData data = Singleton<SkillDataBase>.Instance.GetSkillData(skillArray[i]);
+            if (data != null)
+            {
+                result = data;
+            }
+        }
+        return result;
     }
     /// <summary>
     /// Only the LockSkill entry matching level is used; ids joined by '_' each get an icon, and the
