@@ -86,8 +86,13 @@ public class UIRuneGroupElement : MonoBehaviour
         if (userRuneInfo == null)
         {
             DebugLog.LogError("userruneInfo == null---: " + m_n32ID.ToString());
+            m_uitexRuneTex.gameObject.SetActive(false);
+            m_StarNumManager.gameObject.SetActive(false);
+            m_bEquipRune = false;
+            m_n32ID = null;
+            return;
         }
-        // userRuneInfo is used even after the error is logged, so a missing rune throws here.
+        // A missing rune leaves the slot shown as empty once the error is logged.
         RuneInfo runeInfo = Singleton<RuneDataBase>.Instance.GetRuneForID(userRuneInfo.RuneId);
 
         // The texture is set when the load finishes; the icon is activated at once and may briefly
