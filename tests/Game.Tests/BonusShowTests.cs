@@ -33,4 +33,11 @@ public class BonusShowTests : GameTest
         Assert.Contains(Common.FillString(Id("bonus_CreateCardExchange"), "2", "3"), shown[2]);
         Assert.Contains("Mystery", shown[3]);
     }
+
+    [Fact]
+    public void ALoneDollarSignIsLeftAsItIs()
+    {
+        Assert.Equal("Costs 5 $", Common.FillString("Costs 5 $", "x"));
+        Assert.True(System.Threading.Tasks.Task.Run(() => Common.FillString("Save $ now", "")).Wait(2000));
+    }
 }

@@ -159,6 +159,8 @@ public class CountryWarTests : GameTest
             Push(203, "{\"user_medal\": 55, \"user_cd\": null, \"user_life\": 1, \"battle_dead\": null, \"battle_win\": 4}");
             Assert.Equal("55", war.m_pobjRongyuPoint.text);
             Assert.Equal("4", war.m_pobjKillPoint.text);
+            Push(203, "{\"battle_win\": 6}");
+            Assert.Equal("6", war.m_pobjKillPoint.text);
             Push(206, "[{\"point_id\": 14, \"new_force_id\": 1}]");
             Assert.Equal("bingyuan_1", map.transform.Find("map/WarPoint_14").GetComponent<WarPoint>().m_pobjBg.spriteName);
             Push(205, "{\"1\": 1500, \"2\": 900, \"3\": 800, \"4\": 1100}");

@@ -51,4 +51,23 @@ public class HttpClientTests : GameTest
         World.Frames(1);
         Assert.Null(World.Ui("Alpha_MsgBox"));
     }
+
+    [Fact]
+    public void AnErrorWithNoBoxLeavesLaterErrorsShown()
+    {
+        World.WithData(World.TestData("elsewhere"), server =>
+        {
+            Response reply = null;
+            HttpClient.Instance.Request("user.php?do=GetUserinfo", null, r => reply = r);
+            World.Until(() => reply != null);
+            World.Ui("Alpha_MsgBox").SendMessage("OnClick");
+            World.Frames(1);
+        });
+        bool failed = false;
+        HttpClient.Instance.RequestUrl("http://master.studio.example/missing.bin", null, r => failed = true);
+        World.Until(() => failed);
+        GameObject box = World.Ui("Alpha_MsgBox");
+        Assert.Contains(Singleton<LanguageSystem>.Instance.IDTable.GetUIString("http_io"), World.Text(box));
+        box.SendMessage("OnClick");
+    }
 }
