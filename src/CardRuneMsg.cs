@@ -147,8 +147,8 @@ public class CardRuneMsg : MonoBehaviour
                     this.m_objExpLine.SetActive(false);
                     UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox", delegate(GameObject layer)
                     {
-                        Alpha_MsgBox component = layer.GetComponent<Alpha_MsgBox>();
-                        component.Init("card_strengMax15", "dialog_sclose");
+                        Alpha_MsgBox msgBox = layer.GetComponent<Alpha_MsgBox>();
+                        msgBox.Init("card_strengMax15", "dialog_sclose");
                     });
                 }
                 else
@@ -160,8 +160,8 @@ public class CardRuneMsg : MonoBehaviour
                     gameObject.transform.localPosition = new Vector3(0f, 0f, -1f);
                     gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
                     gameObject.name = "CardElement_" + this.m_StrengthenOpData.m_strSelectCard;
-                    UICardElement component2 = gameObject.GetComponent<UICardElement>();
-                    component2.setCard(userCard.UserCardId, userCard.Level, false);
+                    UICardElement cardElement = gameObject.GetComponent<UICardElement>();
+                    cardElement.setCard(userCard.UserCardId, userCard.Level, false);
                     this.m_objExpLine.SetActive(true);
                     this.m_uilabLevel.text = "Lv." + userCard.Level.ToString();
                     CardInfo cardForID = Singleton<CardDataBase>.Instance.GetCardForID(userCard.CardId);
@@ -217,8 +217,8 @@ public class CardRuneMsg : MonoBehaviour
                     this.m_objExpLine.SetActive(false);
                     UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox", delegate(GameObject layer)
                     {
-                        Alpha_MsgBox component = layer.GetComponent<Alpha_MsgBox>();
-                        component.Init("rune_strengMax", "dialog_sclose");
+                        Alpha_MsgBox msgBox = layer.GetComponent<Alpha_MsgBox>();
+                        msgBox.Init("rune_strengMax", "dialog_sclose");
                     });
                 }
                 else
@@ -229,8 +229,8 @@ public class CardRuneMsg : MonoBehaviour
                     gameObject.transform.localPosition = new Vector3(0f, 0f, -1f);
                     gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
                     gameObject.name = "RuneElement_" + this.m_StrengthenOpData.m_strSelectRune;
-                    UIRuneElement component2 = gameObject.GetComponent<UIRuneElement>();
-                    component2.setRune(userrune.UserRuneId, userrune.Level, false);
+                    UIRuneElement runeElement = gameObject.GetComponent<UIRuneElement>();
+                    runeElement.setRune(userrune.UserRuneId, userrune.Level, false);
                     this.m_objExpLine.SetActive(true);
                     this.m_uilabLevel.text = "Lv." + userrune.Level.ToString();
                     RuneInfo runeForID = Singleton<RuneDataBase>.Instance.GetRuneForID(userrune.RuneId);
@@ -353,15 +353,15 @@ public class CardRuneMsg : MonoBehaviour
         UISystem.Instance.CreateLayer("StrengthenRoom/SelectInterface", delegate(GameObject layer)
         {
 
-            SelectInterface component = layer.GetComponent<SelectInterface>();
+            SelectInterface selectInterface = layer.GetComponent<SelectInterface>();
             if (this.m_MsgType == CardRuneMsg.MsgType.eCard)
             {
 
-                component.Init(this.m_StrengthenOpData, SelectInterface.InterfaceType.eCard, new SelectInterface.OnSelectInterfaceEnd(this.SetStrengthenOpData),1);
+                selectInterface.Init(this.m_StrengthenOpData, SelectInterface.InterfaceType.eCard, new SelectInterface.OnSelectInterfaceEnd(this.SetStrengthenOpData),1);
             }
             else
             {
-                component.Init(this.m_StrengthenOpData, SelectInterface.InterfaceType.eRune, new SelectInterface.OnSelectInterfaceEnd(this.SetStrengthenOpData),1);
+                selectInterface.Init(this.m_StrengthenOpData, SelectInterface.InterfaceType.eRune, new SelectInterface.OnSelectInterfaceEnd(this.SetStrengthenOpData),1);
             }
         });
     }
@@ -376,22 +376,22 @@ public class CardRuneMsg : MonoBehaviour
             {
                 UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox", delegate(GameObject layer)
                  {
-                     Alpha_MsgBox component = layer.GetComponent<Alpha_MsgBox>();
-                     component.Init("没有强化目标", "dialog_sclose");
+                     Alpha_MsgBox msgBox = layer.GetComponent<Alpha_MsgBox>();
+                     msgBox.Init("没有强化目标", "dialog_sclose");
                  });
                 return;
             }
         }
         UISystem.Instance.CreateLayer("StrengthenRoom/SelectInterface", delegate(GameObject layer)
         {
-            SelectInterface component = layer.GetComponent<SelectInterface>();
+            SelectInterface selectInterface = layer.GetComponent<SelectInterface>();
             if (this.m_MsgType == CardRuneMsg.MsgType.eCard)
             {
-                component.Init(this.m_StrengthenOpData, SelectInterface.InterfaceType.eCardMaterial, new SelectInterface.OnSelectInterfaceEnd(this.SetStrengthenOpData), 1);
+                selectInterface.Init(this.m_StrengthenOpData, SelectInterface.InterfaceType.eCardMaterial, new SelectInterface.OnSelectInterfaceEnd(this.SetStrengthenOpData), 1);
             }
             else
             {
-                component.Init(this.m_StrengthenOpData, SelectInterface.InterfaceType.eRuneMaterial, new SelectInterface.OnSelectInterfaceEnd(this.SetStrengthenOpData), 1);
+                selectInterface.Init(this.m_StrengthenOpData, SelectInterface.InterfaceType.eRuneMaterial, new SelectInterface.OnSelectInterfaceEnd(this.SetStrengthenOpData), 1);
             }
                 
         });
@@ -447,16 +447,16 @@ public class CardRuneMsg : MonoBehaviour
         {
             UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox", delegate(GameObject layer)
             {
-                Alpha_MsgBox component2 = layer.GetComponent<Alpha_MsgBox>();
-                component2.Init("没有强化目标", "dialog_sclose");
+                Alpha_MsgBox msgBox = layer.GetComponent<Alpha_MsgBox>();
+                msgBox.Init("没有强化目标", "dialog_sclose");
             });
         }
         else if (this.m_StrengthenOpData.m_strCardMaterial.Count <= 0)
         {
             UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox", delegate(GameObject layer)
             {
-                Alpha_MsgBox component4 = layer.GetComponent<Alpha_MsgBox>();
-                component4.Init("没有强化材料", "dialog_sclose");
+                Alpha_MsgBox msgBox = layer.GetComponent<Alpha_MsgBox>();
+                msgBox.Init("没有强化材料", "dialog_sclose");
             });
         }
         else
@@ -476,8 +476,8 @@ public class CardRuneMsg : MonoBehaviour
         {
             UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox", delegate(GameObject layer)
             {
-                Alpha_MsgBox component6 = layer.GetComponent<Alpha_MsgBox>();
-                component6.Init("没有强化目标", "dialog_sclose");
+                Alpha_MsgBox msgBox = layer.GetComponent<Alpha_MsgBox>();
+                msgBox.Init("没有强化目标", "dialog_sclose");
             });
             return;
         }
@@ -485,8 +485,8 @@ public class CardRuneMsg : MonoBehaviour
         {
             UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox", delegate(GameObject layer)
             {
-                Alpha_MsgBox component9 = layer.GetComponent<Alpha_MsgBox>();
-                component9.Init("没有强化材料", "dialog_sclose");
+                Alpha_MsgBox msgBox = layer.GetComponent<Alpha_MsgBox>();
+                msgBox.Init("没有强化材料", "dialog_sclose");
             });
             return;
         }
@@ -499,8 +499,8 @@ public class CardRuneMsg : MonoBehaviour
             {
                 UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox", delegate(GameObject layer)
                 {
-                    Alpha_MsgBox component10 = layer.GetComponent<Alpha_MsgBox>();
-                    component10.Init("强化已经满级", "dialog_sclose");
+                    Alpha_MsgBox msgBox = layer.GetComponent<Alpha_MsgBox>();
+                    msgBox.Init("强化已经满级", "dialog_sclose");
                 });
                 return;
             }
@@ -519,8 +519,8 @@ public class CardRuneMsg : MonoBehaviour
                 {
                     UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox", delegate(GameObject layer)
                      {
-                         Alpha_MsgBox component10 = layer.GetComponent<Alpha_MsgBox>();
-                         component10.Init("LockInfo", "dialog_sclose");
+                         Alpha_MsgBox msgBox = layer.GetComponent<Alpha_MsgBox>();
+                         msgBox.Init("LockInfo", "dialog_sclose");
                      });
                     return;
                 }
@@ -533,11 +533,11 @@ public class CardRuneMsg : MonoBehaviour
                 {
                     UISystem.Instance.CreateMessageBox("CommonWindows/Input_Agree_Cancel_MsgBox", delegate(GameObject layer)
                     {
-                        Agree_Cancel_MsgBox component18 = layer.GetComponent<Agree_Cancel_MsgBox>();
-                        component18.Init();
+                        Agree_Cancel_MsgBox msgBox = layer.GetComponent<Agree_Cancel_MsgBox>();
+                        msgBox.Init();
                         // The unnamed Init and the Input_Agree_Cancel prefab differ from the other
                         // confirmations. Agreeing still sends the upgrade.
-                        component18.SetCallback(SendStrengthCard);
+                        msgBox.SetCallback(SendStrengthCard);
                     });
                     return;
                 }
@@ -550,9 +550,9 @@ public class CardRuneMsg : MonoBehaviour
                 {
                     UISystem.Instance.CreateMessageBox("CommonWindows/Agree_Cancel_MsgBox", delegate(GameObject layer)
                         {
-                            Agree_Cancel_MsgBox component = layer.GetComponent<Agree_Cancel_MsgBox>();
-                            component.Init("strengCardHasFoodOrGold");
-                            component.SetCallback(SendStrengthCard);
+                            Agree_Cancel_MsgBox msgBox = layer.GetComponent<Agree_Cancel_MsgBox>();
+                            msgBox.Init("strengCardHasFoodOrGold");
+                            msgBox.SetCallback(SendStrengthCard);
                         });
                     return;
                 }
@@ -562,9 +562,9 @@ public class CardRuneMsg : MonoBehaviour
             {
                 UISystem.Instance.CreateMessageBox("CommonWindows/Agree_Cancel_MsgBox", UISystem.Layer.Layer_MessageBox_Top, delegate(GameObject layer)
                 {
-                    Agree_Cancel_MsgBox component18 = layer.GetComponent<Agree_Cancel_MsgBox>();
-                    component18.Init("强化材料包含4星卡牌提示");
-                    component18.SetCallback(SendStrengthCard);
+                    Agree_Cancel_MsgBox msgBox = layer.GetComponent<Agree_Cancel_MsgBox>();
+                    msgBox.Init("强化材料包含4星卡牌提示");
+                    msgBox.SetCallback(SendStrengthCard);
                 });
                 return;
             }
@@ -592,9 +592,9 @@ public class CardRuneMsg : MonoBehaviour
 
                     UISystem.Instance.CreateMessageBox("CommonWindows/Agree_Cancel_MsgBox", delegate(GameObject layer)
                     {
-                        Agree_Cancel_MsgBox component19 = layer.GetComponent<Agree_Cancel_MsgBox>();
-                        component19.Init("enchantedexp");
-                        component19.SetCallback(SendStrengthCard);
+                        Agree_Cancel_MsgBox msgBox = layer.GetComponent<Agree_Cancel_MsgBox>();
+                        msgBox.Init("enchantedexp");
+                        msgBox.SetCallback(SendStrengthCard);
                     });
                     return;
                 }
@@ -627,16 +627,16 @@ public class CardRuneMsg : MonoBehaviour
         {
             UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox", delegate(GameObject layer)
             {
-                Alpha_MsgBox component = layer.GetComponent<Alpha_MsgBox>();
-                component.Init("没有强化目标", "dialog_sclose");
+                Alpha_MsgBox msgBox = layer.GetComponent<Alpha_MsgBox>();
+                msgBox.Init("没有强化目标", "dialog_sclose");
             });
         }
         else if (this.m_StrengthenOpData.m_strRuneMaterial.Count <= 0)
         {
             UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox", delegate(GameObject layer)
             {
-                Alpha_MsgBox component2 = layer.GetComponent<Alpha_MsgBox>();
-                component2.Init("没有强化材料", "dialog_sclose");
+                Alpha_MsgBox msgBox = layer.GetComponent<Alpha_MsgBox>();
+                msgBox.Init("没有强化材料", "dialog_sclose");
             });
         }
         else
@@ -655,8 +655,8 @@ public class CardRuneMsg : MonoBehaviour
         {
             UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox", delegate(GameObject layer)
             {
-                Alpha_MsgBox component = layer.GetComponent<Alpha_MsgBox>();
-                component.Init("没有强化目标", "dialog_sclose");
+                Alpha_MsgBox msgBox = layer.GetComponent<Alpha_MsgBox>();
+                msgBox.Init("没有强化目标", "dialog_sclose");
             });
             return;
         }
@@ -664,8 +664,8 @@ public class CardRuneMsg : MonoBehaviour
         {
             UISystem.Instance.CreateMessageBox("CommonWindows/Alpha_MsgBox", delegate(GameObject layer)
             {
-                Alpha_MsgBox component = layer.GetComponent<Alpha_MsgBox>();
-                component.Init("没有强化材料", "dialog_sclose");
+                Alpha_MsgBox msgBox = layer.GetComponent<Alpha_MsgBox>();
+                msgBox.Init("没有强化材料", "dialog_sclose");
             });
             return;
         }
@@ -673,9 +673,9 @@ public class CardRuneMsg : MonoBehaviour
         {
             UISystem.Instance.CreateMessageBox("CommonWindows/Agree_Cancel_MsgBox", delegate(GameObject layer)
             {
-                Agree_Cancel_MsgBox component18 = layer.GetComponent<Agree_Cancel_MsgBox>();
-                component18.Init("材料包含4星或以上符文提示");
-                component18.SetCallback(SendStrengthRune);
+                Agree_Cancel_MsgBox msgBox = layer.GetComponent<Agree_Cancel_MsgBox>();
+                msgBox.Init("材料包含4星或以上符文提示");
+                msgBox.SetCallback(SendStrengthRune);
             });
             return;
         }
@@ -715,8 +715,8 @@ public class CardRuneMsg : MonoBehaviour
             {
                 UISystem.Instance.CreateLayer("StrengthenRoom/StrengthenResult", delegate(GameObject layer)
                 {
-                    StrengthenResult component = layer.GetComponent<StrengthenResult>();
-                    component.InitCard(cardInfo.UserCardId, int.Parse(ret.Data["Exp"].ToString()), cardInfo.Level, int.Parse(ret.Data["CardLevel"].ToString()));
+                    StrengthenResult strengthenResult = layer.GetComponent<StrengthenResult>();
+                    strengthenResult.InitCard(cardInfo.UserCardId, int.Parse(ret.Data["Exp"].ToString()), cardInfo.Level, int.Parse(ret.Data["CardLevel"].ToString()));
                 });
             }
             else
@@ -747,13 +747,13 @@ public class CardRuneMsg : MonoBehaviour
             UserCardInfo cardInfo = UserData.Instance.Cards.GetUserCardInfo(this.m_StrengthenOpData.m_strSelectCard);
             UISystem.Instance.CreateLayer("StrengthenRoom/StrengthenResult", delegate (GameObject layer)
             {
-                StrengthenResult component = layer.GetComponent<StrengthenResult>();
-                component.InitCard(cardInfo.UserCardId, int.Parse(ret.Data["Exp"].ToString()), cardInfo.Level, int.Parse(ret.Data["CardLevel"].ToString()));
-                component.ShowStrengthResultBtn(true);
+                StrengthenResult strengthenResult = layer.GetComponent<StrengthenResult>();
+                strengthenResult.InitCard(cardInfo.UserCardId, int.Parse(ret.Data["Exp"].ToString()), cardInfo.Level, int.Parse(ret.Data["CardLevel"].ToString()));
+                strengthenResult.ShowStrengthResultBtn(true);
                 // SetStrengBackFun wires the result layer's upgrade button back to
                 // OnButtonStrengthen(int). That sets _fronResult so the result is broadcast into
                 // this same layer.
-                component.SetStrengBackFun(OnButtonStrengthen);
+                strengthenResult.SetStrengBackFun(OnButtonStrengthen);
                 Transform streng = layer.transform.FindChild("button_streng");
                 if (streng != null)
                 {
@@ -777,8 +777,8 @@ public class CardRuneMsg : MonoBehaviour
             {
                 UISystem.Instance.CreateLayer("StrengthenRoom/StrengthenResult", delegate(GameObject layer)
                 {
-                    StrengthenResult component = layer.GetComponent<StrengthenResult>();
-                    component.InitRune(runeInfo.UserRuneId, int.Parse(ret.Data["Exp"].ToString()), runeInfo.Level, int.Parse(ret.Data["RuneLevel"].ToString()));
+                    StrengthenResult strengthenResult = layer.GetComponent<StrengthenResult>();
+                    strengthenResult.InitRune(runeInfo.UserRuneId, int.Parse(ret.Data["Exp"].ToString()), runeInfo.Level, int.Parse(ret.Data["RuneLevel"].ToString()));
                 });
             }
             else
@@ -807,10 +807,10 @@ public class CardRuneMsg : MonoBehaviour
             UserRuneInfo runeInfo = UserData.Instance.Runes.GetUserRuneInfo(this.m_StrengthenOpData.m_strSelectRune);
             UISystem.Instance.CreateLayer("StrengthenRoom/StrengthenResult", delegate(GameObject layer)
             {
-                StrengthenResult component = layer.GetComponent<StrengthenResult>();
-                component.InitRune(runeInfo.UserRuneId, int.Parse(ret.Data["Exp"].ToString()), runeInfo.Level, int.Parse(ret.Data["RuneLevel"].ToString()));
-                component.ShowStrengthResultBtn(true);
-                component.SetStrengBackFun(OnButtonStrengthen);
+                StrengthenResult strengthenResult = layer.GetComponent<StrengthenResult>();
+                strengthenResult.InitRune(runeInfo.UserRuneId, int.Parse(ret.Data["Exp"].ToString()), runeInfo.Level, int.Parse(ret.Data["RuneLevel"].ToString()));
+                strengthenResult.ShowStrengthResultBtn(true);
+                strengthenResult.SetStrengBackFun(OnButtonStrengthen);
             });
         }
     }    
