@@ -546,7 +546,7 @@ public class CardRuneMsg : MonoBehaviour
             {
                 UserCardInfo userCard = UserData.Instance.Cards.GetUserCardInfo(materialCardId);
                 CardInfo materialInfo = Singleton<CardDataBase>.Instance.GetCardForID(userCard.CardId);
-                if (int.Parse(materialInfo.Race) == 95)
+                if (int.Parse(materialInfo.Race) == CardRace.Race_Gold)
                 {
                     UISystem.Instance.CreateMessageBox("CommonWindows/Agree_Cancel_MsgBox", delegate(GameObject layer)
                         {

@@ -728,7 +728,7 @@ public class FieldOfHonorUICardsRunesSet : MonoBehaviour
 
             // Race codes 99, 96 and 95 also match the Special, food and gold filters, beyond an
             // exact race match.
-            if (int.Parse(cardInfo.Race) == 99 || int.Parse(cardInfo.Race) == 96 || int.Parse(cardInfo.Race) == 95 )  //商店对应99   福禄寿对应96  95
+            if (int.Parse(cardInfo.Race) == CardRace.Race_Special || int.Parse(cardInfo.Race) == CardRace.Race_Food || int.Parse(cardInfo.Race) == CardRace.Race_Gold )  //商店对应99   福禄寿对应96  95
             {
                 if (m_eUICardRace == Common.UICardRace.Special
                 || m_eUICardRace == Common.UICardRace.food

@@ -83,7 +83,7 @@ public class HeadersInterface : MonoBehaviour
 			CardInfo[] cardsEx = Singleton<CardDataBase>.Instance.GetCards ((CardMask)0x0FFF);
 			for (int i =0; i< cardsEx.Length; i++) {
 				int race = int.Parse(cardsEx[i].Race);
-				if ( race == 99 || race == 1 || race == 2 || race ==3 || race == 4 || race == 96 || race == 95){
+				if ( race == CardRace.Race_Special || race == CardRace.Race_WangGuo || race == CardRace.Race_SenLin || race ==CardRace.Race_ZhaoZe || race == CardRace.Race_HuoShan || race == CardRace.Race_Food || race == CardRace.Race_Gold){
 					if (int.Parse(cardsEx[i].CardId)<=7999 && int.Parse(cardsEx[i].CardId)>=7000){
 						continue;
 					}

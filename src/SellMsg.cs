@@ -418,7 +418,7 @@ public class SellMsg : MonoBehaviour
         {
             UserCardInfo temp = UserData.Instance.Cards.GetUserCardInfo(m);
             CardInfo temp1 = Singleton<CardDataBase>.Instance.GetCardForID(temp.CardId);
-            if (int.Parse(temp1.Race) == 96)
+            if (int.Parse(temp1.Race) == CardRace.Race_Food)
             {
                 UISystem.Instance.CreateMessageBox("CommonWindows/Agree_Cancel_MsgBox", (GameObject layer) =>
                 {

@@ -744,7 +744,7 @@ public class UICardsRunesSet : MonoBehaviour
          }
         else
          {
-           if(int.Parse(cardInfo.Race) == 99 || int.Parse(cardInfo.Race) == 96 || int.Parse(cardInfo.Race) == 95)
+           if(int.Parse(cardInfo.Race) == CardRace.Race_Special || int.Parse(cardInfo.Race) == CardRace.Race_Food || int.Parse(cardInfo.Race) == CardRace.Race_Gold)
            {
              if (m_eUICardRace == Common.UICardRace.Special || m_eUICardRace == Common.UICardRace.food || m_eUICardRace == Common.UICardRace.gold)
              {
