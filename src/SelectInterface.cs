@@ -105,9 +105,9 @@ public class SelectInterface : MonoBehaviour
 		m_stringIDLab2.stringID = "已选择$0张";
 		m_StrAI.stringID = "AI";
 		m_AI.gameObject.SetActive(false);
-		string[] array = new string[1];
-		array[0] = "0";
-		m_stringIDLab2.Format(array);
+		string[] formatArgs = new string[1];
+		formatArgs[0] = "0";
+		m_stringIDLab2.Format(formatArgs);
 		m_stringIDLab4.stringID = "单击选择/取消";
 	}
 
@@ -117,7 +117,7 @@ public class SelectInterface : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sets up the screen for one mode. num 0 means cards and 1 means runes, and eCreateCard counts
+	/// Sets up the screen for one mode. msgType 0 means cards and 1 means runes, and eCreateCard counts
 	/// as cards. The StrengthenOpData passed in is the shared selection state and is edited in
 	/// place. It is also the data type passed to OnSelectInterfaceEnd.
 	/// </summary>
@@ -132,21 +132,21 @@ public class SelectInterface : MonoBehaviour
 		opData.m_IntCount = 0;
 		OnGUISeeDetails(false);
 		ShowExp();
-		int num;
+		int msgType;
 		if (type == SelectInterface.InterfaceType.eCard || type == SelectInterface.InterfaceType.eCardMaterial)
 		{
-			num = 0;
+			msgType = 0;
 		}
 		else
 		{
-			num = 1;
+			msgType = 1;
 		}
 		if (type == SelectInterface.InterfaceType.eCreateCard)
 		{
-			num = 0;
+			msgType = 0;
 			m_StrIDCheckBox.stringID = "select_showNotStrengCardOnly";
 		}
-		if (num == 0)
+		if (msgType == 0)
 		{
 			m_stringIDLab3.stringID = "仅显示在编卡牌";
 		}
@@ -155,7 +155,7 @@ public class SelectInterface : MonoBehaviour
 			m_stringIDLab3.stringID = "仅显示在编符文";
 		}
 		// Tells child widgets whether they show cards (0) or runes (1).
-		base.gameObject.BroadcastMessage("OnMsgType", num, SendMessageOptions.DontRequireReceiver);
+		base.gameObject.BroadcastMessage("OnMsgType", msgType, SendMessageOptions.DontRequireReceiver);
 		m_parentGrid.onFinished = new SpringPanel.OnFinished(OnDragFinished);
 		if (type == SelectInterface.InterfaceType.eCard || type == SelectInterface.InterfaceType.eRune)
 		{
@@ -192,7 +192,7 @@ public class SelectInterface : MonoBehaviour
 				HideExp();
 			}
 		}
-		if (num == 0)
+		if (msgType == 0)
 		{
 			m_bIsEditCards = true;
 			UserData.Instance.RequestUserCards();
@@ -912,7 +912,7 @@ public class SelectInterface : MonoBehaviour
 
 	private void OnGUIClickOk()
 	{
-		GameObject gameObject = UISystem.Instance.Backward(base.gameObject);
+		GameObject topLayer = UISystem.Instance.Backward(base.gameObject);
 	}
 
 	private void OnGUIClickSoft()
@@ -1373,23 +1373,23 @@ public class SelectInterface : MonoBehaviour
 	/// </summary>
 	private void setSelectNum()
 	{
-		string[] array = new string[1];
+		string[] formatArgs = new string[1];
 		if (this.m_InterfaceType == SelectInterface.InterfaceType.eCard)
 		{
 			if (string.IsNullOrEmpty(this.m_StrengthenOpData.m_strSelectCard))
 			{
-				array[0] = "0";
+				formatArgs[0] = "0";
 			}
 			else
 			{
-				array[0] = "1";
+				formatArgs[0] = "1";
 			}
 		}
 		else
 		{
 			if (this.m_InterfaceType == SelectInterface.InterfaceType.eCardMaterial)
 			{
-				array[0] = this.m_StrengthenOpData.m_strCardMaterial.Count.ToString();
+				formatArgs[0] = this.m_StrengthenOpData.m_strCardMaterial.Count.ToString();
 			}
 			else
 			{
@@ -1397,18 +1397,18 @@ public class SelectInterface : MonoBehaviour
 				{
 					if (string.IsNullOrEmpty(this.m_StrengthenOpData.m_strSelectRune))
 					{
-						array[0] = "0";
+						formatArgs[0] = "0";
 					}
 					else
 					{
-						array[0] = "1";
+						formatArgs[0] = "1";
 					}
 				}
 				else
 				{
 					if (this.m_InterfaceType == SelectInterface.InterfaceType.eRuneMaterial)
 					{
-						array[0] = this.m_StrengthenOpData.m_strRuneMaterial.Count.ToString();
+						formatArgs[0] = this.m_StrengthenOpData.m_strRuneMaterial.Count.ToString();
 					}
 					else
 					{
@@ -1419,7 +1419,7 @@ public class SelectInterface : MonoBehaviour
 				}
 			}
 		}
-		this.m_SelectNum.Format(array);
+		this.m_SelectNum.Format(formatArgs);
 	}
 
 	/// <summary>
