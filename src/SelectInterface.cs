@@ -241,34 +241,34 @@ public class SelectInterface : MonoBehaviour
 			}
 			if (this._sellOrStreng == 1)
 			{
-				float num = 0f;
-				foreach (string current in m_StrengthenOpData.m_strCardMaterial)
+				float materialExpSum = 0f;
+				foreach (string materialId in m_StrengthenOpData.m_strCardMaterial)
 				{
-					UserCardInfo userCardInfo = UserData.Instance.Cards.GetUserCardInfo(current);
-					if (userCardInfo == null)
+					UserCardInfo materialCardInfo = UserData.Instance.Cards.GetUserCardInfo(materialId);
+					if (materialCardInfo == null)
 					{
 					} else {
-						CardInfo cardForID = Singleton<CardDataBase>.Instance.GetCardForID(userCardInfo.CardId);
-						if (cardForID == null) {
+						CardInfo materialCard = Singleton<CardDataBase>.Instance.GetCardForID(materialCardInfo.CardId);
+						if (materialCard == null) {
 							continue;
 						}
 						// Each card material contributes floor((BaseExp + Exp) * star factor). For
 						// example, BaseExp 100 and Exp 20 give 120, and a factor of 0.5 makes that
 						// 60. Star must be between 1 and the length of the factor table.
-						float num2 = (float)(cardForID.BaseExp + userCardInfo.Exp);
-						num += Mathf.Floor(num2 * CardInfo.m_zn32CardBaseExp[cardForID.Star - 1]);
+						float materialExp = (float)(materialCard.BaseExp + materialCardInfo.Exp);
+						materialExpSum += Mathf.Floor(materialExp * CardInfo.m_zn32CardBaseExp[materialCard.Star - 1]);
 					}
 				}
-				UserCardInfo userCardInfo2 = UserData.Instance.Cards.GetUserCardInfo(m_StrengthenOpData.m_strSelectCard);
-				CardInfo cardForID2 = Singleton<CardDataBase>.Instance.GetCardForID(userCardInfo2.CardId);
+				UserCardInfo targetCardInfo = UserData.Instance.Cards.GetUserCardInfo(m_StrengthenOpData.m_strSelectCard);
+				CardInfo targetCard = Singleton<CardDataBase>.Instance.GetCardForID(targetCardInfo.CardId);
 				// The target's own Exp is added to the summed material value.
-				float num3 = (float)userCardInfo2.Exp + Mathf.Floor(num);
-				int num4 = cardForID2.ExpArray[CardInfo.m_cn32EvolveLevel + userCardInfo2.Evolution];
+				float totalExp = (float)targetCardInfo.Exp + Mathf.Floor(materialExpSum);
+				int maxExp = targetCard.ExpArray[CardInfo.m_cn32EvolveLevel + targetCardInfo.Evolution];
 				// At or above the cap for the current evolution the bar is shown full with "Max",
 				// and the level shown is the cap index itself.
-				if (num3 >= (float)num4)
+				if (totalExp >= (float)maxExp)
 				{
-					m_Lv.text = "Lv." + (CardInfo.m_cn32EvolveLevel + userCardInfo2.Evolution).ToString();
+					m_Lv.text = "Lv." + (CardInfo.m_cn32EvolveLevel + targetCardInfo.Evolution).ToString();
 					m_uisprExpRed.fillAmount = 1f;
 					m_labeExpNum.text = "Max";
 				}
@@ -276,11 +276,11 @@ public class SelectInterface : MonoBehaviour
 				{
 					// Below ExpArray[1] the card stays at level 0, and the bar shows progress
 					// toward that first threshold.
-					if (num3 < (float)cardForID2.ExpArray[1])
+					if (totalExp < (float)targetCard.ExpArray[1])
 					{
 						m_Lv.text = "Lv.0";
-						m_uisprExpRed.fillAmount = (float)num3 / (float)cardForID2.ExpArray[1];
-						m_labeExpNum.text = num3 + "/" + cardForID2.ExpArray[1].ToString();
+						m_uisprExpRed.fillAmount = totalExp / (float)targetCard.ExpArray[1];
+						m_labeExpNum.text = totalExp + "/" + targetCard.ExpArray[1].ToString();
 					}
 					else
 					{
@@ -289,18 +289,18 @@ public class SelectInterface : MonoBehaviour
 						// stops at index 2. That gives Lv.1, a fill of (250-100)/(300-100) = 0.75
 						// and the label "150/200". A total exactly equal to a threshold still
 						// counts as the lower level with a full bar.
-						int num5 = 0;
-						for (int i = 1; i < cardForID2.ExpArray.Length; i++)
+						int level = 0;
+						for (int i = 1; i < targetCard.ExpArray.Length; i++)
 						{
-							if (num3 <= cardForID2.ExpArray[i])
+							if (totalExp <= targetCard.ExpArray[i])
 							{
-								num5 = i - 1;
+								level = i - 1;
 								break;
 							}
 						}
-						m_Lv.text = "Lv." + num5.ToString();
-						m_uisprExpRed.fillAmount = ((float)num3 - (float)cardForID2.ExpArray[num5]) / ((float)cardForID2.ExpArray[num5 + 1] - (float)cardForID2.ExpArray[num5]);
-						m_labeExpNum.text = ((float)num3 - (float)cardForID2.ExpArray[num5]).ToString() + "/" + ((float)cardForID2.ExpArray[num5 + 1] - (float)cardForID2.ExpArray[num5]);
+						m_Lv.text = "Lv." + level.ToString();
+						m_uisprExpRed.fillAmount = (totalExp - (float)targetCard.ExpArray[level]) / ((float)targetCard.ExpArray[level + 1] - (float)targetCard.ExpArray[level]);
+						m_labeExpNum.text = (totalExp - (float)targetCard.ExpArray[level]).ToString() + "/" + ((float)targetCard.ExpArray[level + 1] - (float)targetCard.ExpArray[level]);
 					}
 				}
 			}
@@ -313,23 +313,23 @@ public class SelectInterface : MonoBehaviour
 			}
 			if (this._sellOrStreng == 1)
 			{
-				float num6 = 0f;
-				foreach (string current2 in m_StrengthenOpData.m_strRuneMaterial)
+				float materialExpSum = 0f;
+				foreach (string materialId in m_StrengthenOpData.m_strRuneMaterial)
 				{
-					UserRuneInfo userRuneInfo = UserData.Instance.Runes.GetUserRuneInfo(current2);
-					RuneInfo runeForID = Singleton<RuneDataBase>.Instance.GetRuneForID(userRuneInfo.RuneId);
-					float num2 = (float)(runeForID.BaseExp + userRuneInfo.Exp);
+					UserRuneInfo materialRuneInfo = UserData.Instance.Runes.GetUserRuneInfo(materialId);
+					RuneInfo materialRune = Singleton<RuneDataBase>.Instance.GetRuneForID(materialRuneInfo.RuneId);
+					float materialExp = (float)(materialRune.BaseExp + materialRuneInfo.Exp);
 					// Rune materials add BaseExp + Exp with no star factor. The floor only strips
 					// the fraction of a value that is already whole.
-					num6 += Mathf.Floor(num2);
+					materialExpSum += Mathf.Floor(materialExp);
 				}
-				UserRuneInfo userRuneInfo2 = UserData.Instance.Runes.GetUserRuneInfo(m_StrengthenOpData.m_strSelectRune);
-				RuneInfo runeForID2 = Singleton<RuneDataBase>.Instance.GetRuneForID(userRuneInfo2.RuneId);
-				float num3 = (float)userRuneInfo2.Exp + Mathf.Floor(num6);
-				UnityEngine.Debug.Log("exp:" + num3);
-				int num7 = runeForID2.ExpArray[4];
-				UnityEngine.Debug.Log("currentMaxCardExp:" + num7);
-				if (num3 >= (float)num7)
+				UserRuneInfo targetRuneInfo = UserData.Instance.Runes.GetUserRuneInfo(m_StrengthenOpData.m_strSelectRune);
+				RuneInfo targetRune = Singleton<RuneDataBase>.Instance.GetRuneForID(targetRuneInfo.RuneId);
+				float totalExp = (float)targetRuneInfo.Exp + Mathf.Floor(materialExpSum);
+				UnityEngine.Debug.Log("exp:" + totalExp);
+				int maxExp = targetRune.ExpArray[4];
+				UnityEngine.Debug.Log("currentMaxCardExp:" + maxExp);
+				if (totalExp >= (float)maxExp)
 				{
 					m_Lv.text = "Lv.4";
 					m_uisprExpRed.fillAmount = 1f;
@@ -337,27 +337,27 @@ public class SelectInterface : MonoBehaviour
 				}
 				else
 				{
-					if (num3 < (float)runeForID2.ExpArray[1])
+					if (totalExp < (float)targetRune.ExpArray[1])
 					{
 						m_Lv.text = "Lv.0";
-						m_uisprExpRed.fillAmount = (float)num3 / (float)runeForID2.ExpArray[1];
-						m_labeExpNum.text = num3 + "/" + runeForID2.ExpArray[1].ToString();
+						m_uisprExpRed.fillAmount = totalExp / (float)targetRune.ExpArray[1];
+						m_labeExpNum.text = totalExp + "/" + targetRune.ExpArray[1].ToString();
 					}
 					else
 					{
 						// The search mirrors the card branch, with the cap fixed at index 4.
-						int num8 = 1;
-						for (int j = 1; j < runeForID2.ExpArray.Length; j++)
+						int level = 1;
+						for (int j = 1; j < targetRune.ExpArray.Length; j++)
 						{
-							if (num3 <= (float)runeForID2.ExpArray[j])
+							if (totalExp <= (float)targetRune.ExpArray[j])
 							{
-								num8 = j - 1;
+								level = j - 1;
 								break;
 							}
 						}
-						m_Lv.text = "Lv." + num8.ToString();
-						m_uisprExpRed.fillAmount = ((float)num3 - (float)runeForID2.ExpArray[num8]) / ((float)runeForID2.ExpArray[num8 + 1] - (float)runeForID2.ExpArray[num8]);
-						m_labeExpNum.text = ((float)num3 - (float)runeForID2.ExpArray[num8]).ToString() + "/" + ((float)runeForID2.ExpArray[num8 + 1] - (float)runeForID2.ExpArray[num8]);
+						m_Lv.text = "Lv." + level.ToString();
+						m_uisprExpRed.fillAmount = (totalExp - (float)targetRune.ExpArray[level]) / ((float)targetRune.ExpArray[level + 1] - (float)targetRune.ExpArray[level]);
+						m_labeExpNum.text = (totalExp - (float)targetRune.ExpArray[level]).ToString() + "/" + ((float)targetRune.ExpArray[level + 1] - (float)targetRune.ExpArray[level]);
 					}
 				}
 			}
