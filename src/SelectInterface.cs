@@ -377,18 +377,18 @@ public class SelectInterface : MonoBehaviour
 				// cards that are not on screen.
 				if (m_bShowEquipCard && m_bEquipAll)
 				{
-					string[] array = null;
-					array = UserData.Instance.Cards.GetUserCardIDs();
-					for (int i = 0; i < array.Length; i++)
+					string[] cardIds = null;
+					cardIds = UserData.Instance.Cards.GetUserCardIDs();
+					for (int i = 0; i < cardIds.Length; i++)
 					{
-						UserCardInfo userCardInfo = UserData.Instance.Cards.GetUserCardInfo(array[i]);
+						UserCardInfo userCardInfo = UserData.Instance.Cards.GetUserCardInfo(cardIds[i]);
 						if (this.isSelectStar(userCardInfo.CardId, true) && this.isSelectRace(userCardInfo.CardId) && !this.isShowCard(userCardInfo.UserCardId, userCardInfo.Level))
 						{
 							if (m_InterfaceType != SelectInterface.InterfaceType.eCreateCard)
 							{
-								if (m_StrengthenOpData.m_strCardMaterial.Contains(array[i]))
+								if (m_StrengthenOpData.m_strCardMaterial.Contains(cardIds[i]))
 								{
-									m_StrengthenOpData.m_strCardMaterial.Remove(array[i]);
+									m_StrengthenOpData.m_strCardMaterial.Remove(cardIds[i]);
 								}
 							}
 						}
@@ -403,16 +403,16 @@ public class SelectInterface : MonoBehaviour
 			m_bCheckBox = ck;
 			if (m_bShowEquipRune && m_bEquipAll)
 			{
-				string[] array2 = null;
-				array2 = UserData.Instance.Runes.GetUserRuneIDs();
-				for (int j = 0; j < array2.Length; j++)
+				string[] runeIds = null;
+				runeIds = UserData.Instance.Runes.GetUserRuneIDs();
+				for (int j = 0; j < runeIds.Length; j++)
 				{
-					UserRuneInfo userRuneInfo = UserData.Instance.Runes.GetUserRuneInfo(array2[j]);
+					UserRuneInfo userRuneInfo = UserData.Instance.Runes.GetUserRuneInfo(runeIds[j]);
 					if (this.isSelectStar(userRuneInfo.RuneId, false) && this.isSelectProperty(userRuneInfo.RuneId) && !this.isShowRune(userRuneInfo.UserRuneId, userRuneInfo.Level))
 					{
-						if (m_StrengthenOpData.m_strRuneMaterial.Contains(array2[j]))
+						if (m_StrengthenOpData.m_strRuneMaterial.Contains(runeIds[j]))
 						{
-							m_StrengthenOpData.m_strRuneMaterial.Remove(array2[j]);
+							m_StrengthenOpData.m_strRuneMaterial.Remove(runeIds[j]);
 						}
 					}
 				}
@@ -435,18 +435,18 @@ public class SelectInterface : MonoBehaviour
 			m_bEquipAll = ck;
 			if (m_bIsEditCards)
 			{
-				string[] array = null;
-				array = UserData.Instance.Cards.GetUserCardIDs();
-				for (int i = 0; i < array.Length; i++)
+				string[] cardIds = null;
+				cardIds = UserData.Instance.Cards.GetUserCardIDs();
+				for (int i = 0; i < cardIds.Length; i++)
 				{
-					UserCardInfo userCardInfo = UserData.Instance.Cards.GetUserCardInfo(array[i]);
+					UserCardInfo userCardInfo = UserData.Instance.Cards.GetUserCardInfo(cardIds[i]);
 					if (this.isSelectStar(userCardInfo.CardId, true) && this.isSelectRace(userCardInfo.CardId) && this.isShowCard(userCardInfo.UserCardId, userCardInfo.Level))
 					{
 						if (m_bEquipAll)
 						{
-							if (m_InterfaceType != SelectInterface.InterfaceType.eCreateCard && !m_StrengthenOpData.m_strCardMaterial.Contains(array[i]) && this.isAllSelectCard(userCardInfo.CardId, userCardInfo.Level))
+							if (m_InterfaceType != SelectInterface.InterfaceType.eCreateCard && !m_StrengthenOpData.m_strCardMaterial.Contains(cardIds[i]) && this.isAllSelectCard(userCardInfo.CardId, userCardInfo.Level))
 							{
-								m_StrengthenOpData.m_strCardMaterial.Add(array[i]);
+								m_StrengthenOpData.m_strCardMaterial.Add(cardIds[i]);
 							}
 						}
 						else
@@ -457,7 +457,7 @@ public class SelectInterface : MonoBehaviour
 							{
 								continue;
 							}
-							m_StrengthenOpData.m_strCardMaterial.Remove(array[i]);
+							m_StrengthenOpData.m_strCardMaterial.Remove(cardIds[i]);
 						}
 					}
 				}
@@ -465,23 +465,23 @@ public class SelectInterface : MonoBehaviour
 			}
 			else
 			{
-				string[] array2 = null;
-				array2 = UserData.Instance.Runes.GetUserRuneIDs();
-				for (int j = 0; j < array2.Length; j++)
+				string[] runeIds = null;
+				runeIds = UserData.Instance.Runes.GetUserRuneIDs();
+				for (int j = 0; j < runeIds.Length; j++)
 				{
-					UserRuneInfo userRuneInfo = UserData.Instance.Runes.GetUserRuneInfo(array2[j]);
+					UserRuneInfo userRuneInfo = UserData.Instance.Runes.GetUserRuneInfo(runeIds[j]);
 					if (this.isSelectStar(userRuneInfo.RuneId, false) && this.isSelectProperty(userRuneInfo.RuneId) && this.isShowRune(userRuneInfo.UserRuneId, userRuneInfo.Level))
 					{
 						if (m_bEquipAll)
 						{
-							if (!m_StrengthenOpData.m_strRuneMaterial.Contains(array2[j]))
+							if (!m_StrengthenOpData.m_strRuneMaterial.Contains(runeIds[j]))
 							{
-								m_StrengthenOpData.m_strRuneMaterial.Add(array2[j]);
+								m_StrengthenOpData.m_strRuneMaterial.Add(runeIds[j]);
 							}
 						}
 						else
 						{
-							m_StrengthenOpData.m_strRuneMaterial.Remove(array2[j]);
+							m_StrengthenOpData.m_strRuneMaterial.Remove(runeIds[j]);
 						}
 					}
 				}
@@ -542,8 +542,8 @@ public class SelectInterface : MonoBehaviour
 				UserCardInfo userCardInfo = UserData.Instance.Cards.GetUserCardInfo(cards[i]);
 				if (userCardInfo != null)
 				{
-					CardInfo cardForID = Singleton<CardDataBase>.Instance.GetCardForID(userCardInfo.CardId);
-					if (cardForID != null && int.Parse(cardForID.Race) == 95)
+					CardInfo card = Singleton<CardDataBase>.Instance.GetCardForID(userCardInfo.CardId);
+					if (card != null && int.Parse(card.Race) == 95)
 					{
 						return true;
 					}
@@ -554,11 +554,11 @@ public class SelectInterface : MonoBehaviour
 		{
 			for (int j = 0; j < cards.Length; j++)
 			{
-				UserCardInfo userCardInfo2 = UserData.Instance.Cards.GetUserCardInfo(cards[j]);
-				if (userCardInfo2 != null)
+				UserCardInfo userCardInfo = UserData.Instance.Cards.GetUserCardInfo(cards[j]);
+				if (userCardInfo != null)
 				{
-					CardInfo cardForID2 = Singleton<CardDataBase>.Instance.GetCardForID(userCardInfo2.CardId);
-					if (cardForID2 != null && int.Parse(cardForID2.Race) == 96)
+					CardInfo card = Singleton<CardDataBase>.Instance.GetCardForID(userCardInfo.CardId);
+					if (card != null && int.Parse(card.Race) == 96)
 					{
 						return true;
 					}
@@ -570,29 +570,29 @@ public class SelectInterface : MonoBehaviour
 
 	private void setUserCards()
 	{
-		string[] array = null;
+		string[] cardIds = null;
 		if (m_InterfaceType == SelectInterface.InterfaceType.eCard)
 		{
 			if (m_bShowEquipCard)
 			{
-				array = UserData.Instance.CardGroup.GetUserCardIDs();
+				cardIds = UserData.Instance.CardGroup.GetUserCardIDs();
 			}
 			else
 			{
-				array = UserData.Instance.Cards.GetUserCardIDs();
+				cardIds = UserData.Instance.Cards.GetUserCardIDs();
 			}
 		}
 		else
 		{
-			array = UserData.Instance.Cards.GetUserCardIDs();
+			cardIds = UserData.Instance.Cards.GetUserCardIDs();
 		}
-		bool flag = false;
+		bool walkForward = false;
 		if (m_InterfaceType == SelectInterface.InterfaceType.eCard)
 		{
-			// flag is true for the "Down" sort types. In that case the id array is walked front to
+			// walkForward is true for the "Down" sort types. In that case the id array is walked front to
 			// back; otherwise it is walked back to front. The Up and Down variants share one
 			// underlying sort and differ only in this walk direction.
-			flag = (m_StrengthenOpData.m_eCardSortType == Common.UICardSortType.OrderByAttackDown || m_StrengthenOpData.m_eCardSortType == Common.UICardSortType.OrderByCostDown || m_StrengthenOpData.m_eCardSortType == Common.UICardSortType.OrderByHpDown || m_StrengthenOpData.m_eCardSortType == Common.UICardSortType.OrderByLevelDown);
+			walkForward = (m_StrengthenOpData.m_eCardSortType == Common.UICardSortType.OrderByAttackDown || m_StrengthenOpData.m_eCardSortType == Common.UICardSortType.OrderByCostDown || m_StrengthenOpData.m_eCardSortType == Common.UICardSortType.OrderByHpDown || m_StrengthenOpData.m_eCardSortType == Common.UICardSortType.OrderByLevelDown);
 		}
 		else
 		{
@@ -603,12 +603,12 @@ public class SelectInterface : MonoBehaviour
 				{
 					if (this._sellOrStreng == 1)
 					{
-						if (this.hasGoldOrFoodCard(array, 2))
+						if (this.hasGoldOrFoodCard(cardIds, 2))
 						{
 							m_StrengthenOpData.m_eCardMetralRace = Common.UICardRace.food;
 						}
 					}
-					else if (this.hasGoldOrFoodCard(array, 1))
+					else if (this.hasGoldOrFoodCard(cardIds, 1))
 					{
 
 						m_StrengthenOpData.m_eCardMetralRace = Common.UICardRace.gold;
@@ -622,37 +622,37 @@ public class SelectInterface : MonoBehaviour
 					return;
 				}
 				DebugLog.Log("m_StrengthenOpData.m_eCardMetralRace:" + m_StrengthenOpData.m_eCardMetralRace);
-				flag = (m_StrengthenOpData.m_eCardMetralSortType == Common.UICardSortType.OrderByAttackDown || m_StrengthenOpData.m_eCardMetralSortType == Common.UICardSortType.OrderByCostDown || m_StrengthenOpData.m_eCardMetralSortType == Common.UICardSortType.OrderByHpDown || m_StrengthenOpData.m_eCardMetralSortType == Common.UICardSortType.OrderByLevelDown);
+				walkForward = (m_StrengthenOpData.m_eCardMetralSortType == Common.UICardSortType.OrderByAttackDown || m_StrengthenOpData.m_eCardMetralSortType == Common.UICardSortType.OrderByCostDown || m_StrengthenOpData.m_eCardMetralSortType == Common.UICardSortType.OrderByHpDown || m_StrengthenOpData.m_eCardMetralSortType == Common.UICardSortType.OrderByLevelDown);
 			}
 		}
-		int num = 0;
-		// Walk bounds: flag true runs from 0 up to Length (exclusive), otherwise from Length-1
+		int shownCount = 0;
+		// Walk bounds: walkForward true runs from 0 up to Length (exclusive), otherwise from Length-1
 		// down to -1. An empty array makes start equal end, so no elements are added.
-		int num2 = flag ? 0 : (array.Length - 1);
-		int num3 = flag ? array.Length : -1;
+		int index = walkForward ? 0 : (cardIds.Length - 1);
+		int end = walkForward ? cardIds.Length : -1;
 		m_parentGrid.Init(new CardLoop.OnGUIClickEquip(OnSelectCardEquip), new CardLoop.OnGUISeeDetails(OnGUISeeDetails));
-		while (num2 != num3)
+		while (index != end)
 		{
-			UserCardInfo userCardInfo = UserData.Instance.Cards.GetUserCardInfo(array[num2]);
+			UserCardInfo userCardInfo = UserData.Instance.Cards.GetUserCardInfo(cardIds[index]);
 			if (isSelectStar(userCardInfo.CardId, true) && this.isSelectRace(userCardInfo.CardId) && this.isShowCard(userCardInfo.UserCardId, userCardInfo.Level))
 			{
 				bool isSelectEquip = this.isInSelectCard(userCardInfo.UserCardId);
-				m_parentGrid.addCardElement(array[num2], userCardInfo.Level, isSelectEquip);
-				num++;
+				m_parentGrid.addCardElement(cardIds[index], userCardInfo.Level, isSelectEquip);
+				shownCount++;
 			}
-			if (flag)
+			if (walkForward)
 			{
-				num2++;
+				index++;
 			}
 			else
 			{
-				num2--;
+				index--;
 			}
 		}
 		m_parentGrid.Recenter(true);
 		// The details button is enabled whenever the source array is non-empty, even if every card
 		// was filtered out.
-		if (array.Length != 0)
+		if (cardIds.Length != 0)
 		{
 			OnGUISeeDetails(true);
 		}
@@ -687,28 +687,28 @@ public class SelectInterface : MonoBehaviour
 
 	private void setUserRunes()
 	{
-		string[] array = null;
+		string[] runeIds = null;
 		if (m_InterfaceType == SelectInterface.InterfaceType.eRune)
 		{
 			if (m_bShowEquipRune)
 			{
-				array = UserData.Instance.CardGroup.GetUserRuneIDs();
+				runeIds = UserData.Instance.CardGroup.GetUserRuneIDs();
 			}
 			else
 			{
-				array = UserData.Instance.Runes.GetUserRuneIDs();
+				runeIds = UserData.Instance.Runes.GetUserRuneIDs();
 			}
 		}
 		else
 		{
-			array = UserData.Instance.Runes.GetUserRuneIDs();
+			runeIds = UserData.Instance.Runes.GetUserRuneIDs();
 		}
-		bool flag = false;
+		bool walkForward = false;
 		if (m_InterfaceType == SelectInterface.InterfaceType.eRune)
 		{
 			// Rune sorts reverse the same way: Level and Star "Down" walk forward, and everything
 			// else walks backward.
-			flag = (m_StrengthenOpData.m_eRuneSortType == Common.UIRuneSortType.OrderByLevelDown || m_StrengthenOpData.m_eRuneSortType == Common.UIRuneSortType.OrderByStarDown);
+			walkForward = (m_StrengthenOpData.m_eRuneSortType == Common.UIRuneSortType.OrderByLevelDown || m_StrengthenOpData.m_eRuneSortType == Common.UIRuneSortType.OrderByStarDown);
 		}
 		else
 		{
@@ -718,34 +718,34 @@ public class SelectInterface : MonoBehaviour
 				{
 					return;
 				}
-				flag = (m_StrengthenOpData.m_eRuneMetralSortType == Common.UIRuneSortType.OrderByLevelDown || m_StrengthenOpData.m_eRuneMetralSortType == Common.UIRuneSortType.OrderByStarDown);
+				walkForward = (m_StrengthenOpData.m_eRuneMetralSortType == Common.UIRuneSortType.OrderByLevelDown || m_StrengthenOpData.m_eRuneMetralSortType == Common.UIRuneSortType.OrderByStarDown);
 			}
 		}
-		int num = 0;
+		int shownCount = 0;
 		// Same bounds rule as in setUserCards; an empty array adds nothing.
-		int num2 = flag ? 0 : (array.Length - 1);
-		int num3 = flag ? array.Length : -1;
+		int index = walkForward ? 0 : (runeIds.Length - 1);
+		int end = walkForward ? runeIds.Length : -1;
 		m_parentGrid.Init(new CardLoop.OnGUIClickEquip(OnSelectCardEquip), new CardLoop.OnGUISeeDetails(OnGUISeeDetails));
-		while (num2 != num3)
+		while (index != end)
 		{
-			UserRuneInfo userRuneInfo = UserData.Instance.Runes.GetUserRuneInfo(array[num2]);
+			UserRuneInfo userRuneInfo = UserData.Instance.Runes.GetUserRuneInfo(runeIds[index]);
 			if (this.isSelectStar(userRuneInfo.RuneId, false) && this.isSelectProperty(userRuneInfo.RuneId) && this.isShowRune(userRuneInfo.UserRuneId, userRuneInfo.Level))
 			{
 				bool isSelectEquip = this.isInSelectRune(userRuneInfo.UserRuneId);
-				m_parentGrid.addCardElement(array[num2], userRuneInfo.Level, isSelectEquip);
-				num++;
+				m_parentGrid.addCardElement(runeIds[index], userRuneInfo.Level, isSelectEquip);
+				shownCount++;
 			}
-			if (flag)
+			if (walkForward)
 			{
-				num2++;
+				index++;
 			}
 			else
 			{
-				num2--;
+				index--;
 			}
 		}
 		m_parentGrid.Recenter(false);
-		if (array.Length != 0)
+		if (runeIds.Length != 0)
 		{
 			OnGUISeeDetails(true);
 		}
