@@ -875,14 +875,14 @@ public class SelectInterface : MonoBehaviour
 		{
 			if (this.m_bIsEditCards)
 			{
-				UICardElement component = this.m_parentGrid.SelectCardObj.GetComponent<UICardElement>();
-				UserCardInfo userCardInfo = UserData.Instance.Cards.GetUserCardInfo(component.ID);
+				UICardElement cardElement = this.m_parentGrid.SelectCardObj.GetComponent<UICardElement>();
+				UserCardInfo userCardInfo = UserData.Instance.Cards.GetUserCardInfo(cardElement.ID);
 				if (userCardInfo != null)
 				{
-					CardInfo cardForID = Singleton<CardDataBase>.Instance.GetCardForID(userCardInfo.CardId);
-					if (cardForID != null)
+					CardInfo card = Singleton<CardDataBase>.Instance.GetCardForID(userCardInfo.CardId);
+					if (card != null)
 					{
-						TiptopCardDetails.CreateCardID(component.ID, null, null, null);
+						TiptopCardDetails.CreateCardID(cardElement.ID, null, null, null);
 					}
 				}
 				else
@@ -892,14 +892,14 @@ public class SelectInterface : MonoBehaviour
 			}
 			else
 			{
-				UIRuneElement component2 = this.m_parentGrid.SelectCardObj.GetComponent<UIRuneElement>();
-				UserRuneInfo userRuneInfo = UserData.Instance.Runes.GetUserRuneInfo(component2.ID);
+				UIRuneElement runeElement = this.m_parentGrid.SelectCardObj.GetComponent<UIRuneElement>();
+				UserRuneInfo userRuneInfo = UserData.Instance.Runes.GetUserRuneInfo(runeElement.ID);
 				if (userRuneInfo != null)
 				{
-					RuneInfo runeForID = Singleton<RuneDataBase>.Instance.GetRuneForID(userRuneInfo.RuneId);
-					if (runeForID != null)
+					RuneInfo rune = Singleton<RuneDataBase>.Instance.GetRuneForID(userRuneInfo.RuneId);
+					if (rune != null)
 					{
-						TiptopCardDetails.CreateRuneID(component2.ID, null, null, null);
+						TiptopCardDetails.CreateRuneID(runeElement.ID, null, null, null);
 					}
 				}
 				else
@@ -919,25 +919,25 @@ public class SelectInterface : MonoBehaviour
 	{
 		UISystem.Instance.CreateMessageBox("CommonWindows/SelectGroup", delegate(GameObject layer)
 		{
-			SelectGroup component = layer.GetComponent<SelectGroup>();
+			SelectGroup box = layer.GetComponent<SelectGroup>();
 			if (this.m_bIsEditCards)
 			{
-				component.AddElement("cardArrange_1", 0);
-				component.AddElement("cardArrange_6", 1);
-				component.AddElement("cardArrange_7", 2);
-				component.AddElement("cardArrange_8", 3);
-				component.AddElement("cardArrange_8_5", 4);
-				component.AddElement("cardArrange_9", 5);
-				component.AddElement("cardArrange_10", 6);
-				component.AddElement("cardArrange_2", 7);
-				component.AddElement("cardArrange_3", 8);
+				box.AddElement("cardArrange_1", 0);
+				box.AddElement("cardArrange_6", 1);
+				box.AddElement("cardArrange_7", 2);
+				box.AddElement("cardArrange_8", 3);
+				box.AddElement("cardArrange_8_5", 4);
+				box.AddElement("cardArrange_9", 5);
+				box.AddElement("cardArrange_10", 6);
+				box.AddElement("cardArrange_2", 7);
+				box.AddElement("cardArrange_3", 8);
 				if (this.m_InterfaceType == SelectInterface.InterfaceType.eCard)
 				{
-					component.setSelectElement((int)this.m_StrengthenOpData.m_eCardSortType);
+					box.setSelectElement((int)this.m_StrengthenOpData.m_eCardSortType);
 				}
 				else if (this.m_InterfaceType == SelectInterface.InterfaceType.eCardMaterial)
 				{
-					component.setSelectElement((int)this.m_StrengthenOpData.m_eCardMetralSortType);
+					box.setSelectElement((int)this.m_StrengthenOpData.m_eCardMetralSortType);
 				}
 				else
 				{
@@ -945,27 +945,27 @@ public class SelectInterface : MonoBehaviour
 					{
 					}
 				}
-				component.ShowGroup(new SelectGroup.OnClickElement(this.OnClickCardSoftElement));
+				box.ShowGroup(new SelectGroup.OnClickElement(this.OnClickCardSoftElement));
 			}
 			else
 			{
-				component.AddElement("cardArrange_1", 0);
-				component.AddElement("cardArrange_11", 1);
-				component.AddElement("cardArrange_12", 2);
-				component.AddElement("cardArrange_4", 3);
-				component.AddElement("cardArrange_5", 4);
+				box.AddElement("cardArrange_1", 0);
+				box.AddElement("cardArrange_11", 1);
+				box.AddElement("cardArrange_12", 2);
+				box.AddElement("cardArrange_4", 3);
+				box.AddElement("cardArrange_5", 4);
 				if (this.m_InterfaceType == SelectInterface.InterfaceType.eRune)
 				{
-					component.setSelectElement((int)this.m_StrengthenOpData.m_eRuneSortType);
+					box.setSelectElement((int)this.m_StrengthenOpData.m_eRuneSortType);
 				}
 				else
 				{
 					if (this.m_InterfaceType == SelectInterface.InterfaceType.eRuneMaterial)
 					{
-						component.setSelectElement((int)this.m_StrengthenOpData.m_eRuneMetralSortType);
+						box.setSelectElement((int)this.m_StrengthenOpData.m_eRuneMetralSortType);
 					}
 				}
-				component.ShowGroup(new SelectGroup.OnClickElement(this.OnClickRuneSoftElement));
+				box.ShowGroup(new SelectGroup.OnClickElement(this.OnClickRuneSoftElement));
 			}
 		});
 	}
@@ -1152,25 +1152,25 @@ public class SelectInterface : MonoBehaviour
 	{
 		UISystem.Instance.CreateMessageBox("CommonWindows/SelectGroup", delegate(GameObject layer)
 		{
-			SelectGroup component = layer.GetComponent<SelectGroup>();
+			SelectGroup box = layer.GetComponent<SelectGroup>();
 			// 0 means every star; 1 to 5 match Star directly.
-			component.AddElement("allStartLv", 0);
-			component.AddElement("startLv_1", 1);
-			component.AddElement("startLv_2", 2);
-			component.AddElement("startLv_3", 3);
-			component.AddElement("startLv_4", 4);
-			component.AddElement("startLv_5", 5);
+			box.AddElement("allStartLv", 0);
+			box.AddElement("startLv_1", 1);
+			box.AddElement("startLv_2", 2);
+			box.AddElement("startLv_3", 3);
+			box.AddElement("startLv_4", 4);
+			box.AddElement("startLv_5", 5);
 			if (m_bIsEditCards)
 			{
 				if (m_InterfaceType == SelectInterface.InterfaceType.eCard)
 				{
-					component.setSelectElement((int)m_StrengthenOpData.m_eCardStar);
+					box.setSelectElement((int)m_StrengthenOpData.m_eCardStar);
 				}
 				else
 				{
 					if (m_InterfaceType == SelectInterface.InterfaceType.eCardMaterial)
 					{
-						component.setSelectElement((int)m_StrengthenOpData.m_eCardMetralStar);
+						box.setSelectElement((int)m_StrengthenOpData.m_eCardMetralStar);
 					}
 					else
 					{
@@ -1184,17 +1184,17 @@ public class SelectInterface : MonoBehaviour
 			{
 				if (m_InterfaceType == SelectInterface.InterfaceType.eRune)
 				{
-					component.setSelectElement((int)m_StrengthenOpData.m_eRuneStar);
+					box.setSelectElement((int)m_StrengthenOpData.m_eRuneStar);
 				}
 				else
 				{
 					if (m_InterfaceType == SelectInterface.InterfaceType.eRuneMaterial)
 					{
-						component.setSelectElement((int)m_StrengthenOpData.m_eRuneMetralStar);
+						box.setSelectElement((int)m_StrengthenOpData.m_eRuneMetralStar);
 					}
 				}
 			}
-			component.ShowGroup(new SelectGroup.OnClickElement(this.OnClickStarElement));
+			box.ShowGroup(new SelectGroup.OnClickElement(this.OnClickStarElement));
 		});
 	}
 
@@ -1244,29 +1244,29 @@ public class SelectInterface : MonoBehaviour
 	{
 		UISystem.Instance.CreateMessageBox("CommonWindows/SelectGroup", delegate(GameObject layer)
 		{
-			SelectGroup component = layer.GetComponent<SelectGroup>();
+			SelectGroup box = layer.GetComponent<SelectGroup>();
 			if (m_bIsEditCards)
 			{
-				component.AddElement("all_races", 0);
-				component.AddElement("kindom", 1);
-				component.AddElement("senlin", 2);
+				box.AddElement("all_races", 0);
+				box.AddElement("kindom", 1);
+				box.AddElement("senlin", 2);
 				// Element values follow the race enum, not display order, so hell is 4 and
 				// manghuan is 3. 99, 96 and 95 are the special, food and gold races tested
 				// elsewhere.
-				component.AddElement("hell", 4);
-				component.AddElement("manghuan", 3);
-				component.AddElement("special_Race", 99);
-				component.AddElement("Race_Food", 96);
-				component.AddElement("Race_Gold", 95);
+				box.AddElement("hell", 4);
+				box.AddElement("manghuan", 3);
+				box.AddElement("special_Race", 99);
+				box.AddElement("Race_Food", 96);
+				box.AddElement("Race_Gold", 95);
 				if (m_InterfaceType == SelectInterface.InterfaceType.eCard)
 				{
-					component.setSelectElement((int)m_StrengthenOpData.m_eCardRace);
+					box.setSelectElement((int)m_StrengthenOpData.m_eCardRace);
 				}
 				else
 				{
 					if (m_InterfaceType == SelectInterface.InterfaceType.eCardMaterial)
 					{
-						component.setSelectElement((int)m_StrengthenOpData.m_eCardMetralRace);
+						box.setSelectElement((int)m_StrengthenOpData.m_eCardMetralRace);
 					}
 					else
 					{
@@ -1275,27 +1275,27 @@ public class SelectInterface : MonoBehaviour
 						}
 					}
 				}
-				component.ShowGroup(new SelectGroup.OnClickElement(this.OnClickCardRaceElement));
+				box.ShowGroup(new SelectGroup.OnClickElement(this.OnClickCardRaceElement));
 			}
 			else
 			{
-				component.AddElement("all_qua", 0);
-				component.AddElement("g_qua", 1);
-				component.AddElement("w_qua", 2);
-				component.AddElement("wi_qua", 3);
-				component.AddElement("f_qua", 4);
+				box.AddElement("all_qua", 0);
+				box.AddElement("g_qua", 1);
+				box.AddElement("w_qua", 2);
+				box.AddElement("wi_qua", 3);
+				box.AddElement("f_qua", 4);
 				if (m_InterfaceType == SelectInterface.InterfaceType.eRune)
 				{
-					component.setSelectElement((int)m_StrengthenOpData.m_eRuneProperty);
+					box.setSelectElement((int)m_StrengthenOpData.m_eRuneProperty);
 				}
 				else
 				{
 					if (m_InterfaceType == SelectInterface.InterfaceType.eRuneMaterial)
 					{
-						component.setSelectElement((int)m_StrengthenOpData.m_eRuneMetralProperty);
+						box.setSelectElement((int)m_StrengthenOpData.m_eRuneMetralProperty);
 					}
 				}
-				component.ShowGroup(new SelectGroup.OnClickElement(this.OnClickRunePropertyElement));
+				box.ShowGroup(new SelectGroup.OnClickElement(this.OnClickRunePropertyElement));
 			}
 		});
 	}
@@ -1429,8 +1429,8 @@ public class SelectInterface : MonoBehaviour
 	{
 		if (isCard)
 		{
-			CardInfo cardForID = Singleton<CardDataBase>.Instance.GetCardForID(userID);
-			if (cardForID == null)
+			CardInfo card = Singleton<CardDataBase>.Instance.GetCardForID(userID);
+			if (card == null)
 			{
 				return false;
 			}
@@ -1440,7 +1440,7 @@ public class SelectInterface : MonoBehaviour
 				{
 					return true;
 				}
-				if (cardForID != null && (int)this.m_StrengthenOpData.m_eCardStar == cardForID.Star)
+				if (card != null && (int)this.m_StrengthenOpData.m_eCardStar == card.Star)
 				{
 					return true;
 				}
@@ -1453,7 +1453,7 @@ public class SelectInterface : MonoBehaviour
 					{
 						return true;
 					}
-					if (cardForID != null && (int)this.m_StrengthenOpData.m_eCardMetralStar == cardForID.Star)
+					if (card != null && (int)this.m_StrengthenOpData.m_eCardMetralStar == card.Star)
 					{
 						return true;
 					}
@@ -1462,8 +1462,8 @@ public class SelectInterface : MonoBehaviour
 		}
 		else
 		{
-			RuneInfo runeForID = Singleton<RuneDataBase>.Instance.GetRuneForID(userID);
-			if (runeForID == null)
+			RuneInfo rune = Singleton<RuneDataBase>.Instance.GetRuneForID(userID);
+			if (rune == null)
 			{
 				return false;
 			}
@@ -1473,7 +1473,7 @@ public class SelectInterface : MonoBehaviour
 				{
 					return true;
 				}
-				if ((int)this.m_StrengthenOpData.m_eRuneStar == runeForID.Star)
+				if ((int)this.m_StrengthenOpData.m_eRuneStar == rune.Star)
 				{
 					return true;
 				}
@@ -1486,7 +1486,7 @@ public class SelectInterface : MonoBehaviour
 					{
 						return true;
 					}
-					if ((int)this.m_StrengthenOpData.m_eRuneMetralStar == runeForID.Star)
+					if ((int)this.m_StrengthenOpData.m_eRuneMetralStar == rune.Star)
 					{
 						return true;
 					}
@@ -1502,14 +1502,14 @@ public class SelectInterface : MonoBehaviour
 	/// </summary>
 	private bool isSelectRace(string userID)
 	{
-		CardInfo cardForID = Singleton<CardDataBase>.Instance.GetCardForID(userID);
+		CardInfo card = Singleton<CardDataBase>.Instance.GetCardForID(userID);
 		if (this.m_InterfaceType == SelectInterface.InterfaceType.eCard)
 		{
 			if ((int)this.m_StrengthenOpData.m_eCardRace == 0)
 			{
 				return true;
 			}
-			if (cardForID != null && int.Parse(cardForID.Race) == (int)this.m_StrengthenOpData.m_eCardRace)
+			if (card != null && int.Parse(card.Race) == (int)this.m_StrengthenOpData.m_eCardRace)
 			{
 				return true;
 			}
@@ -1522,7 +1522,7 @@ public class SelectInterface : MonoBehaviour
 				{
 					return true;
 				}
-				if (cardForID != null && int.Parse(cardForID.Race) == (int)this.m_StrengthenOpData.m_eCardMetralRace)
+				if (card != null && int.Parse(card.Race) == (int)this.m_StrengthenOpData.m_eCardMetralRace)
 				{
 					return true;
 				}
@@ -1536,14 +1536,14 @@ public class SelectInterface : MonoBehaviour
 	/// </summary>
 	private bool isSelectProperty(string userID)
 	{
-		RuneInfo runeForID = Singleton<RuneDataBase>.Instance.GetRuneForID(userID);
+		RuneInfo rune = Singleton<RuneDataBase>.Instance.GetRuneForID(userID);
 		if (this.m_InterfaceType == SelectInterface.InterfaceType.eRune)
 		{
 			if ((int)this.m_StrengthenOpData.m_eRuneProperty == 0)
 			{
 				return true;
 			}
-			if (int.Parse(runeForID.Property) == (int)this.m_StrengthenOpData.m_eRuneProperty)
+			if (int.Parse(rune.Property) == (int)this.m_StrengthenOpData.m_eRuneProperty)
 			{
 				return true;
 			}
@@ -1556,7 +1556,7 @@ public class SelectInterface : MonoBehaviour
 				{
 					return true;
 				}
-				if (int.Parse(runeForID.Property) == (int)this.m_StrengthenOpData.m_eRuneMetralProperty)
+				if (int.Parse(rune.Property) == (int)this.m_StrengthenOpData.m_eRuneMetralProperty)
 				{
 					return true;
 				}
@@ -1580,12 +1580,12 @@ public class SelectInterface : MonoBehaviour
 			{
 				return false;
 			}
-			CardInfo cardForID = Singleton<CardDataBase>.Instance.GetCardForID(userCardInfo.CardId);
-			if (cardForID == null)
+			CardInfo card = Singleton<CardDataBase>.Instance.GetCardForID(userCardInfo.CardId);
+			if (card == null)
 			{
 				return false;
 			}
-			if (cardForID.CanEvo == 1)
+			if (card.CanEvo == 1)
 			{
 				if (level >= CardInfo.m_cn32MaxLevel)
 				{
@@ -1715,12 +1715,12 @@ public class SelectInterface : MonoBehaviour
 		{
 			return false;
 		}
-		CardInfo cardForID = Singleton<CardDataBase>.Instance.GetCardForID(userID);
-		if (cardForID == null)
+		CardInfo card = Singleton<CardDataBase>.Instance.GetCardForID(userID);
+		if (card == null)
 		{
 			return false;
 		}
-		if (cardForID.Star >= 5)
+		if (card.Star >= 5)
 		{
 			return false;
 		}
@@ -1740,8 +1740,8 @@ public class SelectInterface : MonoBehaviour
 		{
 			return false;
 		}
-		RuneInfo runeForID = Singleton<RuneDataBase>.Instance.GetRuneForID(userID);
-		if (runeForID.Star >= 5)
+		RuneInfo rune = Singleton<RuneDataBase>.Instance.GetRuneForID(userID);
+		if (rune.Star >= 5)
 		{
 			return false;
 		}
