@@ -1785,13 +1785,13 @@ public class SelectInterface : MonoBehaviour
 			}
 			m_StrengthenOpData.m_strCardAI = ck;
 			string[] userCardIDs = UserData.Instance.Cards.GetUserCardIDs();
-			List<JsonData> list = new List<JsonData>();
-			bool flag = false;
+			List<JsonData> candidates = new List<JsonData>();
+			bool eligible = false;
 			if (ck)
 			{
 				for (int i = 0; i < userCardIDs.Length; i++)
 				{
-					flag = false;
+					eligible = false;
 					if (userCardIDs[i] == m_StrengthenOpData.m_strSelectCard)
 					{
 						continue;
@@ -1804,127 +1804,127 @@ public class SelectInterface : MonoBehaviour
 					{
 						continue;
 					}
-					UserCardInfo userCardInfo = UserData.Instance.Cards.GetUserCardInfo(userCardIDs[i]);
-					if (userCardInfo == null)
+					UserCardInfo candidateCardInfo = UserData.Instance.Cards.GetUserCardInfo(userCardIDs[i]);
+					if (candidateCardInfo == null)
 					{
 						continue;
 					}
-					CardInfo cardForID = Singleton<CardDataBase>.Instance.GetCardForID(userCardInfo.CardId);
-					if (cardForID == null)
+					CardInfo candidateCard = Singleton<CardDataBase>.Instance.GetCardForID(candidateCardInfo.CardId);
+					if (candidateCard == null)
 					{
 						continue;
 					}
 					// A card is eligible only while its Exp is 0. Race 96 (listed as Race_Food in
 					// the race filter) is always taken, and race 95 (Race_Gold) is never taken.
 					// Any other race is taken only at 3 stars or fewer.
-					if (userCardInfo.Exp == 0)
+					if (candidateCardInfo.Exp == 0)
 					{
-						if (int.Parse(cardForID.Race) == 96)
+						if (int.Parse(candidateCard.Race) == 96)
 						{
-							flag = true;
+							eligible = true;
 						}
 						else
 						{
-							if (int.Parse(cardForID.Race) == 95)
+							if (int.Parse(candidateCard.Race) == 95)
 							{
-								flag = false;
+								eligible = false;
 							}
 							else
 							{
-								if (cardForID.Star <= 3)
+								if (candidateCard.Star <= 3)
 								{
-									flag = true;
+									eligible = true;
 								}
 							}
 						}
 					}
-					if (flag)
+					if (eligible)
 					{
-						int num2;
-						JsonData jsonData;
-						JsonData item;
+						int entryIndex;
+						JsonData existingEntry;
+						JsonData newEntry;
 						// The AI value of a card is its base experience times the star factor,
 						// truncated toward zero. It ignores the card's own Exp, because only cards
 						// with Exp == 0 reach this point.
-						int num = (int)((float)cardForID.BaseExp * CardInfo.m_zn32CardBaseExp[cardForID.Star - 1]);
+						int expValue = (int)((float)candidateCard.BaseExp * CardInfo.m_zn32CardBaseExp[candidateCard.Star - 1]);
 						// Candidates with the same experience value share one entry. Their user
 						// ids are joined with '_', so an entry "a_b_c" stands for three
 						// interchangeable cards worth the same amount.
-						if (this.ArratListHaveBaseExp(list, num, out num2))
+						if (this.ArratListHaveBaseExp(candidates, expValue, out entryIndex))
 						{
-							jsonData = list[num2] as JsonData;
-							jsonData["UserCardId"] += "_" + userCardIDs[i];
+							existingEntry = candidates[entryIndex] as JsonData;
+							existingEntry["UserCardId"] += "_" + userCardIDs[i];
 						}
 						else
 						{
-							item = new JsonData();
-							item["BaseExp"] = num;
-							item["UserCardId"] = userCardIDs[i];
-							list.Add(item);
+							newEntry = new JsonData();
+							newEntry["BaseExp"] = expValue;
+							newEntry["UserCardId"] = userCardIDs[i];
+							candidates.Add(newEntry);
 						}
 					}
 				}
-				JData comparer = new JData();
-				list.Sort(comparer);
-				UserCardInfo userCardInfo2 = UserData.Instance.Cards.GetUserCardInfo(m_StrengthenOpData.m_strSelectCard);
-				CardInfo cardForID2 = Singleton<CardDataBase>.Instance.GetCardForID(userCardInfo2.CardId);
+				JData largestFirst = new JData();
+				candidates.Sort(largestFirst);
+				UserCardInfo targetCardInfo = UserData.Instance.Cards.GetUserCardInfo(m_StrengthenOpData.m_strSelectCard);
+				CardInfo targetCard = Singleton<CardDataBase>.Instance.GetCardForID(targetCardInfo.CardId);
 				// This is the experience still needed to reach the cap for the current evolution,
 				// at index m_cn32EvolveLevel + Evolution. If the card is already at or past the
 				// cap, the value is 0 or less and the while loop below never runs.
-				int num4 = cardForID2.ExpArray[CardInfo.m_cn32EvolveLevel + userCardInfo2.Evolution] - userCardInfo2.Exp;
-				if (list.Count > 0)
+				int neededExp = targetCard.ExpArray[CardInfo.m_cn32EvolveLevel + targetCardInfo.Evolution] - targetCardInfo.Exp;
+				if (candidates.Count > 0)
 				{
 					// Each pass walks the entries in sorted order. From every entry whose value
 					// still fits in the remainder, it takes one card not yet chosen. At the last
 					// entry, if experience is still missing, it takes one more card from that
 					// entry even if it overshoots. When that entry has no unchosen card left, the
 					// remainder is forced to 0 so the loop ends.
-					while (num4 > 0)
+					while (neededExp > 0)
 					{
-						for (int j = 0; j < list.Count; j++)
+						for (int j = 0; j < candidates.Count; j++)
 						{
-							JsonData jsonData2 = list[j];
+							JsonData entry = candidates[j];
 							// Worked example: 250 is needed and the entries are 100 (a_b) and 50
 							// (d). The first pass takes a, leaving 150, then d, leaving 100. The
 							// last-entry rule finds d already chosen and stops the loop with 0,
 							// leaving a and d selected.
-							if (int.Parse(jsonData2["BaseExp"].ToString()) <= num4)
+							if (int.Parse(entry["BaseExp"].ToString()) <= neededExp)
 							{
-								string[] array = jsonData2["UserCardId"].ToString().Split(new char[]
+								string[] entryIds = entry["UserCardId"].ToString().Split(new char[]
 								{
 									'_'
 								});
-								for (int k = 0; k < array.Length; k++)
+								for (int k = 0; k < entryIds.Length; k++)
 								{
-									if (!m_StrengthenOpData.m_strCardMaterial.Contains(array[k]))
+									if (!m_StrengthenOpData.m_strCardMaterial.Contains(entryIds[k]))
 									{
-										num4 -= int.Parse(jsonData2["BaseExp"].ToString());
-										m_StrengthenOpData.m_strCardMaterial.Add(array[k]);
+										neededExp -= int.Parse(entry["BaseExp"].ToString());
+										m_StrengthenOpData.m_strCardMaterial.Add(entryIds[k]);
 										break;
 									}
 								}
 							}
-							if (j == list.Count - 1 && num4 > 0)
+							if (j == candidates.Count - 1 && neededExp > 0)
 							{
-								jsonData2 = list[list.Count - 1];
-								string[] array2 = jsonData2["UserCardId"].ToString().Split(new char[]
+								entry = candidates[candidates.Count - 1];
+								string[] lastEntryIds = entry["UserCardId"].ToString().Split(new char[]
 								{
 									'_'
 								});
-								for (int l = 0; l < array2.Length; l++)
+								for (int l = 0; l < lastEntryIds.Length; l++)
 								{
-									if (!m_StrengthenOpData.m_strCardMaterial.Contains(array2[l]))
+									if (!m_StrengthenOpData.m_strCardMaterial.Contains(lastEntryIds[l]))
 									{
-										num4 -= int.Parse(jsonData2["BaseExp"].ToString());
-										m_StrengthenOpData.m_strCardMaterial.Add(array2[l]);
+										neededExp -= int.Parse(entry["BaseExp"].ToString());
+										m_StrengthenOpData.m_strCardMaterial.Add(lastEntryIds[l]);
 										break;
 									}
 									// When the last id of the last entry is already chosen, no
 									// material is left to add. Zeroing the remainder is the only
 									// exit from the while loop in that case.
-									if (l == array2.Length - 1)
+									if (l == lastEntryIds.Length - 1)
 									{
-										num4 = 0;
+										neededExp = 0;
 										break;
 									}
 								}
@@ -1936,20 +1936,20 @@ public class SelectInterface : MonoBehaviour
 				// filtered collection. Every element is passed level 0, and chosen cards are shown
 				// as selected.
 				m_parentGrid.Init(new CardLoop.OnGUIClickEquip(OnSelectCardEquip), new CardLoop.OnGUISeeDetails(OnGUISeeDetails));
-				for (int m = 0; m < list.Count; m++)
+				for (int m = 0; m < candidates.Count; m++)
 				{
-					JsonData jsonData3 = list[m];
-					string[] array3 = jsonData3["UserCardId"].ToString().Split(new char[]
+					JsonData entry = candidates[m];
+					string[] entryIds = entry["UserCardId"].ToString().Split(new char[]
 					{
 						'_'
 					});
-					for (int n = 0; n < array3.Length; n++)
+					for (int n = 0; n < entryIds.Length; n++)
 					{
-						m_parentGrid.addCardElement(array3[n], 0, m_StrengthenOpData.m_strCardMaterial.Contains(array3[n]));
+						m_parentGrid.addCardElement(entryIds[n], 0, m_StrengthenOpData.m_strCardMaterial.Contains(entryIds[n]));
 					}
 				}
 				m_parentGrid.Recenter(true);
-				if (list.Count != 0)
+				if (candidates.Count != 0)
 				{
 					OnGUISeeDetails(true);
 				}
@@ -1974,104 +1974,104 @@ public class SelectInterface : MonoBehaviour
 			}
 			this.m_StrengthenOpData.m_strRuneAI = ck;
 			string[] userRuneIDs = UserData.Instance.Runes.GetUserRuneIDs();
-			List<JsonData> list2 = new List<JsonData>();
-			bool flag2 = false;
+			List<JsonData> candidates = new List<JsonData>();
+			bool eligible = false;
 			if (ck)
 			{
-				for (int num5 = 0; num5 < userRuneIDs.Length; num5++)
+				for (int i = 0; i < userRuneIDs.Length; i++)
 				{
-					flag2 = false;
-					if (userRuneIDs[num5] == m_StrengthenOpData.m_strSelectRune)
+					eligible = false;
+					if (userRuneIDs[i] == m_StrengthenOpData.m_strSelectRune)
 					{
 						continue;
 					}
-					if (UserData.Instance.CardGroup.GetUserRuneInfo(userRuneIDs[num5]) != null)
+					if (UserData.Instance.CardGroup.GetUserRuneInfo(userRuneIDs[i]) != null)
 					{
 						continue;
 					}
-					UserRuneInfo userRuneInfo = UserData.Instance.Runes.GetUserRuneInfo(userRuneIDs[num5]);
-					if (userRuneInfo == null)
+					UserRuneInfo candidateRuneInfo = UserData.Instance.Runes.GetUserRuneInfo(userRuneIDs[i]);
+					if (candidateRuneInfo == null)
 					{
 						continue;
 					}
-					RuneInfo runeForID = Singleton<RuneDataBase>.Instance.GetRuneForID(userRuneInfo.RuneId);
-					if (runeForID == null)
+					RuneInfo candidateRune = Singleton<RuneDataBase>.Instance.GetRuneForID(candidateRuneInfo.RuneId);
+					if (candidateRune == null)
 					{
 						continue;
 					}
 					// Runes use a simpler rule than cards: Exp 0 and at most 3 stars. Their base
 					// experience is grouped without any star factor.
-					if (userRuneInfo.Exp == 0 && runeForID.Star <= 3)
+					if (candidateRuneInfo.Exp == 0 && candidateRune.Star <= 3)
 					{
-						flag2 = true;
+						eligible = true;
 					}
-					if (flag2)
+					if (eligible)
 					{
-						int num6;
-						JsonData jsonData4;
-						JsonData item2;
-						if (this.ArratListHaveBaseExp(list2, runeForID.BaseExp, out num6))
+						int entryIndex;
+						JsonData existingEntry;
+						JsonData newEntry;
+						if (this.ArratListHaveBaseExp(candidates, candidateRune.BaseExp, out entryIndex))
 						{
-							jsonData4 = (list2[num6] as JsonData);
-							jsonData4["UserRuneId"] += "_" + userRuneIDs[num5];
+							existingEntry = (candidates[entryIndex] as JsonData);
+							existingEntry["UserRuneId"] += "_" + userRuneIDs[i];
 						}
 						else
 						{
-							item2 = new JsonData();
-							item2["BaseExp"] = runeForID.BaseExp;
-							item2["UserRuneId"] = userRuneIDs[num5];
-							list2.Add(item2);
+							newEntry = new JsonData();
+							newEntry["BaseExp"] = candidateRune.BaseExp;
+							newEntry["UserRuneId"] = userRuneIDs[i];
+							candidates.Add(newEntry);
 						}
 					}
 				}
-				JData comparer2 = new JData();
-				list2.Sort(comparer2);
-				UserRuneInfo userRuneInfo2 = UserData.Instance.Runes.GetUserRuneInfo(m_StrengthenOpData.m_strSelectRune);
-				RuneInfo runeForID2 = Singleton<RuneDataBase>.Instance.GetRuneForID(userRuneInfo2.RuneId);
+				JData largestFirst = new JData();
+				candidates.Sort(largestFirst);
+				UserRuneInfo targetRuneInfo = UserData.Instance.Runes.GetUserRuneInfo(m_StrengthenOpData.m_strSelectRune);
+				RuneInfo targetRune = Singleton<RuneDataBase>.Instance.GetRuneForID(targetRuneInfo.RuneId);
 				// The rune cap is always ExpArray[4], which matches the "Lv.4" shown as maximum in
 				// the preview.
-				int num7 = runeForID2.ExpArray[4] - userRuneInfo2.Exp;
-				if (list2.Count > 0)
+				int neededExp = targetRune.ExpArray[4] - targetRuneInfo.Exp;
+				if (candidates.Count > 0)
 				{
-					while (num7 > 0)
+					while (neededExp > 0)
 					{
-						for (int num8 = 0; num8 < list2.Count; num8++)
+						for (int j = 0; j < candidates.Count; j++)
 						{
-							JsonData jsonData5 = list2[num8];
-							if (int.Parse(jsonData5["BaseExp"].ToString()) <= num7)
+							JsonData entry = candidates[j];
+							if (int.Parse(entry["BaseExp"].ToString()) <= neededExp)
 							{
-								string[] array4 = jsonData5["UserRuneId"].ToString().Split(new char[]
+								string[] entryIds = entry["UserRuneId"].ToString().Split(new char[]
 								{
 									'_'
 								});
-								for (int num9 = 0; num9 < array4.Length; num9++)
+								for (int k = 0; k < entryIds.Length; k++)
 								{
-									if (!m_StrengthenOpData.m_strRuneMaterial.Contains(array4[num9]))
+									if (!m_StrengthenOpData.m_strRuneMaterial.Contains(entryIds[k]))
 									{
-										num7 -= int.Parse(jsonData5["BaseExp"].ToString());
-										m_StrengthenOpData.m_strRuneMaterial.Add(array4[num9]);
+										neededExp -= int.Parse(entry["BaseExp"].ToString());
+										m_StrengthenOpData.m_strRuneMaterial.Add(entryIds[k]);
 										break;
 									}
 								}
 							}
-							if (num8 == list2.Count - 1 && num7 > 0)
+							if (j == candidates.Count - 1 && neededExp > 0)
 							{
-								jsonData5 = list2[list2.Count - 1];
-								string[] array5 = jsonData5["UserRuneId"].ToString().Split(new char[]
+								entry = candidates[candidates.Count - 1];
+								string[] lastEntryIds = entry["UserRuneId"].ToString().Split(new char[]
 								{
 									'_'
 								});
-								for (int num10 = 0; num10 < array5.Length; num10++)
+								for (int l = 0; l < lastEntryIds.Length; l++)
 								{
-									if (!m_StrengthenOpData.m_strRuneMaterial.Contains(array5[num10]))
+									if (!m_StrengthenOpData.m_strRuneMaterial.Contains(lastEntryIds[l]))
 									{
-										num7 -= int.Parse(jsonData5["BaseExp"].ToString());
-										m_StrengthenOpData.m_strRuneMaterial.Add(array5[num10]);
+										neededExp -= int.Parse(entry["BaseExp"].ToString());
+										m_StrengthenOpData.m_strRuneMaterial.Add(lastEntryIds[l]);
 										break;
 									}
-									if (num10 == array5.Length - 1)
+									if (l == lastEntryIds.Length - 1)
 									{
-										num7 = 0;
+										neededExp = 0;
 										break;
 									}
 								}
@@ -2080,20 +2080,20 @@ public class SelectInterface : MonoBehaviour
 					}
 				}
 				m_parentGrid.Init(new CardLoop.OnGUIClickEquip(OnSelectCardEquip), new CardLoop.OnGUISeeDetails(OnGUISeeDetails));
-				for (int num11 = 0; num11 < list2.Count; num11++)
+				for (int m = 0; m < candidates.Count; m++)
 				{
-					JsonData jsonData6 = list2[num11];
-					string[] array6 = jsonData6["UserRuneId"].ToString().Split(new char[]
+					JsonData entry = candidates[m];
+					string[] entryIds = entry["UserRuneId"].ToString().Split(new char[]
 					{
 						'_'
 					});
-					for (int num12 = 0; num12 < array6.Length; num12++)
+					for (int n = 0; n < entryIds.Length; n++)
 					{
-						m_parentGrid.addCardElement(array6[num12], 0, m_StrengthenOpData.m_strRuneMaterial.Contains(array6[num12]));
+						m_parentGrid.addCardElement(entryIds[n], 0, m_StrengthenOpData.m_strRuneMaterial.Contains(entryIds[n]));
 					}
 				}
 				m_parentGrid.Recenter(false);
-				if (list2.Count != 0)
+				if (candidates.Count != 0)
 				{
 					OnGUISeeDetails(true);
 				}
@@ -2136,8 +2136,8 @@ public class SelectInterface : MonoBehaviour
 		pos = 0;
 		for (int i = 0; i < a.Count; i++)
 		{
-			JsonData jsonData = a[i] as JsonData;
-			if (int.Parse(jsonData["BaseExp"].ToString()) == baseExp)
+			JsonData entry = a[i] as JsonData;
+			if (int.Parse(entry["BaseExp"].ToString()) == baseExp)
 			{
 				pos = i;
 				return true;
