@@ -543,7 +543,7 @@ public class SelectInterface : MonoBehaviour
 				if (userCardInfo != null)
 				{
 					CardInfo card = Singleton<CardDataBase>.Instance.GetCardForID(userCardInfo.CardId);
-					if (card != null && int.Parse(card.Race) == 95)
+					if (card != null && int.Parse(card.Race) == CardRace.Race_Gold)
 					{
 						return true;
 					}
@@ -558,7 +558,7 @@ public class SelectInterface : MonoBehaviour
 				if (userCardInfo != null)
 				{
 					CardInfo card = Singleton<CardDataBase>.Instance.GetCardForID(userCardInfo.CardId);
-					if (card != null && int.Parse(card.Race) == 96)
+					if (card != null && int.Parse(card.Race) == CardRace.Race_Food)
 					{
 						return true;
 					}
@@ -1819,13 +1819,13 @@ public class SelectInterface : MonoBehaviour
 					// Any other race is taken only at 3 stars or fewer.
 					if (candidateCardInfo.Exp == 0)
 					{
-						if (int.Parse(candidateCard.Race) == 96)
+						if (int.Parse(candidateCard.Race) == CardRace.Race_Food)
 						{
 							eligible = true;
 						}
 						else
 						{
-							if (int.Parse(candidateCard.Race) == 95)
+							if (int.Parse(candidateCard.Race) == CardRace.Race_Gold)
 							{
 								eligible = false;
 							}
