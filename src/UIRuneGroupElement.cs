@@ -86,10 +86,7 @@ public class UIRuneGroupElement : MonoBehaviour
         if (userRuneInfo == null)
         {
             DebugLog.LogError("userruneInfo == null---: " + m_n32ID.ToString());
-            m_uitexRuneTex.gameObject.SetActive(false);
-            m_StarNumManager.gameObject.SetActive(false);
-            m_bEquipRune = false;
-            m_n32ID = null;
+            setRuneID(null);
             return;
         }
         // A missing rune leaves the slot shown as empty once the error is logged.
