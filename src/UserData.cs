@@ -230,21 +230,16 @@ public class UserData
 
     public void RequestUserCardGroup()
     {
-        int session = m_n32Session;
-        HttpClient.Instance.Request("card.php?do=GetCardGroup", null, delegate(Response ret)
-        {
-            if (ret.Success && session == m_n32Session)
-            {
-                UserCardGroups groups = m_pobjCardGroup ?? new UserCardGroups();
-                groups.Load(ret.Data["Groups"]);
-                m_pobjCardGroup = groups;
-            }
-            UISystem.Instance.BroadcastMessage("OnGetUserCardGroup", ret);
-        });
+        RequestCardGroup(false, "OnGetUserCardGroup");
     }
 
     // The deck list of the deck slots screen: the decks and their slots (war deck, slots bought, price of the next one).
     public void RequestUserNewCardGroup()
+    {
+        RequestCardGroup(true, "OnGetUserNewCardGroup");
+    }
+
+    private void RequestCardGroup(bool withSlots, string message)
     {
         int session = m_n32Session;
         HttpClient.Instance.Request("card.php?do=GetCardGroup", null, delegate(Response ret)
@@ -253,10 +248,13 @@ public class UserData
             {
                 UserCardGroups groups = m_pobjCardGroup ?? new UserCardGroups();
                 groups.Load(ret.Data["Groups"]);
-                groups.LoadSlots(ret.Data);
+                if (withSlots)
+                {
+                    groups.LoadSlots(ret.Data);
+                }
                 m_pobjCardGroup = groups;
             }
-            UISystem.Instance.BroadcastMessage("OnGetUserNewCardGroup", ret);
+            UISystem.Instance.BroadcastMessage(message, ret);
         });
     }
 
