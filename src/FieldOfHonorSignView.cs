@@ -149,6 +149,8 @@ public class FieldOfHonorSignView : MonoBehaviour
              if (m_Sprite_NextTips != null)
                  m_Sprite_NextTips.gameObject.SetActive(false);
              m_Label_NextLeftTime.text = Singleton<LanguageSystem>.Instance.IDTable.GetUIString("FieldOfHonorSignOver");
+             // Stops the countdown, so one that ran out earlier and parked at -1 does not overwrite this text.
+             m_n32Time = -2;
              // Sign-up over: moves the next league button to the fixed x5 slot.
              m_ButtonGo_Next.transform.localPosition = new Vector3(x5, m_ButtonGo_Next.transform.localPosition.y, m_ButtonGo_Next.transform.localPosition.z);
          }

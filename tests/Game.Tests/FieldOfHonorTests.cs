@@ -118,6 +118,13 @@ public class FieldOfHonorTests : GameTest
             World.Until(() => sign.m_Label_NextLeftTime.text == "Sign-up closed");
             World.Frames(2);
             Assert.Equal("Sign-up closed", sign.m_Label_NextLeftTime.text);
+
+            // A countdown that runs out asks once for fresh data; its sign-up-over reply stays shown.
+            sign.m_Label_Next.text = string.Empty;
+            sign.setTime(1);
+            World.Until(() => sign.m_Label_Next.text == "4");
+            World.Frames(2);
+            Assert.Equal("Sign-up closed", sign.m_Label_NextLeftTime.text);
             sign.SendMessage("OnNextClick");
             World.Frames(2);
             FieldOfHonorSeeCardGroupView view = World.Ui("FieldOfHonorSeeCardView").GetComponent<FieldOfHonorSeeCardGroupView>();
