@@ -99,8 +99,11 @@ public class ExUIMenuGroups : MonoBehaviour
             // goods list.
             this.transform.Translate(Vector3.down * 0.4f);
             goodviewp.clipRange = new Vector4(0, -35, 1265, 390);
-            activitybanner.gameObject.transform.localPosition = new Vector3(-460, 96, 0);
-            activitybanner.gameObject.transform.localScale = new Vector3(0.9f, 1f, 1f);
+            if (activitybanner != null)
+            {
+                activitybanner.gameObject.transform.localPosition = new Vector3(-460, 96, 0);
+                activitybanner.gameObject.transform.localScale = new Vector3(0.9f, 1f, 1f);
+            }
             // The banner image is fetched separately. OnAckGetPic fills it in when the download
             // arrives.
             HttpClient.Instance.Request("/public/images/activity/" + res.Banner, OnAckGetPic);

@@ -124,7 +124,8 @@ public class MazeUI : DetailUI
 		m_pobjMazeInfo = ret.Data;//存到新的变量里
 		// The whole-tower button is shown only at VIP level above zero. Init hides it until this
 		// response arrives.
-		m_Button_WholeTower.gameObject.SetActive(UserData.Instance.Info.VipLevel > 0);
+		if (m_Button_WholeTower != null)
+			m_Button_WholeTower.gameObject.SetActive(UserData.Instance.Info.VipLevel > 0);
 
 		OneKeyCash = int.Parse(ret.Data["OneKeyCash"].ToString());
 

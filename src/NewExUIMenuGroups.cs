@@ -82,8 +82,11 @@ public class NewExUIMenuGroups : MonoBehaviour
             this.transform.Translate(Vector3.down * 0.4f);
 			// The clip area differs from ExUIMenuGroups so the banner fits in this layout.
 			goodviewp.clipRange = new Vector4(0, -18, 1265, 360);
-            activitybanner.gameObject.transform.localPosition = new Vector3(-460, 96, 0);
-            activitybanner.gameObject.transform.localScale = new Vector3(0.9f, 1f, 1f);
+            if (activitybanner != null)
+            {
+                activitybanner.gameObject.transform.localPosition = new Vector3(-460, 96, 0);
+                activitybanner.gameObject.transform.localScale = new Vector3(0.9f, 1f, 1f);
+            }
 			// OnAckGetPic fills the banner when the download arrives.
 			HttpClient.Instance.Request("/public/images/activity/"+res.Banner,OnAckGetPic);			
 		}
