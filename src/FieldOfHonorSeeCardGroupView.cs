@@ -3,8 +3,9 @@ using System;
 using LitJson;
 
 /// <summary>
-/// Shows the next league opponent's deck from FieldOfHonorModal.Instance.LeagueNextData: card and
-/// rune slots, the summed deck cost and player details. Tapping a slot opens its details.
+/// Shows the player's own deck registered for the next league, from
+/// FieldOfHonorModal.Instance.LeagueNextData: card and rune slots, the summed deck cost and player
+/// details. Tapping a slot opens its details.
 /// </summary>
 public class FieldOfHonorSeeCardGroupView : MonoBehaviour
 {
