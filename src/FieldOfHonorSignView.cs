@@ -149,7 +149,8 @@ public class FieldOfHonorSignView : MonoBehaviour
              if (m_Sprite_NextTips != null)
                  m_Sprite_NextTips.gameObject.SetActive(false);
              m_Label_NextLeftTime.text = Singleton<LanguageSystem>.Instance.IDTable.GetUIString("FieldOfHonorSignOver");
-             // Stops the countdown, so one that ran out earlier and parked at -1 does not overwrite this text.
+             // -2, no countdown: one that ran out earlier and parked at -1 would overwrite this text
+             // with the unstarted one.
              m_n32Time = -2;
              // Sign-up over: moves the next league button to the fixed x5 slot.
              m_ButtonGo_Next.transform.localPosition = new Vector3(x5, m_ButtonGo_Next.transform.localPosition.y, m_ButtonGo_Next.transform.localPosition.z);
